@@ -1,0 +1,262 @@
+using System;
+using RalriBex.UtilityClasses;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RalriBex.Views.Lobby
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NewTourneyLobby : ContentPage, IDisposable
+    {
+        public NewTourneyLobby()
+        {
+            InitializeComponent();
+        }
+
+        // Tourney Cell
+        private View CreateTourneyCell()
+        {
+            // Card layout: row 0 (2 px) and columns 0 and 3 (3 px each) are empty gutters around
+            // the card, so neighbouring cards never touch. The content sits in rows 1-6 and in the
+            // two equal star columns 1-2, each taking half the width left after the 6 px of
+            // gutters.
+            Grid TourneyGrid = new Grid
+            {
+                Padding = 0,
+                RowSpacing = 4,
+                ColumnSpacing = 0,
+                RowDefinitions =
+                {
+                    new RowDefinition {Height = new GridLength(2, GridUnitType.Absolute)},
+                    new RowDefinition {Height = new GridLength(75, GridUnitType.Absolute)},// Header
+                    new RowDefinition {Height = new GridLength(30, GridUnitType.Absolute)},// Name
+                    new RowDefinition {Height = new GridLength(25, GridUnitType.Absolute)},// Start time
+                    new RowDefinition {Height = new GridLength(25, GridUnitType.Absolute)},// Players
+                    new RowDefinition {Height = new GridLength(22, GridUnitType.Absolute)},// Signs
+                    new RowDefinition {Height = new GridLength(25, GridUnitType.Absolute)} // Status
+                },
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition {  Width= new GridLength(3, GridUnitType.Absolute)},
+                    new ColumnDefinition {  Width= new GridLength(50, GridUnitType.Star)},
+                    new ColumnDefinition {  Width= new GridLength(50, GridUnitType.Star)},
+                    new ColumnDefinition {  Width= new GridLength(3, GridUnitType.Absolute)},
+                }
+            };
+
+            // Cell background
+            var TourneyCellBackground = new RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView
+            {
+                BackgroundColor = Color.FromHex("#0C0C0C"),
+                CornerRadius = 0,
+                BorderColor = Color.FromHex("#181617"),
+                BorderThickness = 1,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            // The background spans rows 1-6 and columns 1-2, which is exactly the content area.
+            // Its 1 px border therefore frames the card without covering the gutters, and because
+            // it is added first it is drawn beneath every other child.
+            Grid.SetRow(TourneyCellBackground, 1);
+            Grid.SetRowSpan(TourneyCellBackground, 6);
+            Grid.SetColumn(TourneyCellBackground, 1);
+            Grid.SetColumnSpan(TourneyCellBackground, 2);
+            TourneyGrid.Children.Add(TourneyCellBackground);
+
+            // Header image
+            Image imgHeader = new Image
+            {
+                Aspect = Aspect.Fill,
+                HeightRequest = 75,
+                WidthRequest = 245,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            // The raw HeaderImageURL goes through the shared "SetTourneyHeaderImage" converter.
+            // The resource must exist in the application resources before a cell is built,
+            // otherwise the lookup throws when the cell is created.
+            imgHeader.SetBinding(Image.SourceProperty, new Binding("HeaderImageURL",
+                converter: (IValueConverter)Application.Current.Resources["SetTourneyHeaderImage"]));
+            Grid.SetRow(imgHeader, 1);
+            Grid.SetColumn(imgHeader, 1);
+            Grid.SetColumnSpan(imgHeader, 2);
+            TourneyGrid.Children.Add(imgHeader);
+
+            // Name
+            Label NameLabel = new Label
+            {
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center,
+                FontSize = 20,
+                Margin = new Thickness(7, 0, 0, 0)
+            };
+            // The name colour comes from ColorCode through the "TourneyNameColor" converter, not
+            // from a fixed value, so each tournament can show its name in its own colour.
+            NameLabel.SetBinding(Label.TextColorProperty, new Binding("ColorCode",
+                converter: (IValueConverter)Application.Current.Resources["TourneyNameColor"]));
+            NameLabel.SetBinding(Label.TextProperty, "TourName");
+            Grid.SetRow(NameLabel, 2);
+            Grid.SetColumn(NameLabel, 1);
+            Grid.SetColumnSpan(NameLabel, 2);
+            TourneyGrid.Children.Add(NameLabel);
+
+            // Start time
+            Image StartIMG = new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                WidthRequest = 15,
+                HeightRequest = 15,
+                Margin = new Thickness(5, 0, -5, 0)
+            };
+            // Binding to "." with an explicit source makes the image show the shared AnimationCLS
+            // image itself, whatever the cell's binding context is.
+            StartIMG.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.Image_Clock));
+            // The clock icon and the start-time label both bind IsSTT through the same
+            // "StartTimeVisibility" converter, so they always appear and disappear together.
+            StartIMG.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsSTT",
+                converter: (IValueConverter)Application.Current.Resources["StartTimeVisibility"]));
+            Grid.SetRow(StartIMG, 3);
+            Grid.SetColumn(StartIMG, 1);
+            TourneyGrid.Children.Add(StartIMG);
+
+            // A left margin of 28 clears the 15 px icon plus its 5 px left margin. The icon's -5
+            // right margin does not move the label, because both sit in the same grid cell.
+            Label StartTimeLabel = new Label
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                Margin = new Thickness(28, 0, 0, 0),
+                TextColor = Color.White,
+                FontSize = 12
+            };
+            // StartAndTime is turned into display text by the "UTCTimeConverter" resource, not
+            // shown as raw text.
+            StartTimeLabel.SetBinding(Label.TextProperty, new Binding("StartAndTime",
+                converter: (IValueConverter)Application.Current.Resources["UTCTimeConverter"]));
+            StartTimeLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsSTT",
+                converter: (IValueConverter)Application.Current.Resources["StartTimeVisibility"]));
+            Grid.SetRow(StartTimeLabel, 3);
+            Grid.SetColumn(StartTimeLabel, 1);
+            Grid.SetColumnSpan(StartTimeLabel, 2);
+            TourneyGrid.Children.Add(StartTimeLabel);
+
+            // Players
+            Image PlayersIMG = new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                WidthRequest = 15,
+                HeightRequest = 15,
+                Margin = new Thickness(5, 0, -5, 0)
+            };
+            PlayersIMG.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.Image_User1));
+            Grid.SetRow(PlayersIMG, 4);
+            Grid.SetColumn(PlayersIMG, 1);
+            TourneyGrid.Children.Add(PlayersIMG);
+
+            // Its 2 px top margin sets this label slightly lower than the start-time label, which
+            // has no top margin.
+            Label PlayersLabel = new Label
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                TextColor = Color.White,
+                FontSize = 12,
+                Margin = new Thickness(28, 2, 0, 0)
+            };
+            PlayersLabel.SetBinding(Label.TextProperty, "Players");
+            Grid.SetRow(PlayersLabel, 4);
+            Grid.SetColumn(PlayersLabel, 1);
+            TourneyGrid.Children.Add(PlayersLabel);
+
+            // Signs
+            StackLayout SignsSL = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Margin = new Thickness(5, 0, 0, 2),
+                Spacing = 3,
+                HorizontalOptions = LayoutOptions.Start,
+            };
+            // Only column 1 is assigned, so the signs row is limited to the left half of the card,
+            // and any icons that do not fit there are clipped or squeezed.
+            Grid.SetRow(SignsSL, 5);
+            Grid.SetColumn(SignsSL, 1);
+
+            // SngIMG binds IsSTT directly with no converter, while the start-time row binds the
+            // same value through "StartTimeVisibility".
+            Image SngIMG = new Image
+            {
+                WidthRequest = 35,
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+            };
+            SngIMG.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.Image_SNG));
+            SngIMG.SetBinding(VisualElement.IsVisibleProperty, "IsSTT");
+            SignsSL.Children.Add(SngIMG);
+
+            Image GameTypeIMG = new Image
+            {
+                WidthRequest = 35,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Start,
+            };
+            GameTypeIMG.SetBinding(Image.SourceProperty, "ShowGameType");
+            SignsSL.Children.Add(GameTypeIMG);
+
+            // The converter is fetched once and shared by the rebuy and add-on signs, whose ReBuys
+            // and AddOns values are converted to visibility. The other signs bind their flags
+            // directly.
+            IValueConverter assignRImage = (IValueConverter)Application.Current.Resources["AssignRImage"];
+            // The order of these calls sets the left-to-right order of the icons. Hidden icons
+            // take no space in the StackLayout, so the visible ones close up with 3 px between
+            // them.
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_TourneyR, "ReBuys", assignRImage));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_TourneyA, "AddOns", assignRImage));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_Fast, "IsFast"));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_Turbo, "IsTourbo"));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_Private, "IsPassword"));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_Reentry, "IsReEntry"));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_LateReg, "IsLateReg"));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_Bounty, "IsBounty"));
+            SignsSL.Children.Add(CreateSignImage(AnimationCLS.Image_DoubleUp, "IsDoubleUp"));
+
+            TourneyGrid.Children.Add(SignsSL);
+
+            // Status
+            Label TourneyStatus = new Label
+            {
+                TextColor = Color.White,
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Start,
+                FontSize = 14,
+                Margin = new Thickness(7, -5, 0, 5)
+            };
+            // The negative top margin pulls the status text 5 px up, toward the signs row above.
+            TourneyStatus.SetBinding(Label.TextProperty, "Status");
+            Grid.SetRow(TourneyStatus, 6);
+            Grid.SetColumn(TourneyStatus, 1);
+            Grid.SetColumnSpan(TourneyStatus, 2);
+            TourneyGrid.Children.Add(TourneyStatus);
+            return TourneyGrid;
+        }
+
+        /// <summary>
+        /// Builds one 15x15 feature icon whose visibility is bound to visibilityPath on the cell's
+        /// context. When converter is null, the bound value is used as the visibility as it is.
+        /// </summary>
+        private static Image CreateSignImage(ImageSource source, string visibilityPath, IValueConverter converter = null)
+        {
+            Image sign = new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                WidthRequest = 15,
+                HeightRequest = 15
+            };
+            sign.SetBinding(Image.SourceProperty, new Binding(".", source: source));
+            sign.SetBinding(VisualElement.IsVisibleProperty, new Binding(visibilityPath, converter: converter));
+            return sign;
+        }
+    }
+}
