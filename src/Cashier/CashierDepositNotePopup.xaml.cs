@@ -1,5 +1,4 @@
 using RalriBex.UtilityClasses;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;

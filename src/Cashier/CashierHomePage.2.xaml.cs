@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalriBex.UtilityClasses;

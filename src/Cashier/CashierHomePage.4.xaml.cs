@@ -1,4 +1,3 @@
-using RalriBex.Services;
 using RalriBex.ViewModels.Cashier;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;

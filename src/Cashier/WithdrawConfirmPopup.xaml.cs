@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Enums;
 using RalriBex.Models;
 using RalriBex.UtilityClasses;

@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
-using Plugin.SimpleAudioPlayer;
 using RalriBex.LanguageHelpers;
 using TouchEffect.EventArgs;
 

@@ -5,7 +5,6 @@ using Rg.Plugins.Popup.Services;
 using TouchEffect.EventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static TouchEffect.Effects.TouchEffectBase;
 
 namespace RalriBex.Views.CommanPages
 {

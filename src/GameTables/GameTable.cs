@@ -2,13 +2,10 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RalriBex.Controls;
-using RalriBex.Methods;
 using Rg.Plugins.Popup.Services;
 using RalriBex.Models;
 using System.Security.Cryptography;
 using System.Timers;
-using RalriBex.Pages;
 
 namespace RalriBex.Views.GameTables
 {

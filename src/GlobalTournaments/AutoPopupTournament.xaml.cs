@@ -1,10 +1,8 @@
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using RalriBex.Abstraction;
 using RalriBex.UtilityClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

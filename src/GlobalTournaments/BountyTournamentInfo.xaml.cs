@@ -2,7 +2,6 @@ using RalriBex.ViewModels.Tournament;
 using RalriBex.UtilityClasses;
 
 using System;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 
 using Xamarin.Forms;

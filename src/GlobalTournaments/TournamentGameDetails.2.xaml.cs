@@ -1,6 +1,5 @@
 using System;
 using RalriBex.NativeControls;
-using RalriBex.UtilityClasses.GlobalTournaments;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

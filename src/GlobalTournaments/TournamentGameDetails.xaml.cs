@@ -1,14 +1,7 @@
-using RalriBex.APICall;
 using RalriBex.LanguageHelpers;
 using RalriBex.NativeControls;
-using RalriBex.Resources;
 using RalriBex.UtilityClasses;
-using RalriBex.Views.GlobalTournaments.GlobalTournamentGameInformation;
-using RalriBex.Views.PopUps;
-using RalriBex.Views.Wallets.CreateWalletPage;
 using Newtonsoft.Json;
-using Plugin.CurrentActivity;
-using Rg.Plugins.Popup.Extensions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,15 +1,11 @@
 using RalriBex.Models;
-using RalriBex.Services.NativeNotificationInterface;
 using RalriBex.UtilityClasses;
-using RalriBex.ViewModels.GlobalChat;
 using RalriBex.ViewModels.Lobby;
 using RalriBex.ViewModels.Profile;
 using RalriBex.Views.CommanPages;
 using RalriBex.Views.GlobalTournaments;
 using RalriBex.Views.Profile;
-using Lottie.Forms;
 using Newtonsoft.Json;
-using Plugin.CurrentActivity;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using System;
-using RalriBex.Constants;
 using RalriBex.UtilityClasses;
 using RalriBex.Views.Menu;
 using RalriBex.Views.Profile;

@@ -1,7 +1,5 @@
 using DLToolkit.Forms.Controls;
-using RalriBex.Constant;
 using RalriBex.Models;
-using RalriBex.PageModels;
 using RalriBex.UtilityClasses;
 using RalriBex.ViewModels.Lobby;
 using Microsoft.Win32.SafeHandles;

@@ -7,20 +7,13 @@ using RalriBex.UtilityClasses;
 using Newtonsoft.Json;
 using Plugin.Settings.Abstractions;
 using Plugin.Settings;
-using Plugin.Badge.Abstractions;
-using Plugin.Badge;
 using RalriBex.Models;
-using RalriBex.Views.AccessMenu;
-using RalriBex.Views.Tables;
 using MR.Gestures;
-using RalriBex.Interfaces;
 using DLToolkit.Forms.Controls;
 using RalriBex.ViewModels.Lobby;
 using Rg.Plugins.Popup.Contracts;
-using Rg.Plugins.Popup.Extensions;
 using RalriBex.ViewModels.Profile;
 using RalriBex.Views.Profile;
-using static RalriBex.WPInterface.MyMGInterface;
 
 namespace RalriBex.Views.Lobby
 {

@@ -5,10 +5,7 @@ using RalriBex.Resx;
 using Plugin.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
-using RalriBex.Views.Popups;
-using RalriBex.Helpers;
 using RalriBex.ViewModels;
 using Newtonsoft.Json;
 

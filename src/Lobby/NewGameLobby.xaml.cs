@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using RalriBex.Models;
 using RalriBex.UtilityClasses;
 using RalriBex.ViewModels.Lobby;
-using Plugin.Media;
-using Plugin.Media.Abstractions;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Rg.Plugins.Popup.Services;

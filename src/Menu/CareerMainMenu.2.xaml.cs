@@ -1,17 +1,11 @@
 using Xamarin.Forms;
 using RalriBex.ViewModels;
-using RalriBex.Locales;
 using TouchEffect;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific.AppCompat;
 using Xamarin.Forms.Xaml;
-using RalriBex.KPPConfig;
-using RalriBex.DL;
-using RalriBex.Helpers;
 using Plugin.Settings;
-using RalriBex.Enumerators;
 using RalriBex.Views;
 using RalriBex.Views.Menu;
-using Rg.Plugins.Popup.Extensions;
 
 namespace RalriBex.Views.Menu
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DLToolkit.Forms.Controls;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

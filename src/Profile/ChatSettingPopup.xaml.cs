@@ -1,11 +1,9 @@
 using RalriBex.UtilityClasses;
 using RalriBex.ViewModels.Profile;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Diagnostics;
-using ScanbotSDK.Xamarin.Forms;
 using System.Timers;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalriBex.ViewModels.Profile;
-using Rg.Plugins.Popup.Extensions;
 using Plugin.Settings;
 using Xamarin.Forms.Internals;
 using RalriBex.UtilityClasses;

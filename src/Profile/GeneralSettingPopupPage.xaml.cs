@@ -3,13 +3,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalriBex.UtilityClasses;
-using RalriBex.Repository.Repository;
-using RalriBex.Model.Models.Finance;
-using RalriBex.Model.Models.Registration;
-using RalriBex.Reusables.CustomViews;
-using RalriBex.DependencyServices;
 using Xamarin.Essentials;
-using RalriBex.Services;
 using RalriBex.ViewModels.Profile;
 namespace RalriBex.Views.Profile
 {

@@ -11,7 +11,6 @@ using DLToolkit.Forms.Controls;
 
 using Plugin.Settings;
 using RalriBex.UtilityClasses;
-using RalriBex.Models.GameData;
 using RalriBex.LanguageHelpers;
 using RalriBex.Views.ActionButton;
 using System.Diagnostics;

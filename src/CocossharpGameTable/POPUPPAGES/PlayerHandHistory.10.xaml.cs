@@ -1,5 +1,3 @@
-using RalriBex.NetWork;
-using RalriBex.PlatformSpecificInterface;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;

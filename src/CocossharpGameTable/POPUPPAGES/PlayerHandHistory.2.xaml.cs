@@ -1,4 +1,3 @@
-using RalriBex.DLL_Import;
 using RalriBex.Models;
 using RalriBex.UtilityClasses;
 using RalriBex.ViewModels.GameTables;
@@ -6,8 +5,6 @@ using RalriBex.WebCall;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

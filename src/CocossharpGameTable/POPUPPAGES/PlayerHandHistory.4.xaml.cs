@@ -1,20 +1,11 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using RalriBex.Controllers;
-using RalriBex.CustomBinding;
-using RalriBex.Services;
 using RalriBex.UtilityClasses;
 using RalriBex.Views.ActionButton;
-using RalriBex.Views.CocossharpGameTable.GAMEPAGE;
-using RalriBex.Views.CocossharpGameTable.ProfilePhotoChange;
-using RalriBex.Views.Extras.Achievement;
-using RalriBex.Views.Extras.CustomRewards;
 using Microsoft.CSharp.RuntimeBinder;
-using ModernHttpClient;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using UpdateProfilePhotoRequest = RalriBex.Model.SendRequestModels.UpdateProfilePhotoRequest;
 namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 {
     public partial class PlayerHandHistory

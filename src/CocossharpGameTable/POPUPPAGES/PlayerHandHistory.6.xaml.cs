@@ -1,8 +1,5 @@
 using DLToolkit.Forms.Controls;
 using RalriBex.CustomControls;
-using RalriBex.Helpers;
-using RalriBex.ResModel;
-using RalriBex.Web;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;

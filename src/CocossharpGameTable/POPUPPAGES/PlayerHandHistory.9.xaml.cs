@@ -4,7 +4,6 @@ using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static RalriBex.ScannerAPI;
 using MR.Gestures;
 namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 {

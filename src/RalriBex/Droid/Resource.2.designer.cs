@@ -1,7 +1,6 @@
 namespace RalriBex.Droid {
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
     public partial class Resource {
         
         public class Animation {
