@@ -17,12 +17,17 @@ namespace Rg.Plugins.Popup.Animations
         public Easing EasingOut { get; set; } = Easing.SinIn;
         public bool HasBackgroundAnimation { get; set; } = true;
 
+        private static Color Transparent(Color color)
+        {
+            return color.IsDefault ? Color.Transparent : color.MultiplyAlpha(0);
+        }
+
         public virtual void Preparing(View content, PopupPage page)
         {
             if (HasBackgroundAnimation)
             {
                 _pageBackground = page.BackgroundColor;
-                page.BackgroundColor = _pageBackground.MultiplyAlpha(0);
+                page.BackgroundColor = Transparent(_pageBackground);
             }
             if (content != null)
                 content.Opacity = 0;
@@ -48,7 +53,7 @@ namespace Rg.Plugins.Popup.Animations
         public virtual Task Disappearing(View content, PopupPage page)
         {
             if (HasBackgroundAnimation)
-                page.BackgroundColor = _pageBackground.MultiplyAlpha(0);
+                page.BackgroundColor = Transparent(_pageBackground);
             if (content != null)
                 content.Opacity = 0;
             return Task.CompletedTask;

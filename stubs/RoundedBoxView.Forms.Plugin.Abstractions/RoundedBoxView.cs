@@ -5,8 +5,10 @@ namespace RoundedBoxView.Forms.Plugin.Abstractions
 {
     public class RoundedBoxView : BoxView
     {
+        // Declared on a marker type: the runtime XAML loader looks "CornerRadius" up on the declaring type,
+        // and on RoundedBoxView it finds two (this one and BoxView's), which it rejects as ambiguous.
         public static new readonly BindableProperty CornerRadiusProperty =
-            BindableProperty.Create(nameof(CornerRadius), typeof(double), typeof(RoundedBoxView), 0.0,
+            BindableProperty.Create(nameof(CornerRadius), typeof(double), typeof(CornerRadiusDeclaration), 0.0,
                 propertyChanged: (b, o, n) => ((BoxView)b).CornerRadius = new CornerRadius((double)n));
 
         public static readonly BindableProperty BorderColorProperty =
@@ -31,6 +33,10 @@ namespace RoundedBoxView.Forms.Plugin.Abstractions
         {
             get => (int)GetValue(BorderThicknessProperty);
             set => SetValue(BorderThicknessProperty, value);
+        }
+
+        private sealed class CornerRadiusDeclaration
+        {
         }
     }
 }
