@@ -1,3 +1,6 @@
+using System;
+using System.Reflection;
+using RalriBex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -7,10 +10,24 @@ namespace RalriBex
 {
     public partial class App : Application
     {
+        /// <summary>The logged-in user and the game socket, shared by every page.</summary>
+        public static MainUserViewModel objMainUserViewModel;
+
         public App()
         {
+            objMainUserViewModel = new MainUserViewModel();
             InitializeComponent();
-            MainPage = new ContentPage { Content = new LanmeRen.Views.Lobby.infoLegendicons() };
+            MainPage = new Views.LOGIN.LoginPage(new Views.Lobby.MainTabPage());
+        }
+
+        /// <summary>A tap on the top bar runs the page's handler named by the tap's parameter.</summary>
+        void OnTopBarTapped(object sender, EventArgs args)
+        {
+            Element page = (Element)sender;
+            while (!(page is Page))
+                page = page.Parent;
+            MethodInfo handler = page.GetType().GetMethod((string)((TappedEventArgs)args).Parameter, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            handler?.Invoke(page, handler.GetParameters().Length == 0 ? null : new[] { sender, args });
         }
     }
 }

@@ -17,6 +17,7 @@ namespace Phone
     public static class Phone
     {
         static readonly object gate = new object();
+        static readonly HashSet<TabbedPage> tabbed = new HashSet<TabbedPage>();
 
         public static MainThread Main { get; private set; }
         public static Application App { get; private set; }
@@ -65,7 +66,16 @@ namespace Phone
 
                 var app = createApp();
                 App = app;
-                app.PageAppearing += (s, page) => Show(KindOf(page), page.GetType().FullName);
+                app.PageAppearing += (s, page) =>
+                {
+                    Show(KindOf(page), page.GetType().FullName);
+                    // A renderer shows the chosen tab of a tabbed page.
+                    if (page is TabbedPage tabs && tabbed.Add(tabs))
+                    {
+                        Page shown = tabs.CurrentPage;
+                        tabs.CurrentPageChanged += (t, e) => { shown?.SendDisappearing(); shown = tabs.CurrentPage; shown?.SendAppearing(); };
+                    }
+                };
                 app.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) app.MainPage?.SendDisappearing(); };
                 app.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) app.MainPage?.SendAppearing(); };
                 app.ModalPushed += (s, e) => e.Modal.SendAppearing();
