@@ -20,8 +20,8 @@ namespace RalriBex
             MainPage = new Views.LOGIN.LoginPage(new Views.Lobby.MainTabPage());
         }
 
-        /// <summary>A tap on the top bar runs the page's handler named by the tap's parameter.</summary>
-        void OnTopBarTapped(object sender, EventArgs args)
+        /// <summary>A tap on the top bar or the side menu runs the page's handler named by the tap's parameter.</summary>
+        internal static void OnTopBarTapped(object sender, EventArgs args)
         {
             Element page = (Element)sender;
             while (!(page is Page))

@@ -1,7 +1,6 @@
 using System;
 using RalriBex.UtilityClasses;
 using RalriBex.Views.CommanPages;
-using RalriBex.Views.Home;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
@@ -13,19 +12,9 @@ namespace RalriBex.Views.Lobby
     /// </summary>
     public class MainTabPage : TabbedPage
     {
-        readonly NewGameLobby cashLobby = new NewGameLobby { Title = "Cash Games" };
-        readonly NewTourneyLobby tourneyLobby = new NewTourneyLobby { Title = "Tournaments" };
-
         public MainTabPage()
         {
-            Children.Add(new HomeLobby { Title = "Home" });
-            Children.Add(cashLobby);
-            Children.Add(tourneyLobby);
-            Children.Add(new ActiveTablePage { Title = "Active" });
-
             var app = (App)Application.Current;
-            MessagingCenter.Subscribe<App>(app, "SETCASHGAMEPAGE", sender => CurrentPage = cashLobby);
-            MessagingCenter.Subscribe<App>(app, "SETTURNIESPAGE", sender => CurrentPage = tourneyLobby);
             MessagingCenter.Subscribe<App>(app, "AddGameLoadingPage", async sender => await ModCommon.ShowGamePageLoading());
             MessagingCenter.Subscribe<App>(app, "RemoveGameLoadingPage", async sender => await ModCommon.ClosePopupPage());
         }

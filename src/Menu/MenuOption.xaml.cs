@@ -1,0 +1,42 @@
+using System;
+using RalriBex.UtilityClasses;
+using RalriBex.Views.Profile;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RalriBex.Views.Menu
+{
+    public delegate void GlobalMenunDelegate(bool IsClick);
+
+    /// <summary>
+    /// The side menu of real-money users: each entry runs the same handler of the page as its top
+    /// bar does (cashier, profile, notifications, rewards), and logout asks first.
+    /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MenuOption : ContentView
+    {
+        public event GlobalMenunDelegate OnMenuClicked;
+
+        public MenuOption()
+        {
+            InitializeComponent();
+        }
+
+        void OnItemClick(object sender, EventArgs args)
+        {
+            OnMenuClicked?.Invoke(false);
+            App.OnTopBarTapped(sender, args);
+        }
+
+        async void OnLogoutClick(object sender, EventArgs args)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PushAsync(new SwitchAccountPopup("LOGOUT"), true);
+                OnMenuClicked?.Invoke(false);
+            }
+            catch (Exception ex) { ModCommon.TraceLog("Error MenuOption OnLogoutClick " + ex.Message); }
+        }
+    }
+}
