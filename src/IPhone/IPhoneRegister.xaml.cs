@@ -114,9 +114,8 @@ namespace RalriBex.Views.IPhone
                     EyeOff.Opacity = 1;
                     txt_Password.IsPassword = false;
                 }
-                // Reset the cursor after switching IsPassword. It is set one past the text length,
-                // e.g. 8 for a 7-character password.
-                txt_Password.CursorPosition = k + 1;
+                // Reset the cursor after switching IsPassword, at the end of the text.
+                txt_Password.CursorPosition = k;
             }
             catch (Exception exp)
             {

@@ -5,6 +5,8 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using RalriBex.UtilityClasses;
+using RalriBex.Views.CommanPages;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace RalriBex.ViewModels
@@ -102,6 +104,10 @@ namespace RalriBex.ViewModels
                     break;
                 case "ADMINMSG":
                     DisplayAdminMessages?.Invoke(fields[1]);
+                    break;
+                case "APPSTATUS":
+                    // The server asks for an update ("UPDATE") or is under maintenance ("MAINTANANCE").
+                    PopupNavigation.Instance.PushAsync(new UpdateAppVersion(fields[1]));
                     break;
                 default:
                     ServerMessage?.Invoke(fields);

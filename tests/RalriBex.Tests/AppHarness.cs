@@ -34,6 +34,33 @@ namespace RalriBex.Tests
         public static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
 
+        /// <summary>A user's touch on a SubmitImage (or any TouchView), as the renderer reports it.</summary>
+        public static void Touch(TouchEffect.TouchView view) => Ui(() =>
+        {
+            view.HandleTouch(TouchEffect.Enums.TouchStatus.Started);
+            view.HandleTouch(TouchEffect.Enums.TouchStatus.Completed);
+        });
+
+        /// <summary>A user's tap on a view with a tap gesture.</summary>
+        public static void Tap(View view) => Ui(() =>
+        {
+            foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                tap.SendTapped(view);
+        });
+
+        /// <summary>Logs in from the login page the app starts on and waits for the main page.</summary>
+        public void Login(string email = "player@ralribex.test", string password = "secret1")
+        {
+            var page = Ui(() => Application.Current.MainPage);
+            Ui(() =>
+            {
+                Field<Entry>(page, "txtEmail").Text = email;
+                Field<Entry>(page, "txtPassword").Text = password;
+            });
+            Touch(Field<TouchEffect.TouchView>(page, "btnLogin"));
+            WaitUntil(() => Application.Current.MainPage != page || Field<Label>(page, "lblError").IsVisible);
+        }
+
         public void Dispose()
         {
             Ui(() => App.objMainUserViewModel?.CloseSocketConnection());

@@ -12,7 +12,7 @@ namespace RalriBex.Tests
         {
             Phone.Phone.Boot(() => new App());
 
-            Assert.Equal("Xamarin.Forms.ContentPage", Phone.Phone.ShownOf("PAGE").First());
+            Assert.Equal("RalriBex.Views.LOGIN.LoginPage", Phone.Phone.ShownOf("PAGE").First());
             Assert.Empty(Phone.Phone.Errors);
         }
     }
