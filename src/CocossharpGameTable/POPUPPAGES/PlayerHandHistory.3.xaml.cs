@@ -12,7 +12,6 @@ using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
 
 namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
         /// <summary>
@@ -331,7 +330,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             contentGrid.Children.Add(PageLoader);
 
             popupGrid.Children.Add(contentGrid);
-            mainLayout.Children.Add(popupGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(popupGrid);
             Content = mainLayout;
         }
     }

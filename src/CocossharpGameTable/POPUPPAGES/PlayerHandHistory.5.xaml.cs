@@ -8,11 +8,20 @@ using Xamarin.Forms.Xaml;
 
 namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
+        /// <summary>The row of LastHandDetailsListView: one street of the hand with its player actions.</summary>
+        private object LoadLastHandDetailsTemplate()
+        {
+            var loader = new re { parentValues = new object[] { LastHandDetailsListView, LastHandDetails, this }, root = this };
+            return loader.LoadDataTemplate();
+        }
+
         private sealed partial class re
         {
+            internal object[] parentValues;
+            internal PlayerHandHistory root;
+
             internal object LoadDataTemplate()
             {
                 var cell = new NativeViewCell();

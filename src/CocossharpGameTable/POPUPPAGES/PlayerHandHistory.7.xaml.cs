@@ -5,19 +5,17 @@ using Xamarin.Forms.Xaml;
 
 namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
-        public PlayerHandHistory ()
-		{
-			InitializeComponent ();
-		}
-
-        private DataTemplate CreateHandHistoryRowTemplate()
+        /// <summary>The row of a street's RepeaterView in LastHandDetailsListView: one player's action.</summary>
+        private sealed class rf
         {
-            // The factory runs once for every row the list creates, so each row gets its own
-            // controls and repeats the converter lookups.
-            return new DataTemplate(() =>
+            internal object[] parentValues;
+            internal PlayerHandHistory root;
+
+            // Runs once for every row the repeater creates, so each row gets its own controls and
+            // repeats the converter lookups.
+            internal object LoadDataTemplate()
             {
                 var grid = new Grid
                 {
@@ -105,19 +103,19 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 grid.Children.Add(creditLabel);
 
                 return grid;
-            });
-        }
+            }
 
-        /// <summary>
-        /// Looks in the page's own resources first, then falls back to the application's, so a
-        /// page-level entry with the same key takes precedence. If neither holds the key, the
-        /// application indexer throws. A value that is not an IValueConverter fails the cast.
-        /// </summary>
-        private IValueConverter FindConverter(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (IValueConverter)value;
-            return (IValueConverter)Application.Current.Resources[key];
+            /// <summary>
+            /// Looks in the page's own resources first, then falls back to the application's, so a
+            /// page-level entry with the same key takes precedence. If neither holds the key, the
+            /// application indexer throws. A value that is not an IValueConverter fails the cast.
+            /// </summary>
+            private IValueConverter FindConverter(string key)
+            {
+                if (root.Resources != null && root.Resources.TryGetValue(key, out var value))
+                    return (IValueConverter)value;
+                return (IValueConverter)Application.Current.Resources[key];
+            }
         }
     }
 }

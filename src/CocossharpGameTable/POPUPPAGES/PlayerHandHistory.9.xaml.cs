@@ -7,11 +7,20 @@ using Xamarin.Forms.Xaml;
 using MR.Gestures;
 namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
+        /// <summary>The row of HandHistoryListview: one hand of the table's hand list.</summary>
+        private object LoadHandHistoryTemplate()
+        {
+            var loader = new HandRowTemplate { parentValues = new object[] { HandHistoryListview, HandHistoryListGrid, this }, root = this };
+            return loader.LoadDataTemplate();
+        }
+
         private sealed partial class HandRowTemplate
         {
+            internal object[] parentValues;
+            internal PlayerHandHistory root;
+
             /// <summary>
             /// Builds one list row in code: a 10-column star grid whose single content row holds
             /// the background, the player's cards, five table cards and four labels, all overlaid

@@ -408,7 +408,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             CalendarCtrl.SetValue(Calendar.WeekdaysTextColorProperty, Color.White);
             CalendarCtrl.SetValue(Calendar.WeekdaysBackgroundColorProperty, calendarColor);
             CalendarCtrl.SetValue(Calendar.WeekdaysFontSizeProperty, 12d);
-            CalendarCtrl.SetValue(Layout.PaddingProperty, new Thickness(0));
+            CalendarCtrl.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             CalendarCtrl.SetValue(Calendar.DatesBackgroundColorOutsideMonthProperty, calendarColor);
             CalendarCtrl.SetValue(Calendar.TitleLabelTextColorProperty, Color.White);
             CalendarCtrl.SetValue(Calendar.TitleLabelFontSizeProperty, 14d);

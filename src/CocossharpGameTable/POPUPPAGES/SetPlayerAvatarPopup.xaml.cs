@@ -38,7 +38,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             // changes made to it later show up only the next time the popup opens.
             DefaultAvatarList.FlowItemsSource = AnimationCLS.ObjDefaultAvatar.ToList();
             // Without this, a reopened popup can keep the scroll position it had last time.
-            DefaultAvatarList.FlowScrollTo(0, ScrollToPosition.Start, false);
+            DefaultAvatarList.FlowScrollTo(DefaultAvatarList.FlowItemsSource[0], ScrollToPosition.Start, false);
         }
 
         private async void OnCameraIcon(object sender, EventArgs args)
@@ -52,17 +52,17 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                         // On iOS the popup is closed before the cropper is shown. On Android it is
                         // closed only after ShowCamera or ShowGallary returns.
                         await ClosePopup();
-                        using (var imgCropper = new ImageCropper())
+                        // Success is set before the cropper is shown, so the picked photo finds it.
+                        using (var imgCropper = new ImageCropper()
                         {
-                            await imgCropper.ShowCamera(this);
-                            // Success is assigned only after ShowCamera has been awaited, and
-                            // inside a using block that disposes the cropper when it ends. The
-                            // handler is therefore attached after the cropper was shown.
-                            imgCropper.Success = (imageFile) =>
+                            Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnCameraIcon ");
                                 UploadPlayerAvatar(imageFile);
-                            };
+                            }
+                        })
+                        {
+                            await imgCropper.ShowCamera(this);
                         }
                     }
                     catch (Exception ex)
@@ -92,14 +92,16 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                     try
                     {
                         await ClosePopup();
-                        using (var imgCropper = new ImageCropper())
+                        using (var imgCropper = new ImageCropper()
                         {
-                            await imgCropper.ShowGallary(this);
-                            imgCropper.Success = (imageFile) =>
+                            Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnGallaryIcon ");
                                 UploadPlayerAvatar(imageFile);
-                            };
+                            }
+                        })
+                        {
+                            await imgCropper.ShowGallary(this);
                         }
                     }
                     catch (Exception ex)

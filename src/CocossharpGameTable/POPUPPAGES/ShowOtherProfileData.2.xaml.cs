@@ -44,12 +44,11 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 }
                 else
                 {
-                    // Unlike the found branch, the checkbox is left as it is here.
                     IsExists = false;
                      vm.NoteColorCode = "";
                     vm.PlayerCodeColor = Color.Transparent;
                     vm.TagText = "";
-                    vm.IsPlayerMute = false;
+                    vm.IsPlayerMute = chkMutePlayer.IsChecked = false;
                 }
             }
             catch (Exception ex)

@@ -60,7 +60,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 BindingContext = vm;
                 InitializeComponent();
                 EmojiItemList.FlowItemsSource = RalriBex.UtilityClasses.AnimationCLS.objEmojiSpriteBtn.ToList();
-                EmojiItemList.FlowScrollTo(0, Xamarin.Forms.ScrollToPosition.Start, false);
+                EmojiItemList.FlowScrollTo(EmojiItemList.FlowItemsSource[0], Xamarin.Forms.ScrollToPosition.Start, false);
             }
             catch (Exception ex)
             {
@@ -101,36 +101,6 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             }
         }
 
-        public async Task GetPlayerCodeData()
-        {
-            try
-            {
-                if (RalriBex.UtilityClasses.SettingsImplementationChanges.ObjPlayerNote.Count > 0)
-                {
-                    // When the key is missing, vm.ObjPlayerDetails is set to null, which the next
-                    // check relies on.
-                    RalriBex.UtilityClasses.SettingsImplementationChanges.ObjPlayerNote.TryGetValue(vm.lblUserId, out vm.ObjPlayerDetails);
-                    if (vm.ObjPlayerDetails != null)
-                    {
-
-                        // IsExists makes OnSaveColorCode overwrite the stored entry rather than
-                        // remove it, even after the user clears both colour and tag.
-                        if (!string.IsNullOrEmpty(vm.ObjPlayerDetails.PlayerColorCode) || !string.IsNullOrWhiteSpace(vm.ObjPlayerDetails.PlayerTagText))
-                        {
-                            IsExists = true;
-                        }
-                        vm.NoteColorCode = vm.ObjPlayerDetails.PlayerColorCode;
-                        vm.TagText = vm.ObjPlayerDetails.PlayerTagText;
-                        vm.IsPlayerMute = vm.ObjPlayerDetails.IsMutePlayer;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData GetPlayerCodeData " + ex.Message.ToString() + ex.StackTrace);
-
-            }
-        }
         public void OnSaveColorCode()
         {
             try

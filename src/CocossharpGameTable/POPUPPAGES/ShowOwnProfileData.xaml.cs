@@ -67,7 +67,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 OwnEmojiItemList.FlowItemsSource = AnimationCLS.objOwnEmojiSpriteBtn.ToList();
                 // Scrolls back to the first emoji row without animation so a reopened popup never
                 // keeps the old scroll position.
-                OwnEmojiItemList.FlowScrollTo(0, ScrollToPosition.Start, false);
+                OwnEmojiItemList.FlowScrollTo(OwnEmojiItemList.FlowItemsSource[0], ScrollToPosition.Start, false);
                 GetProfileData();
             }
             catch (Exception ex)
