@@ -13,6 +13,14 @@ namespace RalriBex
         /// <summary>The logged-in user and the game socket, shared by every page.</summary>
         public static MainUserViewModel objMainUserViewModel;
 
+        /// <summary>The screen as the platform reports it: size in pixels, density, pixels per point, status bar height.</summary>
+        public static double DisplayScreenHeight => Device.Info.PixelScreenSize.Height;
+        public static double DisplayScreenWidth => Device.Info.PixelScreenSize.Width;
+        public static double DSF => Device.Info.ScalingFactor;
+        public static double DisplayScaleX => Device.Info.PixelScreenSize.Width / Device.Info.ScaledScreenSize.Width;
+        public static double DisplayScaleY => Device.Info.PixelScreenSize.Height / Device.Info.ScaledScreenSize.Height;
+        public static double BarHeight { get; set; }
+
         public App()
         {
             objMainUserViewModel = new MainUserViewModel();

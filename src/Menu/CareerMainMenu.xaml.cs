@@ -7,6 +7,9 @@ using RoundedBoxView.Forms.Plugin.Abstractions;
 
 namespace RalriBex.Views.Menu
 {
+    /// <summary>Receives the key of the game type picked in CareerMainMenu.</summary>
+    public delegate void CareerMenuDelegate(string key);
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CareerMainMenu : ContentView
     {
@@ -26,8 +29,8 @@ namespace RalriBex.Views.Menu
 
             BindingContext = this;
 
-            // The lobby menu starts shown and the global menu hidden; none of the tap handlers
-            // here toggles either one.
+            // The lobby menu starts shown and the global menu hidden; the section headers toggle
+            // them (OnLobbyClick, OnGlobalClick).
             LobbyMenu.IsVisible = true;
             GlobalMenu.IsVisible = false;
 
@@ -341,8 +344,7 @@ namespace RalriBex.Views.Menu
 
         /// <summary>
         /// 7-card Omaha. Both 6-card and both 5-card pairs are reset along with the 7-card
-        /// run-it-twice sibling. No handler here picks the 7-card run-it-twice view, so it only
-        /// ever gets reset.
+        /// run-it-twice sibling.
         /// </summary>
         private void OnCashGameOmaha7CardClick(object sender, EventArgs args)
         {
@@ -380,6 +382,65 @@ namespace RalriBex.Views.Menu
             }
             // Listeners match on this exact key.
             ClubItemClicked("CashGameOmaha7Card");
+        }
+
+        /// <summary>
+        /// The "Ring Game" header opens or closes its options; the down arrow shows while open.
+        /// </summary>
+        private void OnLobbyClick(object sender, EventArgs args)
+        {
+            LobbyMenu.IsVisible = !LobbyMenu.IsVisible;
+            DownLG.Opacity = LobbyMenu.IsVisible ? 1 : 0;
+            UpLG.Opacity = LobbyMenu.IsVisible ? 0 : 1;
+        }
+
+        /// <summary>
+        /// The "Tournament" header opens or closes its options, with their separator line.
+        /// </summary>
+        private void OnGlobalClick(object sender, EventArgs args)
+        {
+            GlobalMenu.IsVisible = !GlobalMenu.IsVisible;
+            DownGT.Opacity = GlobalMenu.IsVisible ? 1 : 0;
+            UpGT.Opacity = GlobalMenu.IsVisible ? 0 : 1;
+            tornament.IsVisible = GlobalMenu.IsVisible;
+        }
+
+        /// <summary>
+        /// 7-card Omaha with run-it-twice.
+        /// </summary>
+        private void OnCashGameOmahaRIT7CardClick(object sender, EventArgs args)
+        {
+            SelectOption(RB_ORIT7Card, RB_ORIT7Card1);
+            ClubItemClicked("CashGameOmahaRIT7Card");
+        }
+
+        private void OnGlobalSNGClick(object sender, EventArgs args)
+        {
+            SelectOption(RB_SNGGTImage, RB_SNGGTImage1);
+            ClubItemClicked("GlobalSNG");
+        }
+
+        private void OnGlobalMTTClick(object sender, EventArgs args)
+        {
+            SelectOption(RB_MTTGTImage, RB_MTTGTImage1);
+            ClubItemClicked("GlobalMTT");
+        }
+
+        /// <summary>
+        /// Shows the given pair as picked and every other pair as unpicked.
+        /// </summary>
+        private void SelectOption(Image plain, Image picked)
+        {
+            Image[] pairs = { RB_TexasImageLB, RB_TexasImageLB1, RB_OmahaImageLB, RB_OmahaImageLB1, RB_TRIT, RB_TRIT1, RB_ORIT, RB_ORIT1,
+                RB_O5Card, RB_O5Card1, RB_ORIT5Card, RB_ORIT5Card1, RB_O6Card, RB_O6Card1, RB_ORIT6Card, RB_ORIT6Card1,
+                RB_O7Card, RB_O7Card1, RB_ORIT7Card, RB_ORIT7Card1, RB_SNGGTImage, RB_SNGGTImage1, RB_MTTGTImage, RB_MTTGTImage1 };
+            for (int i = 0; i < pairs.Length; i += 2)
+            {
+                pairs[i].Opacity = 1;
+                pairs[i + 1].Opacity = 0;
+            }
+            plain.Opacity = 0;
+            picked.Opacity = 1;
         }
     }
 }

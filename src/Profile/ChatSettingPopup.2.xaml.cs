@@ -494,7 +494,7 @@ namespace RalriBex.Views.Profile
             popupGrid.Children.Add(saveButton);
 
             mainGrid.Children.Add(popupGrid);
-            rootLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(mainGrid);
             Content = rootLayout;
         }
 

@@ -52,6 +52,7 @@ namespace RalriBex.Views.Profile
             vm.SelectedPlayerColor = SettingsImplementationChanges.PColor;
             vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor;
             vm.SelectedFontColor = SettingsImplementationChanges.FColor;
+            vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;
             vm.ChatFontSizeText = SettingsImplementationChanges.ChatFontSizeText; // To set the default checkbox state assign your saved value to the property ChatFontSizeText like given in this line.
             vm.DisableEmo = SettingsImplementationChanges.DisableEmoticons; // To set the default checkbox state assign your saved value to the property DisableEmo like given in this line.
             // To hide the sliding / dialog box properties.
@@ -191,27 +192,6 @@ namespace RalriBex.Views.Profile
             {
                 ModCommon.TraceLog("Error ChatSettingPopup-OnFontSizePicker " + e.Message.ToString());
             }
-        }
-
-        public async void LoadColorSlide4(object objCommandParameter)
-        {
-            ColorPickerSlide1.IsVisible = false;
-            ColorPickerSlide1.IsVisible = true;
-        }
-        public async void LoadColorSlide3(object objCommandParameter)
-        {
-            ColorPickerSlide2.IsVisible = false;
-            ColorPickerSlide1.IsVisible = true;
-        }
-        public async void LoadColorSlide2(object objCommandParameter)
-        {
-            ColorPickerSlide2.IsVisible = false;
-            ColorPickerSlide1.IsVisible = true;
-        }
-        public async void LoadColorSlide1(object objCommandParameter)
-        {
-            ColorPickerSlide1.IsVisible = false;
-            ColorPickerSlide1.IsVisible = true;
         }
 
         /// <summary>
@@ -374,6 +354,7 @@ namespace RalriBex.Views.Profile
                 vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor = "#FFFFFF";
                 ColorPickerSlide3.GetWTColorList();
                 vm.ChatFontSizeText = "Small";
+                vm.ChatFontSize = "12";
                 // This flips the box only when it is ticked. Either way, emoticons end up enabled.
                 if(Check.Opacity == 1)
                 {

@@ -2,6 +2,8 @@
 
 namespace RalriBex.Views.Profile {
 	public partial class GameSettingPopupPage : global::Rg.Plugins.Popup.Pages.PopupPage {
+		public bool IsPageOpen = false;
+
 		protected override void OnDisappearing()
 		{
 			base.OnDisappearing();

@@ -11,13 +11,8 @@ using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
 
 namespace RalriBex.Views.Profile
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GeneralSettingPopupPage : Rg.Plugins.Popup.Pages.PopupPage
     {
-        #region --Set Dynamic Resource--
-        GlobalResourceDictionary _globalResource;
-        #endregion
-
         private Label lblGnrlSettHeader;
         private Image ImgClosePopup;
         private Label lbllogout;

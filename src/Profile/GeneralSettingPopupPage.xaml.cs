@@ -29,6 +29,7 @@ namespace RalriBex.Views.Profile
           
             try
             {
+                vm.IsPopTable = SettingsImplementationChanges.IsPopTable;
                 vm.IsDisablePopup = SettingsImplementationChanges.IsDisablePopup;
                 if (vm.IsDisablePopup)
                 {

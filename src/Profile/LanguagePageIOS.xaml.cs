@@ -18,7 +18,7 @@ namespace RalriBex.Views.Profile
         ProfilePageViewModel vm = new ProfilePageViewModel();
 
         /// <summary>
-        /// CallFrom is kept in callFrom but is not read anywhere on this page.
+        /// CallFrom "Settings" (the player is logged in): confirming asks to restart the app.
         /// </summary>
         public LanguagePageIOS(string CallFrom)
         {
@@ -141,6 +141,11 @@ namespace RalriBex.Views.Profile
             try
             {
                 SaveLanguageSetting();
+                if (callFrom == "Settings")
+                {
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ConfirmLanguageSetting());
+                    return;
+                }
                 // MainPage is replaced rather than pushed. This rebuilds the UI from the login
                 // page so that {i18n:Translate} texts are read again under the new culture.
                 App.Current.MainPage = new LOGIN.LoginPage(new Lobby.MainTabPage());

@@ -374,20 +374,20 @@ namespace RalriBex.Views.Profile
 
         #region Additional Features
 
-        public void OnReset(object sender, EventArgs args)
+        public async void OnReset(object sender, EventArgs args)
         {
 
             try
             {
                 // Reset sets the volume to "1" and Mute All to true, then saves them straight
-                // away, without the Save button.
+                // away, without the Save button; the radio and the rows are redrawn from the store.
                 vm.lblVolume = "1";
                 vm.IsMuteAll = true;
-                // This call is not awaited, so the ItemsSource assignment on the next line may
-                // pick up the list before the reload has finished.
-                vm.ShowSoundList();
-                SoundList.ItemsSource = vm.SoundList;
+                RB_MuteImage.Opacity = 1;
+                RB_MuteImage1.Opacity = 0;
                 SaveSoundSetting();
+                await vm.ShowSoundList();
+                SoundList.ItemsSource = allSoundType = vm.SoundList;
                 CustomToast.ShortMessage("Sound settings set successfully!!!");
             }
             catch (Exception ex)

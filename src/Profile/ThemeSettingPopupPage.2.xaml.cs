@@ -17,44 +17,6 @@ using System.Diagnostics;
 
 namespace RalriBex.Views.Profile
 {
-	public struct ListData2
-	{
-		[Preserve(AllMembers = true)]
-		public ListData2(String theme,String hands,String[] themeColor,String[] faceBackCard)
-		{
-			thm = theme;
-			hand = hands;
-			themecolor = themeColor;
-			FaceBackCard = faceBackCard;
-		}
-		public String thm { get; set; }
-		public String hand { get; set; }
-		public String[] themecolor { get; set; }
-		public String[] FaceBackCard { get; set; }
-		public String themeColor {
-			get {
-				return thm;
-			}
-		}
-		public String hands {
-			get {
-				return hand;
-			}
-		}
-		public String[] FaceBackCards {
-			get {
-				return FaceBackCard;
-			}
-		}
-		public String[] Theme {
-			get {
-				return themecolor;
-			}
-		}
-	}
-
-
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ThemeSettingPopupPage : PopupPage
 	{
 		private Label lblThemeSettHdr;
@@ -68,14 +30,6 @@ namespace RalriBex.Views.Profile
 		private Image ImgFooterBG;
 		private SubmitImage LblBack;
 		private SubmitImage lblSaveButton;
-
-	    public ThemeSettingPopupPage()
-		{
-			InitializeComponent();
-			FillTableThemeList();
-			FillFaceCardThemeList();
-			FillBackCardThemeList();
-		}
 
 		/// <summary>
 		/// Resolves a localized string by key through the markup extension without a XAML context.
@@ -399,159 +353,9 @@ namespace RalriBex.Views.Profile
 			outerGrid.Children.Add(popupGrid);
 
 			var mainLayout = new RelativeLayout();
-			mainLayout.Children.Add(outerGrid);
+			((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
 
 			this.Content = new ScrollView { Content = mainLayout };
 		}
-
-        /// <summary>
-        /// Clears the page's player reference when the popup leaves the screen; any exception is
-        /// only logged so closing the page never throws.
-        /// </summary>
-        protected override void OnDisappearing()
-        {
-			try {
-                player = null;
-            }
-            catch (Exception ex)
-            {
-				Debug.WriteLine(ex.Message);
-            }
-        }
-
-		public void OnBtnClosePopup(object sender, System.EventArgs args)
-		{
-			App.okBtnClick();
-			PopupNavigation.Instance.PopAsync(true);
-		}
-	    public async void Handle_TouchCompleted(object sender, TouchStatus e)
-		{
-			if (e == TouchStatus.Done)
-			{
-                // The alert is not awaited, so the popup closes 200 ms later whether or not OK is
-                // pressed.
-                DisplayAlert("Success", "Themes Changed SuccessFully",
-                    null, "OK");
-
-                App.okBtnClick();
-				await Task.Delay(200);
-				this.CloseWhenBackgroundIsClicked = false;
-				this.HasKeyboardOffset = false;
-				await PopupNavigation.Instance.PopAsync(true);
-				// The background theme is applied only after the popup has been removed.
-				HomeGrid.BgTheme(0);
-			}
-		}
-
-		public void CancelHandle_TouchCompleted(object sender, TouchStatus e)
-		{
-			if (e == TouchStatus.Done)
-			{
-				App.okBtnClick();
-			}
-				// The popup is closed for any touch status; only the click sound depends on Done.
-				PopupNavigation.Instance.PopAsync(true);
-		}
-
-		/// <summary>
-		/// Every reset first checks the network and does nothing but show the error when offline;
-		/// on success it sets ChangesmadeClick so the change is known.
-		/// </summary>
-		public async void OnResetTapClick(object sender, EventArgs e)
-		{
-			if (!Constraints.CheckNetwork.CheckConnection())
-			{
-				Constraints.CheckNetwork.showNetworkError();
-			}
-			else
-			{
-				App.okBtnClick();
-				CrossSettings.Current.AddOrUpdateValue("TableTheme", "0");
-				// Reads the value back from settings right after writing "0", so the field ends at
-				// 0 only if the store accepted the write.
-				tableSelectedtheme = Convert.ToInt32(CrossSettings.Current.GetValueOrDefault("TableTheme", "0"));
-				TableItemList.SelectedItem = null;
-				await Task.Delay(200);
-				// The back-card list is shrunk to 100 before it is scrolled to its first item and
-				// its selection cleared; the 100 ms wait lets the scroll start before the
-				// selection changes.
-				BackCardItemList.HeightRequest = 100;
-				if (BackCardItemList.HeightRequest == 100)
-				{
-					BackCardItemList.ScrollTo(BackTheme[0].ThemColor, ScrollToPosition.Start, true);
-					await Task.Delay(100);
-					BackCardItemList.SelectedItem = null;
-				}
-				FaceCardItemList.HeightRequest = 100;
-				if (FaceCardItemList.HeightRequest == 100)
-				{
-					// Scrolls the face-card list to the first back-theme entry's card array, so
-					// this reset assumes BackTheme holds at least one item.
-					FaceCardItemList.ScrollTo(BackTheme[0].FaceBackCards, ScrollToPosition.Start, true);
-					await Task.Delay(100);
-					FaceCardItemList.SelectedItem = null;
-				}
-
-
-				ChangesmadeClick = true;
-			}
-		}
-
-		public async void OnFaceCardResetClick(object sender, EventArgs e)
-		{
-			if (!Constraints.CheckNetwork.CheckConnection())
-			{
-				Constraints.CheckNetwork.showNetworkError();
-			}
-			else
-			{
-				App.okBtnClick();
-				CrossSettings.Current.AddOrUpdateValue("FaceBackCard", "");
-				FaceCardselectedtheme = 0;
-				FaceCardItemList.SelectedItem = null;
-				// Shrinks the back-card list to 130 and waits 200 ms before scrolling it to the
-				// top, so the new height is set before the scroll runs.
-				BackCardItemList.HeightRequest = 130;
-				await Task.Delay(200);
-				if (BackCardItemList.HeightRequest == 130)
-				{
-					BackCardItemList.ScrollTo(BackTheme[0].ThemColor, ScrollToPosition.Start, true);
-					await Task.Delay(130);
-					BackCardItemList.SelectedItem = null;
-				}
-				ChangesmadeClick = true;
-
-			}
-
-		}
-
-		public async void OnBackCardResetClick(object sender, EventArgs e)
-		{
-			if (!Constraints.CheckNetwork.CheckConnection())
-			{
-				Constraints.CheckNetwork.showNetworkError();
-			}
-			else
-			{
-				App.okBtnClick();
-				CrossSettings.Current.AddOrUpdateValue("BackCard", "");
-                // Unlike the face-card reset, this one has no wait before scrolling the face-card
-                // list.
-                FaceCardItemList.HeightRequest = 130;
-				if (FaceCardItemList.HeightRequest == 130)
-				{
-					FaceCardItemList.ScrollTo(BackTheme[0].ThemColor, ScrollToPosition.Start, true);
-					await Task.Delay(130);
-					FaceCardItemList.SelectedItem = null;
-				}
-
-				Backselectedtheme = 0;
-				BackCardItemList.SelectedItem = null;
-				ChangesmadeClick = true;
-			}
-
-		}
-
-
 	}
 }

@@ -11,7 +11,7 @@ namespace RalriBex.Views.Profile {
         private SoundSettingPopupPage ObjSoundSettingPopupPage = new SoundSettingPopupPage();
         private ThemeSettingPopupPage ObjThemeSettingPopupPage = new ThemeSettingPopupPage();
         private GameSettingPopupPage ObjGameSettingPopupPage = new GameSettingPopupPage();
-        private LanguagePopup ObjLanguagePopup = new LanguagePopup("Settings");
+        private LanguagePageIOS ObjLanguagePopup = new LanguagePageIOS("Settings");
         private SwitchAccountPopup ObjSwitchAccountPopup = new SwitchAccountPopup("SETTINGS");
         private ChatSettingPopup ObjChatSettingPopup = new ChatSettingPopup();
         private Changepassword ObjChangepassword;
@@ -108,7 +108,9 @@ namespace RalriBex.Views.Profile {
                 else if (ObjSettings.SMenuName == "Language" && !ObjLanguagePopup.IsPageOpen)
                 {
                     ObjLanguagePopup.IsPageOpen = true;
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ObjLanguagePopup);
+                    // The language page is a page, not a popup: this popup closes so the page is not under it.
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+                    await Application.Current.MainPage.Navigation.PushModalAsync(ObjLanguagePopup);
                 }
                 else if (ObjSettings.SMenuName == "SwitchAccount" && !ObjSwitchAccountPopup.IsPageOpen)
                 {
