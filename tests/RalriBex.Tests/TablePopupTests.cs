@@ -259,6 +259,73 @@ namespace RalriBex.Tests
             Assert.Equal(new[] { "EMOJI", "3", "Emoji2", "" }, commands.Single());
         }
 
+        static ShowOwnProfileData OpenOwnProfile(List<string[]> commands) => Open(Ui(() =>
+        {
+            var p = new ShowOwnProfileData { PlayerName = App.objMainUserViewModel.UserName, PlayerID = App.objMainUserViewModel.UserId.ToString(), objEmoji = "1", IsPageOpen = true };
+            p.PopupCommand += c => commands.Add(c);
+            return p;
+        }));
+
+        [Fact]
+        public void Own_profile_shows_the_servers_figures_and_hands_an_own_emoji_to_the_table()
+        {
+            using var app = new AppHarness();
+            app.Login();
+            var commands = new List<string[]>();
+            var popup = OpenOwnProfile(commands);
+            Assert.True(WaitUntil(() => Texts(popup).Contains("4,321")));
+            Assert.Contains("Ace", Texts(popup));
+            Assert.Contains("40", Texts(popup));
+
+            var emojis = Field<DLToolkit.Forms.Controls.FlowListView>(popup, "OwnEmojiItemList");
+            Ui(() => emojis.SendFlowItemTapped(emojis.FlowItemsSource[0]));
+            Assert.True(WaitUntil(() => TopPopup == null));
+            Assert.Equal(new[] { "EMOJI", "1", "OwnEmoji1", "ISOWNEMOJI" }, commands.Single());
+        }
+
+        [Fact]
+        public void Own_avatar_changes_to_a_default_one_or_a_camera_or_gallery_photo()
+        {
+            using var app = new AppHarness();
+            app.Login();
+            var popup = OpenOwnProfile(new List<string[]>());
+            var avatar = Field<Image>(popup, "ImgPlayerAvatar");
+            PopupPage OpenAvatars()
+            {
+                Tap(avatar);
+                Assert.True(WaitUntil(() => TopPopup is SetPlayerAvatarPopup));
+                return TopPopup;
+            }
+
+            var avatars = Field<DLToolkit.Forms.Controls.FlowListView>(OpenAvatars(), "DefaultAvatarList");
+            Ui(() => avatars.SendFlowItemTapped(avatars.FlowItemsSource[2]));
+            Assert.True(WaitUntil(() => TopPopup == popup && File(avatar.Source) == "Avatar3.png"));
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/SavePlayerAvatar") && r.Contains("\"AvatarName\":\"Avatar3\""));
+
+            string photo = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(photo, new byte[] { 1, 2, 3 });
+            Phone.PhoneImagePicker.NextPick = photo;
+            foreach (string icon in new[] { "CameraIcon", "GallryIcon" })
+            {
+                var avatarPopup = OpenAvatars();
+                Tap(Ui(() => Descendants(avatarPopup).OfType<Image>().Single(i => File(i.Source) == icon)));
+                Assert.True(WaitUntil(() => TopPopup == popup));
+            }
+            Assert.Equal(new[] { "camera", "gallery" }, PhoneHost.ShownOf("PICKER").ToArray());
+            Assert.True(app.Server.WaitFor(r => app.Server.Received.Count(x => x.StartsWith("POST /api/UploadProfileImage") && x.Contains("\"ProfileImage\":\"AQID\"")) == 2));
+            Assert.True(WaitUntil(() => File(avatar.Source) == "upload101.png"));
+        }
+
+        [Fact]
+        public void A_play_money_user_cannot_change_the_avatar()
+        {
+            using var app = new AppHarness();
+            app.Login("play@ralribex.test", "secret2");
+            var popup = OpenOwnProfile(new List<string[]>());
+            Tap(Field<Image>(popup, "ImgPlayerAvatar"));
+            Assert.False(PhoneHost.WaitUntil(() => TopPopup != popup, 500));
+        }
+
         [Fact]
         public void Exit_hands_EXITTABLE_to_the_table_and_cancel_keeps_the_table()
         {
