@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.Reflection;
+using Plugin.Multilingual;
+using RalriBex.UtilityClasses;
 using RalriBex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -24,6 +27,8 @@ namespace RalriBex
         public App()
         {
             objMainUserViewModel = new MainUserViewModel();
+            // The app starts in the language the player chose last.
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             InitializeComponent();
             MainPage = new Views.LOGIN.LoginPage(new Views.Lobby.MainTabPage());
         }
