@@ -293,18 +293,31 @@ namespace RalriBex.Tests
         [Fact]
         public void A_language_chosen_in_the_settings_asks_to_restart_and_yes_logs_out_and_closes_the_app()
         {
-            using var app = new AppHarness();
-            var language = (LanguagePageIOS)OpenSetting(OpenSettings(OpenProfile(app)), "Language");
-            Assert.Equal(1d, Ui(() => Field<Image>(language, "EnglishBtn1").Opacity));
+            var culture = CrossMultilingual.Current.CurrentCultureInfo;
+            try
+            {
+                using var app = new AppHarness();
+                var language = (LanguagePageIOS)OpenSetting(OpenSettings(OpenProfile(app)), "Language");
+                Assert.Equal(1d, Ui(() => Field<Image>(language, "EnglishBtn1").Opacity));
 
-            Tap(Field<Label>(language, "lblConfirm"));
-            Assert.True(WaitUntil(() => TopPopup is ConfirmLanguageSetting));
-            Touch(Field<SubmitImage>(TopPopup, "ImgYes"));
+                Tap(Field<Label>(language, "lblHinLang"));
+                Tap(Field<Label>(language, "lblConfirm"));
+                Assert.True(WaitUntil(() => TopPopup is ConfirmLanguageSetting));
+                Touch(Field<SubmitImage>(TopPopup, "ImgYes"));
 
-            Assert.True(PhoneHost.Closed.Wait(5000));
-            Assert.True(app.Server.WaitFor(r => r.StartsWith("LOGOUT\tplayer@ralribex.test")));
-            Assert.False(Ui(() => App.objMainUserViewModel.objAsyncSocketClient.IsConnected));
-            Assert.Equal("NO", Ui(() => SettingsImplementationChanges.ShowLangPopup));
+                Assert.True(PhoneHost.Closed.Wait(5000));
+                Assert.True(app.Server.WaitFor(r => r.StartsWith("LOGOUT\tplayer@ralribex.test")));
+                Assert.False(Ui(() => App.objMainUserViewModel.objAsyncSocketClient.IsConnected));
+                Assert.Equal("NO", Ui(() => SettingsImplementationChanges.ShowLangPopup));
+
+                CrossMultilingual.Current.CurrentCultureInfo = culture;
+                PhoneHost.Boot(() => new App());
+                Assert.Equal("hi", CrossMultilingual.Current.CurrentCultureInfo.Name);
+            }
+            finally
+            {
+                CrossMultilingual.Current.CurrentCultureInfo = culture;
+            }
         }
 
         [Fact]
