@@ -50,7 +50,6 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 return;
             handle.Dispose();
             disposed = true;
-            GC.SuppressFinalize(this);
         }
     }
 }
