@@ -135,4 +135,11 @@ namespace RalriBex.Views.Cashier
             return false;
         }
     }
+    /// <summary>
+    /// Raised with the picked bank: [bank name, bank id] and, when the server knows the player's
+    /// account there, [account number, account name].
+    /// </summary>
+    public delegate void WithdrawBankMenuCommandDelegate(List<string> bankDetails);
+    /// <summary>Raised when the account number came from the server, so it is not typed.</summary>
+    public delegate void DisableAcctNumFieldWithDrawDelegate();
 }

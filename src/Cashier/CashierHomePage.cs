@@ -87,62 +87,6 @@ namespace RalriBex.Views.Cashier
         }
 
 
-        /// <summary>
-        /// Fills the bank form from a saved account. Only the first entry of each list is used. An
-        /// empty list, or an index outside objdetails, throws and is only logged, so the form keeps
-        /// whatever fields were set before the failure.
-        /// </summary>
-        async void LoadSaveBankMenuSlide(List<string> objCommandParameter, List<int> Index)
-        {
-            try
-            {
-                vm.SelectedBankName = objCommandParameter.First();
-                vm.BankIndex = Index.First();
-                // BankIndex must be set before these reads, because every field below is looked up
-                // through it.
-                vm.BankName = _BankDetailList.objdetails[vm.BankIndex].BankName;
-                vm.AccountName = _BankDetailList.objdetails[vm.BankIndex].AccountName;
-                vm.AccountNumber = _BankDetailList.objdetails[vm.BankIndex].AccountNo;
-                vm.IFSCCode = _BankDetailList.objdetails[vm.BankIndex].IFSC_Code;
-                vm.BranchName = _BankDetailList.objdetails[vm.BankIndex].Branch;
-                vm.UserCity = _BankDetailList.objdetails[vm.BankIndex].City;
-                vm.AccountType = _BankDetailList.objdetails[vm.BankIndex].AccountType;
-                vm.ShowBankAddress = _BankDetailList.objdetails[vm.BankIndex].Address;
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier-LoadSaveBankMenuSlide " + ex.Message.ToString());
-            }
-        }
-
-        /// <summary>
-        /// Expected order is bank name, IFSC code, then optionally account number and account name.
-        /// A list with exactly three entries throws at index 3 after the account number is set.
-        /// </summary>
-        async void LoadWithdrawBankMenuSlide(List<string> objBankDetails)
-        {
-            try
-            {
-                vm.SavedBankName = objBankDetails[0];
-                vm.WithdrawIFSCCode = objBankDetails[1];
-                if (objBankDetails.Count > 2)
-                {
-                    vm.BankAccountNumber = objBankDetails[2];
-                    vm.BankAccountName = objBankDetails[3];
-                }
-                else
-                {
-                    // Clearing these fields stops a shorter list from keeping account details left
-                    // over from a bank picked earlier.
-                    vm.BankAccountNumber = string.Empty;
-                    vm.BankAccountName = string.Empty;
-                }
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier-LoadWithdrawBankMenuSlide " + ex.Message.ToString());
-            }
-        }
         async void OnTapSelectBank()
         {
             try

@@ -17,6 +17,132 @@ namespace RalriBex.Views.Cashier
 {
     public partial class CashierHomePage : ContentPage
     {
+        CashierViewModel vm = new CashierViewModel();
+        // The network picked on the deposit tab, for the messages: "ETH" or "SOL".
+        string Wallettype;
+        // A bank document may be up to two of these (see GetFileSize).
+        const double MaxLength = 1024 * 1024;
+        List<TransHistory> _TransHistoryListForDeposit;
+        string BindEmailFromTab;
+        CancelWithdrawRequest ObjCancelWithdrawRequest;
+        WithdrawConfirmPopup ObjWithdrawConfirmPopup;
+
+        /// <summary>Opens the cashier on the tab named by header ("DEPOSIT" from the top bar and tournament registration).</summary>
+        public CashierHomePage(string header) : this()
+        {
+            BindingContext = vm;
+            HistoryListCollectionView.ItemTemplate = CreateTransactionItemTemplate();
+            vm.ShowWithdrawConfirmPopup += OnShowWithdrawConfirmPopup;
+            SetTabs(header);
+        }
+
+        /// <summary>A tab header: the withdraw tab also asks the server for its pending requests.</summary>
+        private void OnTabTapped(object sender, EventArgs args)
+        {
+            string header = (string)((TappedEventArgs)args).Parameter;
+            if (header == "WITHDRAW")
+            {
+                OnRefreshWithdrawTab();
+            }
+            else
+            {
+                SetTabs(header);
+            }
+        }
+
+        private async void OnBackTapped(object sender, EventArgs args)
+        {
+            try
+            {
+                await Navigation.PopModalAsync();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-OnBackTapped " + ex.Message.ToString());
+            }
+        }
+
+        /// <summary>The deposit or withdraw notes; the tap's parameter names which.</summary>
+        private async void OnShowNoteTapped(object sender, EventArgs args)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PushAsync(new CashierDepositNotePopup((string)((TappedEventArgs)args).Parameter));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-OnShowNoteTapped " + ex.Message.ToString());
+            }
+        }
+
+        /// <summary>Refreshes what the withdraw tab takes from the server besides the form: the pending-request button.</summary>
+        private async Task GetPaymentgatewayNotes()
+        {
+            await CheckPendingWithdrawRequests();
+        }
+
+        /// <summary>Asks the server for the current balances; the dashboard shows them as they arrive.</summary>
+        private void BindDashBoardData()
+        {
+            try
+            {
+                App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("CREDITINFO\n");
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-BindDashBoardData " + ex.Message.ToString());
+            }
+        }
+
+        /// <summary>The latest transactions under the dashboard.</summary>
+        private async Task GetHistory()
+        {
+            try
+            {
+                listView.ItemsSource = await vm.ShowTransactionHistory();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-GetHistory " + ex.Message.ToString());
+            }
+        }
+
+        /// <summary>Places the withdrawal with the OTP the player received.</summary>
+        private async void OnSubmitWithdrawOtp(object sender, EventArgs args)
+        {
+            try
+            {
+                vm.IsShowLoadrPage = true;
+                if (vm.IsSelectedETHWallet)
+                {
+                    await vm.GetSubmitCashoutETH();
+                }
+                else
+                {
+                    await vm.GetSubmitCashoutSOL();
+                }
+            }
+            catch (Exception ex)
+            {
+                vm.IsShowLoadrPage = false;
+                ModCommon.TraceLog("Error Cashier-OnSubmitWithdrawOtp " + ex.Message.ToString());
+            }
+        }
+
+        private async void OnUploadKYCTapped(object sender, EventArgs args)
+        {
+            try
+            {
+                UploadKYCDocument objKYC = new UploadKYCDocument(vm);
+                objKYC.PopupClose += OnCloseKYCPopup;
+                await PopupNavigation.Instance.PushAsync(objKYC);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-OnUploadKYCTapped " + ex.Message.ToString());
+            }
+        }
+
         /// <summary>
         /// Switches the cashier to the tab named by Header; a header that matches no branch hides
         /// nothing and shows nothing. Each branch turns IsEnablePage off while it works and back on
@@ -131,7 +257,7 @@ namespace RalriBex.Views.Cashier
                     vm.IsEnablePage = false;
                     await HideAllTabs();
                     vm.TabTitle = "CHANGE EMAIL";
-                    vm.OldEmailId = App.objMainUserViewModel.UserEmailID;
+                    vm.OldEmailId = App.objMainUserViewModel.UserEmail;
                     ChangeEmail.Animate("SHOWTAB6", new Animation((d) => { ChangeEmail.IsVisible = true; }, 0, 1, null, null), 1, 1, Easing.Linear, null, null);
                     vm.IsEnablePage = true;
                 }
@@ -140,29 +266,6 @@ namespace RalriBex.Views.Cashier
             {
                 ModCommon.TraceLog("Error Cashier-SetTabs " + ex.Message.ToString());
             }
-        }
-
-        /// <summary>
-        /// Each panel's visibility is set to false from its animation callback, and the tab buttons
-        /// are dimmed to 0.2; the chosen tab's button is set back to 1 by the caller. The EMAIL tab
-        /// has no button here and the Profile hide uses the default length and rate.
-        /// </summary>
-        private async Task HideAllTabs()
-        {
-            DepositMoney.Animate("HIDETAB1", new Animation((d) => { DepositMoney.IsVisible = false; }, 1, 0, null, null), 2, 1, Easing.Linear, null, null);
-            WithdrawMoney.Animate("HIDETAB2", new Animation((d) => { WithdrawMoney.IsVisible = false; }, 1, 0, null, null), 2, 1, Easing.Linear, null, null);
-            AddBank.Animate("HIDETAB3", new Animation((d) => { AddBank.IsVisible = false; }, 1, 0, null, null), 2, 1, Easing.Linear, null, null);
-            History.Animate("HIDETAB4", new Animation((d) => { History.IsVisible = false; }, 1, 0, null, null), 2, 1, Easing.Linear, null, null);
-            Profile.Animate("HIDETAB5", new Animation((d) => { Profile.IsVisible = false; }, 1, 0, null, null));
-            ChangeEmail.Animate("HIDETAB6", new Animation((d) => { ChangeEmail.IsVisible = false; }, 1, 0, null, null), 2, 1, Easing.Linear, null, null);
-
-            this.DepositBox.Opacity = 0.2;
-            this.WithdrawBox.Opacity = 0.2;
-            this.AddBankBox.Opacity = 0.2;
-            this.HistoryBox.Opacity = 0.2;
-            this.DashboardBox.Opacity = 0.2;
-
-
         }
 
         #region Deposit Page
@@ -373,6 +476,8 @@ namespace RalriBex.Views.Cashier
                     if (vm.AvailableCredit < Convert.ToDouble(vm.WithdrawAmount))
                     {
                         vm.IsShowLoadrPage = false;
+                        vm.IsEnabledWithdrawtextbox = true;
+                        this.BtnWithdrawMoney.IsEnabled = true;
                         CustomToast.LongMessage("YOUR PLAYER CHIPS ARE LESS THAN WITHDRAW AMOUNT");
                         return;
                     }
@@ -392,6 +497,8 @@ namespace RalriBex.Views.Cashier
                     if (vm.AvailableCredit < Convert.ToDouble(vm.WithdrawAmount))
                     {
                         vm.IsShowLoadrPage = false;
+                        vm.IsEnabledWithdrawtextbox = true;
+                        this.BtnWithdrawMoney.IsEnabled = true;
                         CustomToast.LongMessage("YOUR PLAYER CHIPS ARE LESS THAN WITHDRAW AMOUNT");
                         return;
                     }
@@ -421,7 +528,19 @@ namespace RalriBex.Views.Cashier
 
         public async void ForWithdrawBank(object sender, EventArgs args)
         {
-
+            try
+            {
+                // The player's saved accounts are listed; the one picked fills the withdraw form.
+                await vm.GetWithdrawSavedBankList();
+                BankListForWithdrawPopup objBankList = new BankListForWithdrawPopup(vm.WithdrawSavedBankList);
+                objBankList.WithdrawBankMenuCommand += LoadWithdrawBankMenuSlide;
+                objBankList.DisableAcctNumFieldWithDraw += () => vm.IsEnabledWithdrawAcctNo = false;
+                await PopupNavigation.Instance.PushAsync(objBankList);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-ForWithdrawBank " + ex.Message.ToString());
+            }
         }
 
         /// <summary>
@@ -445,22 +564,6 @@ namespace RalriBex.Views.Cashier
         #endregion
 
         #region KycDocumentUpload
-        public async void LoadBankMenuSlide(object objAllBanks)
-        {
-            try
-            {
-                if (objAllBanks != null)
-                {
-
-                }
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier-LoadBankMenuSlide " + ex.Message.ToString());
-            }
-        }
-
-
         public async void OnTapSelectBank(object sender, EventArgs args)
         {
             try
@@ -597,16 +700,16 @@ namespace RalriBex.Views.Cashier
         }
         /// <summary>
         /// Returns false and shows a toast when the file is too large. The ratio is only formatted
-        /// once length is at least MaxLength, so it is always 1 or more. For example, a file of 3.5
-        /// × MaxLength gives 3.5 &gt; 3 and is rejected, while 2.9 × MaxLength passes. A formatting
-        /// failure is logged and the file is accepted.
+        /// once length is at least MaxLength (1 MB), so it is always 1 or more. For example, a file
+        /// of 2.5 MB gives 2.5 &gt; 2 and is rejected, while 1.9 MB passes. A formatting failure is
+        /// logged and the file is accepted.
         /// </summary>
         public bool GetFileSize(double legnth)
         {
             bool val = true;
             try
             {
-                if (legnth >= MaxLength && Convert.ToDouble(string.Format("{0:##.##}", legnth / MaxLength)) > 3)
+                if (legnth >= MaxLength && Convert.ToDouble(string.Format("{0:##.##}", legnth / MaxLength)) > 2)
                 {
                     val = false;
                     CustomToast.ShortMessage("Please Select Document less than 2 MB");

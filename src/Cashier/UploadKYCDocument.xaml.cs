@@ -8,11 +8,138 @@ using RalriBex.UtilityClasses;
 using RalriBex.LanguageHelpers;
 
 using RalriBex.NativeControls;
+using RalriBex.ViewModels.Cashier;
+using RalriBex.Views.CocossharpGameTable.POPUPPAGES;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.IO;
 
 namespace RalriBex.Views.Cashier
 {
     public partial class UploadKYCDocument : Rg.Plugins.Popup.Pages.PopupPage
     {
+        Grid MainGrid;
+        Label lblKycPopup;
+        Image ImgClosePopup;
+        Image KYCDocument1;
+        Image KYCDocument2;
+        NativeEntry lblPanNo;
+        NativeEntry lblAdharNo;
+        NativeEntry txt_FirstName;
+        NativeEntry txt_LastName;
+        Image SubmitButton;
+        Label LblSubmitButton;
+        Label KycNote1;
+        ActivityIndicator LoginPageLoder;
+
+        CashierViewModel vm;
+
+        /// <summary>Raised when the popup closes, sent or not.</summary>
+        public event PopupCloseDelegate PopupClose;
+
+        /// <summary>The KYC form of the cashier: its fields live in the cashier's view model.</summary>
+        public UploadKYCDocument(CashierViewModel vm)
+        {
+            this.vm = vm;
+            BindingContext = vm;
+            InitializeComponent();
+        }
+
+        private async void OnBtnClosePopup(object sender, EventArgs args)
+        {
+            await ClosePopup();
+        }
+
+        /// <summary>The PAN card photo.</summary>
+        private void OnImageClick(object sender, EventArgs args)
+        {
+            PickDocument(KYCDocument1, bytes => vm.KYCDocumentArray1 = bytes);
+        }
+
+        /// <summary>The Aadhar card photo.</summary>
+        private void OnKYCDocument2(object sender, EventArgs args)
+        {
+            PickDocument(KYCDocument2, bytes => vm.KYCDocumentArray2 = bytes);
+        }
+
+        private void OnDelete1Click(object sender, EventArgs args)
+        {
+            KYCDocument1.Source = "AddFiles";
+            vm.KYCDocumentArray1 = null;
+        }
+
+        private void OnDelete2Click(object sender, EventArgs args)
+        {
+            KYCDocument2.Source = "AddFiles";
+            vm.KYCDocumentArray2 = null;
+        }
+
+        private async void OnSubmitButton(object sender, EventArgs args)
+        {
+            try
+            {
+                if (await vm.SubmitKYCDocument())
+                {
+                    await ClosePopup();
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error UploadKYCDocument OnSubmitButton " + ex.Message);
+            }
+        }
+
+        /// <summary>Lets the player pick a photo; it is shown in the image and kept for the upload.</summary>
+        void PickDocument(Image document, Action<byte[]> keep)
+        {
+            try
+            {
+                new ImageCropper()
+                {
+                    AspectRatioX = 0,
+                    AspectRatioY = 0,
+                    Success = (imageFile) =>
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            try
+                            {
+                                keep(File.ReadAllBytes(imageFile));
+                                document.Source = ImageSource.FromFile(imageFile);
+                            }
+                            catch (Exception ex)
+                            {
+                                ModCommon.TraceLog("Error UploadKYCDocument PickDocument[INNER] " + ex.Message);
+                            }
+                        });
+                    }
+                }.Show(this, null);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error UploadKYCDocument PickDocument " + ex.Message);
+            }
+        }
+
+        async System.Threading.Tasks.Task ClosePopup()
+        {
+            try
+            {
+                if (System.Linq.Enumerable.Contains(PopupNavigation.Instance.PopupStack, this))
+                {
+                    await PopupNavigation.Instance.RemovePageAsync(this, true);
+                }
+                if (PopupClose != null)
+                {
+                    await PopupClose();
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error UploadKYCDocument ClosePopup " + ex.Message);
+            }
+        }
+
         /// <summary>
         /// Builds the popup in code: the content grid is disabled and the spinner shown while
         /// IsShowLoadrPage is true.
@@ -350,7 +477,7 @@ namespace RalriBex.Views.Cashier
             contentGrid.Children.Add(LoginPageLoder);
 
             MainGrid.Children.Add(contentGrid);
-            rootLayout.Children.Add(MainGrid);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(MainGrid);
             Content = rootLayout;
         }
     }
