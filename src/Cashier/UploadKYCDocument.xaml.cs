@@ -13,6 +13,8 @@ using RalriBex.Views.CocossharpGameTable.POPUPPAGES;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace RalriBex.Views.Cashier
 {
@@ -121,11 +123,11 @@ namespace RalriBex.Views.Cashier
             }
         }
 
-        async System.Threading.Tasks.Task ClosePopup()
+        async Task ClosePopup()
         {
             try
             {
-                if (System.Linq.Enumerable.Contains(PopupNavigation.Instance.PopupStack, this))
+                if (PopupNavigation.Instance.PopupStack.Contains(this))
                 {
                     await PopupNavigation.Instance.RemovePageAsync(this, true);
                 }
