@@ -128,6 +128,7 @@ namespace RalriBex.Tests
 
         static WithdrawConfirmPopup AskToWithdraw(CashierHomePage page, string amount)
         {
+            Assert.True(WaitUntil(() => Field<View>(page, "BtnWithdrawMoney").IsEnabled));
             Ui(() => Field<Entry>(page, "EntryWithdrawAmount").Text = amount);
             Touch(Field<SubmitImage>(page, "BtnWithdrawMoney"));
             Assert.True(WaitUntil(() => TopPopup is WithdrawConfirmPopup));
