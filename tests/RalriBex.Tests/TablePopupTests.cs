@@ -110,6 +110,26 @@ namespace RalriBex.Tests
         }
 
         [Fact]
+        public void A_tournament_tables_hand_history_asks_for_the_tournaments_hand()
+        {
+            using var app = new AppHarness();
+            app.Login();
+            var popup = Open(Ui(() => new PlayerHandHistory
+            {
+                objHandHistoryList = new ObservableCollection<object> { new HandHistoryItem { HandNumber = 7001, PlayerName = "Ace" } },
+                HandGameId = "1",
+                Blinds = "100/200",
+                IsTourney = true,
+                TourneyId = "301",
+                IsPageOpen = true
+            }));
+            Assert.True(WaitUntil(() => Field<Label>(popup, "lblHandNumber").Text == "Hand Id : 7001"));
+            Assert.Equal("Tour ID:301", Ui(() => Field<Label>(popup, "lblTourId").Text));
+            Assert.True(Ui(() => Field<Label>(popup, "lblTourId").IsVisible));
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyHandDetailsData") && r.Contains("\"TournamentId\":301"));
+        }
+
+        [Fact]
         public void A_hand_that_fails_to_load_says_so_and_removes_the_loader()
         {
             using var app = new AppHarness();
