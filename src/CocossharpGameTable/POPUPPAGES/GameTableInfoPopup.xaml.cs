@@ -13,7 +13,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         private Image ImgClosePopup, ImgFooterBG;
         private SubmitImage ImgConfirm;
         private bool disposed;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public GameTableInfoPopup(object tableRow)
         {

@@ -31,7 +31,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         /// <summary>
         /// Released once in Dispose(bool); the disposed flag stops a second release.
         /// </summary>
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public PlayerHandHistory()
         {

@@ -24,7 +24,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         /// fields, because it is reused each time the popup is shown.
         /// </summary>
         private readonly GameTablePopupViewModel vm = new GameTablePopupViewModel();
-        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public dynamic objEmoji, PlayerName, PlayerID, SeatNo;
         public string ProfileURL;
         public bool IsPageOpen;

@@ -26,7 +26,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         ProfileDataOnTable ObjProfileData;
         SetPlayerAvatarPopup ObjSetPlayerAvatarPopup;
         bool disposed;
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public ShowOwnProfileData()
         {
             try

@@ -104,7 +104,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 			return false;
 		}
 		#region Implement IDisposable
-		private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+		private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 		private bool disposed = false;
 
 		~TableExitPopup()

@@ -180,7 +180,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         #region IDisposable Support
         private bool disposed; // to detect redundant calls
 
-        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
         /// The finalizer calls the public Dispose, which runs Dispose(true) and so disposes the
