@@ -7,10 +7,11 @@ using RalriBex.Models;
 using RalriBex.UtilityClasses;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using TouchEffect;
 
 namespace RalriBex.Views.CommanPages
 {
+    public delegate void GpsDisallowClickEvent(string action);
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     
     public partial class GPSPopup : Rg.Plugins.Popup.Pages.PopupPage
@@ -113,16 +114,8 @@ namespace RalriBex.Views.CommanPages
 
         /// <summary>
         /// Same sit-out and notice as declining, so closing never leaves a seated player in play;
-        /// the overload below handles the close image's tap gesture.
+        /// it handles the close image's tap gesture.
         /// </summary>
-        void OnBtnClosePopup(TouchView sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
-        {
-            if (isPlayerSited)
-                OnGpsDisallowClicked.Invoke("SITOUT");
-            CustomToast.LongMessage("Need GPS Service To Play on this table");
-            PopupNavigation.Instance.PopAsync(true);
-        }
-
         void OnBtnClosePopup(object sender, EventArgs args)
         {
             if (isPlayerSited)

@@ -14,6 +14,8 @@ using TouchEffect.EventArgs;
 
 namespace RalriBex.Views.CommanPages
 {
+    public delegate void PopupCloseEvent();
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NotificationBaners : PopupPage
     {

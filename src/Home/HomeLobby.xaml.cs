@@ -1,7 +1,6 @@
 using RalriBex.Models;
 using RalriBex.UtilityClasses;
 using RalriBex.ViewModels.Lobby;
-using RalriBex.ViewModels.Profile;
 using RalriBex.Views.CommanPages;
 using RalriBex.Views.GlobalTournaments;
 using RalriBex.Views.Profile;
@@ -31,15 +30,14 @@ namespace RalriBex.Views.Home
         private string RewardsTitle = "Rewards";
         private int RewardsVersion = 0;
         private RewardDetails ObjRewardsData;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public HomeLobby()
         {
             BindingContext = vm;
             InitializeComponent();
             // Subscriptions are made once per page instance, keyed on the current App as sender.
-            // Each "LoadValuesAfterLogin" message re-runs the handler, so every message adds
-            // another DisplayAdminMessages handler and each admin message is then toasted once per
-            // handler added.
+            // Each "LoadValuesAfterLogin" message re-runs the handler; the DisplayAdminMessages
+            // handler is the one static method, attached once, so each admin message is toasted once.
             MessagingCenter.Subscribe<App>(Xamarin.Forms.Application.Current as App, "LoadValuesAfterLogin", sender =>
             {
                 try
@@ -58,10 +56,8 @@ namespace RalriBex.Views.Home
                         // The handler is attached only when the shared user view model exists at
                         // the time of the message; a model created later gets no handler from this
                         // page.
-                        App.objMainUserViewModel.DisplayAdminMessages += (obj) =>
-                        {
-                            DisplayAdminMSG(obj);
-                        };
+                        App.objMainUserViewModel.DisplayAdminMessages -= DisplayAdminMSG;
+                        App.objMainUserViewModel.DisplayAdminMessages += DisplayAdminMSG;
                     }
                 }
                 catch (Exception ex)
@@ -321,7 +317,7 @@ namespace RalriBex.Views.Home
             }
         }
 
-        private void DisplayAdminMSG(string obj)
+        private static void DisplayAdminMSG(string obj)
         {
             Device.BeginInvokeOnMainThread(() =>
             {

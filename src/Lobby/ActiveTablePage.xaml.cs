@@ -19,7 +19,7 @@ namespace RalriBex.Views.Lobby
         object TableData;
         bool IsTapped;
         bool disposed;
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public ActiveTablePage()
         {
@@ -193,8 +193,8 @@ namespace RalriBex.Views.Lobby
                 }
                 MessagingCenter.Send<App, string>((App)Application.Current, "CloseTableFromActiveList", TableID);
 
-                // vm.IsBusy set above is not cleared in this method.
                 ActiveTableList.IsEnabled = true;
+                vm.IsBusy = false;
 
                 vm.RemoveWatcherTourney(ObjData);
 

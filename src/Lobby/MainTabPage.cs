@@ -1,6 +1,7 @@
 using System;
 using RalriBex.UtilityClasses;
 using RalriBex.Views.CommanPages;
+using RalriBex.Views.Home;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
@@ -15,8 +16,22 @@ namespace RalriBex.Views.Lobby
         public MainTabPage()
         {
             var app = (App)Application.Current;
+            // A new main page (at start, after a logout) takes over the app-level messages of the one before.
+            ModCommon.UnsubscribeMessage();
+            Children.Add(new HomeLobby { Title = "Home" });
+            Children.Add(new NewGameLobby { Title = "Cash Games" });
+            Children.Add(new NewTourneyLobby { Title = "Tournaments" });
+            Children.Add(new ActiveTablePage { Title = "Active Tables" });
             MessagingCenter.Subscribe<App>(app, "AddGameLoadingPage", async sender => await ModCommon.ShowGamePageLoading());
             MessagingCenter.Subscribe<App>(app, "RemoveGameLoadingPage", async sender => await ModCommon.ClosePopupPage());
+            MessagingCenter.Subscribe<App>(app, "SETCASHGAMEPAGE", sender => CurrentPage = Children[1]);
+            MessagingCenter.Subscribe<App>(app, "SETTURNIESPAGE", sender => CurrentPage = Children[2]);
+            // A table closed from the active list is left on the server and no longer counts as open.
+            MessagingCenter.Subscribe<App, string>(app, "CloseTableFromActiveList", (sender, TableID) =>
+            {
+                App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("EXITTABLE\t" + TableID + "\n");
+                ModCommon.ActiveGameList.Remove(TableID);
+            });
         }
 
         protected override bool OnBackButtonPressed()

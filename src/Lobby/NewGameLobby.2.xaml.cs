@@ -12,7 +12,6 @@ using MR.Gestures;
 using DLToolkit.Forms.Controls;
 using RalriBex.ViewModels.Lobby;
 using Rg.Plugins.Popup.Contracts;
-using RalriBex.ViewModels.Profile;
 using RalriBex.Views.Profile;
 
 namespace RalriBex.Views.Lobby
@@ -30,13 +29,13 @@ namespace RalriBex.Views.Lobby
                     // sorted copy is bound. Only the list view is re-sorted; the grid keeps its
                     // own source.
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Blinds)).ToList();
                 }
                 else
                 {
                     isBlindsAscDscClicked = false;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Blinds)).ToList();
                 }
             }
             catch (Exception) { }

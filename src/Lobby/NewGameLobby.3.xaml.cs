@@ -526,7 +526,7 @@ namespace RalriBex.Views.Lobby {
             swipeDownIcon.SetBinding(VisualElement.IsVisibleProperty, "IsVisibleGestureAnimation");
             mainGrid.Children.Add(swipeDownIcon);
 
-            rootLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(mainGrid);
             this.Content = rootLayout;
         }
     }

@@ -9,7 +9,11 @@ namespace RalriBex.Views.Lobby {
     
     public partial class NewGameLobby : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class gj {
+        private sealed partial class GameTableGridItemTemplate {
+
+			internal object[] parentValues;
+
+			internal NewGameLobby root;
 
 			/// <summary>
 			/// Builds a fresh item view for one lobby row; every binding without an explicit source

@@ -38,7 +38,7 @@ namespace RalriBex.Views.Lobby
                             {
                                 if (status == Plugin.Permissions.Abstractions.PermissionStatus.Denied)
                                 {
-                                    await PopupNavigation.Instance.PushAsync(new CommanPages.GPSPopup(isGPSEnabled: true, isGPSPermission: false));
+                                    await PopupNavigation.Instance.PushAsync(new CommanPages.GPSPopup(iFromPermission: true, isPlayerSited: false));
                                 } else
                                 {
                                     var results = await Plugin.Permissions.CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Location);
@@ -51,7 +51,7 @@ namespace RalriBex.Views.Lobby
                         ///if app is having permission for gps than checking for device gps status
                         if (!isDeviceGPSIsEnable)
                         {
-                            await PopupNavigation.Instance.PushAsync(new CommanPages.GPSPopup(isGPSEnabled: false, isGPSPermission: false));
+                            await PopupNavigation.Instance.PushAsync(new CommanPages.GPSPopup(iFromPermission: false, isPlayerSited: false));
                             IsTapped = false;
                             return;
                         }
@@ -70,6 +70,7 @@ namespace RalriBex.Views.Lobby
                             ModCommon.MYLATITUDE = "0.0";
                             ModCommon.MYLONGITUDE = "0.0";
                             vm.IsBusy = false;
+                            IsTapped = false;
                             return;
                         }
                     }

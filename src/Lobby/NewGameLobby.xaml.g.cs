@@ -6,24 +6,13 @@ namespace RalriBex.Views.Lobby {
     using Xamarin.Forms.Xaml;
     
     
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Lobby\\NewGameLobby.xaml")]
-    [Xamarin.Forms.Xaml.XamlCompilationAttribute(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class NewGameLobby : Xamarin.Forms.ContentPage, System.IDisposable {
         
-        private global::Xamarin.Forms.ListView LobbyListView;
-        
-        private void InitializeComponent() {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(NewGameLobby));
-            LobbyListView = this.FindByName<global::Xamarin.Forms.ListView>("LobbyListView");
-        }
-        
-        private sealed class LobbyRowTemplate {
+        private sealed class GameTableListItemTemplate {
             
-            private readonly NewGameLobby page;
+            internal object[] parentValues;
             
-            internal LobbyRowTemplate(NewGameLobby page) {
-                this.page = page;
-            }
+            internal NewGameLobby root;
             
             internal object LoadDataTemplate() {
                 var cell = new global::RalriBex.NativeControls.RippleViewCell();
@@ -188,7 +177,7 @@ namespace RalriBex.Views.Lobby {
             
             private IValueConverter FindConverter(string key) {
                 object value;
-                if (page != null && page.Resources != null && page.Resources.TryGetValue(key, out value)) {
+                if (root != null && root.Resources != null && root.Resources.TryGetValue(key, out value)) {
                     return value as IValueConverter;
                 }
                 if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value)) {

@@ -7,7 +7,7 @@ namespace RalriBex.Views.Lobby
 {
     public partial class NewTourneyLobby
     {
-        private sealed partial class gs
+        private sealed partial class TourneyListItemTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -1,16 +1,206 @@
 using System;
+using System.Linq;
+using DLToolkit.Forms.Controls;
+using MR.Gestures;
+using RalriBex.Models;
+using RalriBex.NativeControls;
 using RalriBex.UtilityClasses;
+using RalriBex.ViewModels.Lobby;
+using RalriBex.Views.GlobalTournaments;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RalriBex.Views.Lobby
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewTourneyLobby : ContentPage, IDisposable
     {
+        private NewTourneyLobby ContentPageLobby;
+        private Grid MainGrid;
+        private Image BtnAllGames;
+        private Image BtnAllGames_Over;
+        private Image BtnTexas;
+        private Image BtnTexas_Over;
+        private Image BtnOmaha;
+        private Image BtnOmaha_Over;
+        private Image BtnFilter;
+        private ListView TourneyList1;
+        private FlowListView TourneyList2;
+        private ActivityIndicator ActPageLoder;
+        private BoxView FrameTourn;
+        private Image ImgNoDataFound;
+        private Menu.TourneyFilters TourneyFilterOption;
+        private Menu.MenuOption MenuOption;
+        private IPhone.IPhoneMenuOption IPhoneMenuOption;
+        private NativeLabel lblGeastureLable;
+        private Image IconSwipeDownGesture;
+
+        readonly TourneyLobbyViewModel vm = new TourneyLobbyViewModel();
+        bool disposed;
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
+
+        private sealed partial class TourneyListItemTemplate
+        {
+            internal object[] parentValues;
+        }
+
         public NewTourneyLobby()
         {
+            BindingContext = vm;
             InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            try
+            {
+                base.OnAppearing();
+                MenuOption_OnMenuClicked(false);
+                LoadTourneyList();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TourneyLobby-OnAppearing " + ex.Message);
+            }
+        }
+
+        public async void LoadTourneyList()
+        {
+            try
+            {
+                vm.IsBusy = true;
+                await vm.GetTourneyList();
+                SetDataToList();
+                vm.IsBusy = false;
+            }
+            catch (Exception ex)
+            {
+                vm.IsBusy = false;
+                ModCommon.TraceLog("Error TourneyLobby-LoadTourneyList " + ex.Message);
+            }
+        }
+
+        /// <summary>The list is bound to Items; the cards are given them while they are the view shown.</summary>
+        void SetDataToList()
+        {
+            TourneyList2.FlowItemsSource = TourneyList2.IsVisible ? vm.Items : null;
+            ImgNoDataFound.IsVisible = vm.Items.Count == 0;
+        }
+
+        void OnAllTab_Tapped(object sender, EventArgs e) => SetGameTab("AT");
+        void OnBtnTexasTab_Tapped(object sender, EventArgs e) => SetGameTab("TX");
+        void OnBtnOmahaTab_Tapped(object sender, EventArgs e) => SetGameTab("OH");
+
+        /// <summary>The chosen tab shows its "over" image, the others their plain one, and the list reloads.</summary>
+        void SetGameTab(string GameType)
+        {
+            BtnAllGames.Opacity = GameType == "AT" ? 0 : 1;
+            BtnAllGames_Over.Opacity = GameType == "AT" ? 1 : 0;
+            BtnTexas.Opacity = GameType == "TX" ? 0 : 1;
+            BtnTexas_Over.Opacity = GameType == "TX" ? 1 : 0;
+            BtnOmaha.Opacity = GameType == "OH" ? 0 : 1;
+            BtnOmaha_Over.Opacity = GameType == "OH" ? 1 : 0;
+            LobbyFilters.TourneyGameType = GameType;
+            LoadTourneyList();
+        }
+
+        void OnBtnTourneyFilter_Tapped(object sender, EventArgs e)
+        {
+            BtnFilter.Source = "GameLobbyBtnFilterOn";
+            TourneyFilterOption.IsVisible = true;
+            FrameTourn.IsVisible = true;
+            MenuOption.IsVisible = false;
+            IPhoneMenuOption.IsVisible = false;
+        }
+
+        void CloseFilter()
+        {
+            BtnFilter.Source = "GameLobbyBtnFilterOff";
+            TourneyFilterOption.IsVisible = false;
+            FrameTourn.IsVisible = false;
+        }
+
+        /// <summary>A background tap closes the open menu, or the filter panel, taking its choices.</summary>
+        void OnImageBGTap(object sender, EventArgs args)
+        {
+            try
+            {
+                MenuOption_OnMenuClicked(false);
+                if (TourneyFilterOption.IsVisible)
+                {
+                    CloseFilter();
+                    LobbyFilters.ApplyTourneyFilters();
+                    LoadTourneyList();
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TourneyLobby-OnImageBGTap " + ex.Message);
+            }
+        }
+
+        /// <summary>The panel's Reset has restored every tournament kind.</summary>
+        void ItemClicked_Reset(object sender, EventArgs e)
+        {
+            CloseFilter();
+            LoadTourneyList();
+        }
+
+        void Cell_Rotated(object sender, RotateEventArgs e)
+        {
+            if (TourneyFilterOption.IsVisible)
+                return;
+            TourneyList1.IsVisible = !TourneyList1.IsVisible;
+            TourneyList2.IsVisible = !TourneyList1.IsVisible;
+            SetDataToList();
+        }
+
+        async void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            try
+            {
+                var tournament = e.Item as TourneyListItem;
+                if (tournament != null && (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(TournamentGameDetails)))
+                    await Navigation.PushModalAsync(new TournamentGameDetails(tournament.TourID, true, tournament.Password));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TourneyLobby-Handle_ItemTapped " + ex.Message);
+            }
+        }
+
+        /// <summary>The top bar's menu icon opens or closes the side menu.</summary>
+        public void Menuoption()
+        {
+            MenuOption_OnMenuClicked(!(ModCommon.IsPlayMoneyUser ? IPhoneMenuOption.IsVisible : MenuOption.IsVisible));
+        }
+
+        void MenuOption_OnMenuClicked(bool IsClick)
+        {
+            if (ModCommon.IsPlayMoneyUser)
+                IPhoneMenuOption.IsVisible = IsClick;
+            else
+                MenuOption.IsVisible = IsClick;
+            FrameTourn.IsVisible = IsClick;
+        }
+
+        ~NewTourneyLobby()
+        {
+            Dispose();
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposed)
+                return;
+            if (disposing)
+                handle.Dispose();
+            disposed = true;
         }
 
         // Tourney Cell

@@ -8,6 +8,8 @@ using RalriBex.UtilityClasses;
 
 namespace RalriBex.Views.Lobby
 {
+    public delegate System.Threading.Tasks.Task ProtectedTableCommandDelegate(bool IsPasswordOK);
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PasswordProtectedPanel : Rg.Plugins.Popup.Pages.PopupPage
     {
@@ -62,9 +64,9 @@ namespace RalriBex.Views.Lobby
                     Password.IsPassword = false;
                 }
 
-                if (_Password != null)
+                if (Password.Text != null)
                 {
-                    Password.CursorPosition = _Password.Length + 1;
+                    Password.CursorPosition = Password.Text.Length;
                 }
             }
             catch (Exception ex)

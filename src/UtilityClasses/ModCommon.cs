@@ -77,6 +77,9 @@ namespace RalriBex.UtilityClasses
         /// <summary>The player's tournaments that have just started, offered by AutoPopupTournament.</summary>
         public static ObservableCollection<RunningTourneyItem> RunningTourneyList { get; } = new ObservableCollection<RunningTourneyItem>();
 
+        /// <summary>Hands the lobby row of a table to open (or switch to) to the game table, through its UpdateMultiTable event.</summary>
+        public static Views.Lobby.ObjInvokeGameTable ImplemultiTable { get; } = new Views.Lobby.ObjInvokeGameTable();
+
         /// <summary>True while a game-table page is showing.</summary>
         public static bool IsGameTableOpen { get; set; }
 
@@ -188,6 +191,7 @@ namespace RalriBex.UtilityClasses
             MessagingCenter.Unsubscribe<App>(app, "SetMenuOptionTabActive");
             MessagingCenter.Unsubscribe<App>(app, "ActiveTableList");
             MessagingCenter.Unsubscribe<App>(app, "ActiveTableListAndCount");
+            MessagingCenter.Unsubscribe<App, TournamentInfo>(app, "AddTourneyWatcherTables");
             MessagingCenter.Unsubscribe<App, string>(app, "RemoveTourneyWatcherTables");
             MessagingCenter.Unsubscribe<App, bool>(app, "ShowTableGameTable");
             MessagingCenter.Unsubscribe<App>(app, "AddGameLoadingPage");

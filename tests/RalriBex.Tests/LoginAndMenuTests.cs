@@ -75,6 +75,8 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
+            Assert.True(WaitUntil(() => TopPopup is NotificationBaners));
+            PhoneHost.Back();
 
             PhoneHost.Back();
             Assert.True(WaitUntil(() => TopPopup is CloseApplicationPopup));
