@@ -26,11 +26,11 @@ namespace RalriBex.Views.Lobby
             MessagingCenter.Subscribe<App>(app, "RemoveGameLoadingPage", async sender => await ModCommon.ClosePopupPage());
             MessagingCenter.Subscribe<App>(app, "SETCASHGAMEPAGE", sender => CurrentPage = Children[1]);
             MessagingCenter.Subscribe<App>(app, "SETTURNIESPAGE", sender => CurrentPage = Children[2]);
-            // A table closed from the active list is left on the server and no longer counts as open.
+            // A table closed from the active list is left on the server; a table open here leaves through its game table.
             MessagingCenter.Subscribe<App, string>(app, "CloseTableFromActiveList", (sender, TableID) =>
             {
-                App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("EXITTABLE\t" + TableID + "\n");
-                ModCommon.ActiveGameList.Remove(TableID);
+                if (!ModCommon.ActiveGameList.ContainsKey(TableID))
+                    App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("EXITTABLE\t" + TableID + "\n");
             });
         }
 

@@ -368,10 +368,9 @@ namespace RalriBex.Tests
 
             Tap(Field<Label>(page, "lblWatcherTab"));
             Assert.Same(vm.WatcherItems, Ui(() => list.FlowItemsSource));
-            Ui(() => ModCommon.ActiveGameList["101"] = null);
             Tap(Ui(() => ((ViewCell)list.TemplatedItems[0]).View.Descendants().OfType<BoxView>().First(b => b.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => TappedHandlers(t).Contains("OnCloseTable")))));
             Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t101"));
-            Assert.True(WaitUntil(() => vm.WatcherItems.Count == 0 && !vm.IsBusy && !ModCommon.ActiveGameList.ContainsKey("101")));
+            Assert.True(WaitUntil(() => vm.WatcherItems.Count == 0 && !vm.IsBusy));
 
             Ui(() => MessagingCenter.Send((App)Application.Current, "AddTourneyWatcherTables", new TournamentInfo { Tournamentid = 502, tableid = 3, TourName = "Omaha Sit & Go" }));
             Assert.Equal("Omaha Sit & Go", Ui(() => vm.WatcherItems.Single().DisplayTournamentName));
