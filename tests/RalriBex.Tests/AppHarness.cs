@@ -59,6 +59,9 @@ namespace RalriBex.Tests
             });
             Touch(Field<TouchEffect.TouchView>(page, "btnLogin"));
             WaitUntil(() => Application.Current.MainPage != page || Field<Label>(page, "lblError").IsVisible);
+            // The home lobby shows a real-money player the notifications after login; he closes them.
+            if (Ui(() => Application.Current.MainPage != page && !App.objMainUserViewModel.IsPlayMoneyUser) && WaitUntil(() => TopPopup is RalriBex.Views.CommanPages.NotificationBaners))
+                PhoneHost.Back();
         }
 
         public void Dispose()

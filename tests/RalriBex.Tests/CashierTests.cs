@@ -17,9 +17,6 @@ namespace RalriBex.Tests
         /// <summary>Opens the cashier as the top bar's balance does (HomeLobby.OnOpenCashierTapped).</summary>
         static CashierHomePage OpenCashier()
         {
-            // The home lobby shows real-money users the notifications after login; they close it first.
-            if (!Ui(() => App.objMainUserViewModel.IsPlayMoneyUser) && WaitUntil(() => TopPopup is NotificationBaners))
-                PhoneHost.Back();
             Ui(() => Application.Current.MainPage.Navigation.PushModalAsync(new CashierHomePage("DEPOSIT")));
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is CashierHomePage));
             return Ui(() => (CashierHomePage)Application.Current.MainPage.Navigation.ModalStack.Last());

@@ -31,14 +31,7 @@ namespace RalriBex.Tests
             LobbyFilters.ResetFilters();
             LobbyFilters.ResetTourneyFilters();
             ModCommon.ActiveGameList.Clear();
-        }
-
-        /// <summary>Logs in and closes the notifications popup the home lobby shows after login.</summary>
-        static void LogIn(AppHarness app)
-        {
-            app.Login();
-            Assert.True(WaitUntil(() => TopPopup is NotificationBaners));
-            PhoneHost.Back();
+            ModCommon.IsGameTableOpen = false;
         }
 
         static MainTabPage Main => Ui(() => (MainTabPage)Application.Current.MainPage);
@@ -74,11 +67,10 @@ namespace RalriBex.Tests
             using var app = new AppHarness();
             app.Login();
             var home = Ui(() => (HomeLobby)Main.CurrentPage);
-            Assert.True(WaitUntil(() => TopPopup is NotificationBaners));
+            Assert.Contains(typeof(NotificationBaners).FullName, PhoneHost.ShownOf("POPUP"));
             Assert.Equal(app.Server.BaseUrl + "/APP/mobile/topbanner-android.asp", Ui(() => ((UrlWebViewSource)Field<WebView>(home, "CV_TopAdvertiseBanner").Source).Url));
             Assert.Equal(app.Server.BaseUrl + "/APP/mobile/bottombanner-android.asp", Ui(() => ((UrlWebViewSource)Field<WebView>(home, "CV_BottomAdvertiseBanner").Source).Url));
             Assert.True(WaitUntil(() => Field<string>(home, "RewardsTitle") == "Weekly Rewards"));
-            PhoneHost.Back();
 
             TopBar(home, "OnGiftTap");
             Assert.True(WaitUntil(() => TopPopup is GiftPopup gift && Field<Label>(gift, "lblNotifiHeader").Text == "Weekly Rewards"));
@@ -115,7 +107,7 @@ namespace RalriBex.Tests
         public void The_cash_lobby_lists_the_server_tables_by_game_type_and_hides_full_or_empty_ones()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var lobby = CashLobby();
             Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetLobbyTables")));
 
@@ -145,7 +137,7 @@ namespace RalriBex.Tests
         public void The_cash_lobby_sorts_by_blinds_and_by_buy_in_both_ways()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var lobby = CashLobby();
 
             Tap(Tappable(lobby, "OnBlindAscDescTap"));
@@ -162,7 +154,7 @@ namespace RalriBex.Tests
         public void The_cash_lobby_switches_list_and_grid_and_has_a_filter_panel_and_an_icon_legend()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var lobby = CashLobby();
             var grid = Field<FlowListView>(lobby, "GameTableList2");
 
@@ -207,7 +199,8 @@ namespace RalriBex.Tests
 
             void Update(dynamic row) => Row = row;
 
-            public bool Opened(System.Func<object, bool> row) => WaitUntil(() => Row != null && row(Row) && Shown && !PopupNavigation.Instance.PopupStack.Any());
+            /// <summary>The row reached the game table and the loading popup closed; Shown tells whether the table page was asked for (only while none shows).</summary>
+            public bool Opened(System.Func<object, bool> row) => WaitUntil(() => Row != null && row(Row) && !PopupNavigation.Instance.PopupStack.Any());
 
             public void Reset() => Ui(() => { Row = null; Shown = false; });
 
@@ -228,28 +221,29 @@ namespace RalriBex.Tests
         public void A_table_opens_within_the_open_table_limit_under_the_loading_popup()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var lobby = CashLobby();
             using var spy = new GameTableSpy();
 
             TapTable(lobby, "Tokyo");
-            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 102));
+            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 102) && spy.Shown);
             Assert.Contains(typeof(LoadingPagePopup).FullName, PhoneHost.ShownOf("POPUP"));
 
             spy.Reset();
-            Ui(() => { foreach (var id in new[] { "102", "201", "202", "203" }) ModCommon.ActiveGameList[id] = null; });
+            Ui(() => { foreach (var id in new[] { "102", "201", "202", "203" }) ModCommon.ActiveGameList.TryAdd(id, null); });
             TapTable(lobby, "Sydney");
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("You can play 4 tables at a time!!!")));
             Assert.Null(spy.Row);
             TapTable(lobby, "Tokyo");
             Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 102));
+            Ui(() => { foreach (var id in ModCommon.ActiveGameList.Where(t => t.Value == null).Select(t => t.Key).ToList()) ModCommon.ActiveGameList.Remove(id); });
         }
 
         [Fact]
         public void A_password_protected_table_opens_with_the_right_password_only()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var lobby = CashLobby();
             using var spy = new GameTableSpy();
 
@@ -267,7 +261,7 @@ namespace RalriBex.Tests
 
             Ui(() => entry.Text = "open123");
             Touch(Field<TouchEffect.TouchView>(panel, "ImgOK"));
-            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 105));
+            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 105) && spy.Shown);
 
             spy.Reset();
             TapTable(lobby, "Oslo");
@@ -283,7 +277,7 @@ namespace RalriBex.Tests
         public void A_table_needing_the_location_asks_for_the_permission_and_for_the_location_service()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var lobby = CashLobby();
             var permissions = CrossPermissions.Current;
             try
@@ -318,7 +312,7 @@ namespace RalriBex.Tests
         public void The_tournament_lobby_lists_filters_switches_view_and_opens_the_details()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var lobby = Show<NewTourneyLobby>(2);
             var list = Field<ListView>(lobby, "TourneyList1");
             System.Func<string[], bool> listed = names => WaitUntil(() => Names(list.ItemsSource).SequenceEqual(names));
@@ -356,7 +350,7 @@ namespace RalriBex.Tests
         public void The_active_tables_page_opens_and_closes_tables_and_follows_the_watched_tournament_tables()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var page = Show<ActiveTablePage>(3);
             var vm = Field<GameLobbyViewModel>(page, "vm");
             var list = Field<FlowListView>(page, "ActiveTableList");
@@ -364,7 +358,7 @@ namespace RalriBex.Tests
             using var spy = new GameTableSpy();
 
             Ui(() => list.SendFlowItemTapped(list.FlowItemsSource[0]));
-            Assert.True(spy.Opened(row => ((GameLobbyViewModel.ActiveTableTabModel)row).tableid == 103));
+            Assert.True(spy.Opened(row => ((GameLobbyViewModel.ActiveTableTabModel)row).tableid == 103) && spy.Shown);
 
             Tap(Field<Label>(page, "lblWatcherTab"));
             Assert.Same(vm.WatcherItems, Ui(() => list.FlowItemsSource));
@@ -389,7 +383,7 @@ namespace RalriBex.Tests
         public void Each_lobby_page_opens_and_closes_its_side_menu_from_the_top_bar_and_the_background()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             for (int tab = 0; tab < 4; tab++)
             {
                 var page = Show<Page>(tab);
@@ -417,12 +411,12 @@ namespace RalriBex.Tests
         public void An_admin_message_shows_as_one_toast_after_logging_in_again()
         {
             using var app = new AppHarness();
-            LogIn(app);
+            app.Login();
             var popup = Ui(() => new SwitchAccountPopup("LOGOUT"));
             Ui(() => PopupNavigation.Instance.PushAsync(popup));
             Touch(Field<TouchEffect.TouchView>(popup, "ImgYes"));
             Assert.True(WaitUntil(() => Application.Current.MainPage is Views.LOGIN.LoginPage));
-            LogIn(app);
+            app.Login();
 
             app.Server.Push("ADMINMSG\tThe club closes at midnight");
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("The club closes at midnight")));

@@ -75,8 +75,6 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            Assert.True(WaitUntil(() => TopPopup is NotificationBaners));
-            PhoneHost.Back();
 
             PhoneHost.Back();
             Assert.True(WaitUntil(() => TopPopup is CloseApplicationPopup));

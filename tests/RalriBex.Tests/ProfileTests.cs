@@ -29,8 +29,6 @@ namespace RalriBex.Tests
         static ProfilePage OpenProfile(AppHarness app)
         {
             app.Login();
-            Assert.True(WaitUntil(() => TopPopup is Views.CommanPages.NotificationBaners));
-            PhoneHost.Back();
             var main = Ui(() => Application.Current.MainPage);
             var nickname = Ui(() => Descendants(main).OfType<Label>().FirstOrDefault(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => (t.CommandParameter as string) == "OnNickname_Tapped")));
             if (nickname != null)
