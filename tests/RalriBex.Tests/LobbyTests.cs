@@ -20,11 +20,13 @@ using PhoneHost = Phone.Phone;
 
 namespace RalriBex.Tests
 {
-    public class LobbyTests
+    public class LobbyTests : System.IDisposable
     {
-        public LobbyTests()
+        public LobbyTests() => Dispose();
+
+        /// <summary>The lobby filters and open tables are app-wide state; each test starts and ends as a fresh app.</summary>
+        public void Dispose()
         {
-            // The lobby filters are app-wide state; each test starts as a fresh app would.
             LobbyFilters.GameType = LobbyFilters.TourneyGameType = "AT";
             LobbyFilters.SetGameType();
             LobbyFilters.b_HideFullTbl = LobbyFilters.b_HideEmptyTbl = false;
