@@ -13,6 +13,10 @@ namespace RalriBex
         /// <summary>The logged-in user and the game socket, shared by every page.</summary>
         public static MainUserViewModel objMainUserViewModel;
 
+        /// <summary>The screen height in pixels and the density factor (height / DSF = device-independent units).</summary>
+        public static double DisplayScreenHeight => Device.Info.PixelScreenSize.Height;
+        public static double DSF => Device.Info.ScalingFactor;
+
         public App()
         {
             objMainUserViewModel = new MainUserViewModel();

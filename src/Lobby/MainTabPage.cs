@@ -17,6 +17,7 @@ namespace RalriBex.Views.Lobby
             var app = (App)Application.Current;
             MessagingCenter.Subscribe<App>(app, "AddGameLoadingPage", async sender => await ModCommon.ShowGamePageLoading());
             MessagingCenter.Subscribe<App>(app, "RemoveGameLoadingPage", async sender => await ModCommon.ClosePopupPage());
+            GameTables.GameTable.SubscribeMessages();
         }
 
         protected override bool OnBackButtonPressed()

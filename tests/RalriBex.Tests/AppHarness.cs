@@ -21,6 +21,10 @@ namespace RalriBex.Tests
             Environment.SetEnvironmentVariable("RALRIBEX_BASEURL", Server.BaseUrl);
             Environment.SetEnvironmentVariable("RALRIBEX_SOCKET", Server.SocketEndpoint);
             PhoneHost.Print = false;
+            // A new process reads its settings afresh and starts with no open tables.
+            Plugin.Settings.CrossSettings.Reload();
+            RalriBex.UtilityClasses.ModCommon.ActiveGameList.Clear();
+            RalriBex.UtilityClasses.ModCommon.IsGameTableOpen = false;
             PhoneHost.Boot(() => new App());
         }
 

@@ -105,13 +105,9 @@ namespace RalriBex.Views.GameTables.SubViews
                 PopupNavigation.Instance.PopAsync(true);
             }
         }
-        /// <summary>
-        /// The finalizer goes through the public Dispose, so it also suppresses further
-        /// finalization.
-        /// </summary>
         ~FoldCheckPopup()
         {
-            Dispose();
+            Dispose(false);
         }
         public void Dispose()
         {

@@ -1,0 +1,5 @@
+namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
+{
+    /// <summary>A table popup's or overlay's command for the game table: the command name, then its values.</summary>
+    public delegate void PopupCommandDelegate(params string[] command);
+}

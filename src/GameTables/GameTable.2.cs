@@ -1,0 +1,337 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using RalriBex.Models;
+using RalriBex.UtilityClasses;
+using RalriBex.Views.ActionButton;
+using RalriBex.Views.Chat;
+using RalriBex.Views.GameTables.SubViews;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace RalriBex.Views.GameTables
+{
+    /// <summary>
+    /// The game table of one open table (a lobby or active-tables row): the table and deal-card images, the
+    /// buttons, the overlays and the table chat, and the server's lines for this table. The open tables are kept
+    /// in ModCommon.ActiveGameList by table id; the one the player looks at is shown as a modal page.
+    /// </summary>
+    public partial class GameTable : ContentPage, IDisposable
+    {
+        /// <summary>The table the lobby handed on last: the one "ShowTableGameTable" shows.</summary>
+        static GameTable CurrentTable;
+
+        Grid MainGridLayout;
+        Image DealCards1, DealCards2, DealCards3, DealCards4, DealCards5, DealCards6, DealCards7, DealCards8, DealCards9, DealCards10;
+        Label lblTableName;
+        SubmitImage ImgChat, BtnFold;
+        CloseGameTableView ObjCloseGameTableView;
+        TournamentWinnerView ObjTournamentWinnerView;
+        TourneyAddOnRebuyView ObjTourneyAddOnRebuyView;
+        TourneyDealDetailsView ObjTourneyDealDetailsView;
+        ChatBox ObjChatBox;
+        ImageSource tableImage, tableDealCard;
+
+        /// <summary>True when the player may check on this turn: folding then asks first.</summary>
+        bool CanCheck;
+
+        /// <summary>The row the table was opened for.</summary>
+        public object TableData { get; }
+
+        /// <summary>The table id, "tournamentId-tableId" for a tournament table, as the socket lines carry it.</summary>
+        public string TableId { get; }
+
+        public ImageSource TableImage { get => tableImage; set { tableImage = value; OnPropertyChanged(); } }
+
+        /// <summary>The card back the deal cards show.</summary>
+        public ImageSource TableDealCard { get => tableDealCard; set { tableDealCard = value; OnPropertyChanged(); } }
+
+        public GameTable(object tableData, string tableId)
+        {
+            TableData = tableData;
+            TableId = tableId;
+            SetTableTheme();
+            BindingContext = this;
+            CreateTableLayout();
+            lblTableName.Text = RowValue(tableData, "TableName") ?? RowValue(tableData, "DisplayTableName");
+
+            ObjChatBox = new ChatBox();
+            ObjChatBox.ChatCommand += SendTableCommand;
+            ObjCloseGameTableView.PopupCommand += SendTableCommand;
+            ObjTourneyAddOnRebuyView.PopupCommand += SendTableCommand;
+            ObjTourneyDealDetailsView.PopupCommand += SendTableCommand;
+
+            App.objMainUserViewModel.ServerMessage += OnServerMessage;
+            App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("JOINTABLE\t" + TableId + "\n");
+        }
+
+        void CreateTableLayout()
+        {
+            var root = new Grid { RowSpacing = 0, ColumnSpacing = 0, BackgroundColor = Color.FromHex("#0B1A12") };
+            root.RowDefinitions.Add(new RowDefinition { Height = 50 });
+            root.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            root.RowDefinitions.Add(new RowDefinition { Height = 60 });
+
+            lblTableName = new Label { TextColor = Color.White, FontSize = 18, VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.StartAndExpand };
+            var topBar = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(10, 5), Children = { lblTableName } };
+            root.Children.Add(topBar, 0, 0);
+
+            var table = new Image { Aspect = Aspect.AspectFit };
+            table.SetBinding(Image.SourceProperty, nameof(TableImage));
+            root.Children.Add(table, 0, 1);
+            // The deal cards start centred over both rows of column 0, where DealCards puts them.
+            MainGridLayout = new Grid { RowSpacing = 0, ColumnSpacing = 0 };
+            MainGridLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            MainGridLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            root.Children.Add(MainGridLayout, 0, 1);
+
+            ImgChat = TableButton("Chat", OnChatClick);
+            BtnFold = TableButton("Fold", OnFoldClick);
+            BtnFold.IsEnabled = false;
+            var bottomBar = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(10, 5), Children = { ImgChat, BtnFold } };
+            root.Children.Add(bottomBar, 0, 2);
+
+            ObjCloseGameTableView = Overlay(root, new CloseGameTableView());
+            ObjTournamentWinnerView = Overlay(root, new TournamentWinnerView());
+            ObjTourneyAddOnRebuyView = Overlay(root, new TourneyAddOnRebuyView());
+            ObjTourneyDealDetailsView = Overlay(root, new TourneyDealDetailsView());
+            Content = root;
+        }
+
+        static SubmitImage TableButton(string text, Action<SubmitImage> onClick)
+        {
+            var button = new SubmitImage { RegularSource = "BtnBlank", LabelText = text, WidthRequest = 100, HeightRequest = 40, RegularScale = 1, PressedScale = 0.9 };
+            button.Completed += (sender, args) => onClick(button);
+            return button;
+        }
+
+        /// <summary>An overlay covers the whole table and stays hidden until the server's line for it.</summary>
+        static T Overlay<T>(Grid root, T view) where T : View
+        {
+            view.IsVisible = false;
+            root.Children.Add(view, 0, 0);
+            Grid.SetRowSpan(view, 3);
+            return view;
+        }
+
+        #region Buttons
+
+        async void OnChatClick(SubmitImage sender)
+        {
+            try
+            {
+                if (!ObjChatBox.IsPageOpen)
+                {
+                    ObjChatBox.IsPageOpen = true;
+                    await PopupNavigation.Instance.PushAsync(ObjChatBox);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnChatClick " + ex.Message);
+            }
+        }
+
+        async void OnFoldClick(SubmitImage sender)
+        {
+            try
+            {
+                if (CanCheck)
+                {
+                    var foldCheckPopup = new FoldCheckPopup();
+                    foldCheckPopup.PopupCommand += SendTableCommand;
+                    await PopupNavigation.Instance.PushAsync(foldCheckPopup);
+                }
+                else
+                {
+                    SendTableCommand("FOLD");
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnFoldClick " + ex.Message);
+            }
+        }
+
+        #endregion
+
+        #region Commands and server lines
+
+        /// <summary>
+        /// A popup's, overlay's or the chat's command becomes the socket line for this table: the command, the
+        /// table id, then the command's values ("SENDCHAT\t{tableId}\t{text}\n"). Leaving the table closes it.
+        /// </summary>
+        public void SendTableCommand(params string[] command)
+        {
+            try
+            {
+                App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Join("\t", new[] { command[0], TableId }.Concat(command.Skip(1))) + "\n");
+                if (command[0] == "FOLD")
+                    BtnFold.IsEnabled = false;
+                else if (command[0] == "EXITTABLE" || command[0] == "CLOSETABLE")
+                    CloseTable();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-SendTableCommand " + ex.Message);
+            }
+        }
+
+        /// <summary>The server's lines for this table (field 1 is the table id), and the lost connection.</summary>
+        void OnServerMessage(string[] fields)
+        {
+            try
+            {
+                if (fields[0] == "DISCONNECTED")
+                {
+                    ObjCloseGameTableView.IsVisible = true;
+                    return;
+                }
+                if (fields.Length < 2 || fields[1] != TableId)
+                    return;
+                switch (fields[0])
+                {
+                    case "DEAL":
+                        // The ten card images are made once and reused for every hand.
+                        if (DealCards1 == null)
+                            DealCards();
+                        break;
+                    case "TURN":
+                        CanCheck = fields[2] == "Y";
+                        BtnFold.IsEnabled = true;
+                        break;
+                    case "CHAT":
+                        ObjChatBox.ReceiveChat(new[] { fields[2], fields[3], fields[4] });
+                        break;
+                    case "DEALERCHAT":
+                        ObjChatBox.AddMessagesToChat(fields[2]);
+                        break;
+                    case "TOURNEYRESULT":
+                        ObjTournamentWinnerView.IsVisible = true;
+                        ObjTournamentWinnerView.AddMessage(fields[2], Convert.ToDouble(fields[3], CultureInfo.InvariantCulture), fields[4]);
+                        break;
+                    case "REBUYBREAK":
+                        ObjTourneyAddOnRebuyView.IsVisible = true;
+                        ObjTourneyAddOnRebuyView.LoadTourneyAddonRebuyInfo(JsonConvert.DeserializeObject<TournamentRebuyAddOnData>(fields[2]));
+                        break;
+                    case "ICMDEAL":
+                        ObjTourneyDealDetailsView.IsVisible = true;
+                        ObjTourneyDealDetailsView.ReadyToDeal = fields[5];
+                        ObjTourneyDealDetailsView.LoadTourneyDealInfo(fields[2], Convert.ToInt32(fields[3]), Convert.ToInt32(fields[4]));
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnServerMessage " + string.Join(" ", fields) + " " + ex.Message);
+            }
+        }
+
+        #endregion
+
+        #region Open, show, leave
+
+        /// <summary>The app messages of the lobby pages and the settings that reach the tables.</summary>
+        public static void SubscribeMessages()
+        {
+            var app = (App)Application.Current;
+            MessagingCenter.Subscribe<App, bool>(app, "ShowTableGameTable", async (sender, show) => await ShowTable());
+            MessagingCenter.Subscribe<App, string>(app, "CloseTableFromActiveList", (sender, tableId) =>
+            {
+                if (ModCommon.ActiveGameList.TryGetValue(tableId, out object table))
+                    ((GameTable)table).SendTableCommand("EXITTABLE");
+            });
+            MessagingCenter.Subscribe<App>(app, "ChangeTableTheme", sender =>
+            {
+                foreach (GameTable table in ModCommon.ActiveGameList.Values)
+                    table.SetTableTheme();
+            });
+        }
+
+        /// <summary>The row the lobby hands on: its table is joined unless it is open already, and becomes the current one.</summary>
+        public static void OpenTable(object tableData)
+        {
+            try
+            {
+                string tableId = RowValue(tableData, "tableid");
+                string tourId = RowValue(tableData, "Tournamentid");
+                if (!string.IsNullOrEmpty(tourId) && tourId != "0")
+                    tableId = tourId + "-" + tableId;
+                if (!ModCommon.ActiveGameList.ContainsKey(tableId))
+                    ModCommon.ActiveGameList.Add(tableId, new GameTable(tableData, tableId));
+                CurrentTable = (GameTable)ModCommon.ActiveGameList[tableId];
+                // A table already showing is switched to this one; otherwise the lobby asks to show it.
+                if (ModCommon.IsGameTableOpen)
+                    _ = ShowTable();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OpenTable " + ex.Message);
+            }
+        }
+
+        static async Task ShowTable()
+        {
+            try
+            {
+                var navigation = Application.Current.MainPage.Navigation;
+                var shown = navigation.ModalStack.LastOrDefault() as GameTable;
+                if (CurrentTable == null || shown == CurrentTable)
+                    return;
+                if (shown != null)
+                    await navigation.PopModalAsync(false);
+                ModCommon.IsGameTableOpen = true;
+                await navigation.PushModalAsync(CurrentTable, false);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-ShowTable " + ex.Message);
+            }
+        }
+
+        /// <summary>The back button goes to the lobby; the table stays open in the active list.</summary>
+        protected override bool OnBackButtonPressed()
+        {
+            ModCommon.IsGameTableOpen = false;
+            Navigation.PopModalAsync();
+            return true;
+        }
+
+        /// <summary>The table leaves the active list, and the lobby shows again if it was showing.</summary>
+        void CloseTable()
+        {
+            ModCommon.ActiveGameList.Remove(TableId);
+            if (CurrentTable == this)
+                CurrentTable = null;
+            var navigation = Application.Current.MainPage.Navigation;
+            if (navigation.ModalStack.LastOrDefault() == this)
+            {
+                ModCommon.IsGameTableOpen = false;
+                navigation.PopModalAsync(false);
+            }
+            Dispose();
+        }
+
+        void SetTableTheme()
+        {
+            TableImage = ImageSource.FromFile(SettingsImplementationChanges.TABLENAME + ".png");
+            TableDealCard = ImageSource.FromFile(SettingsImplementationChanges.BACKCARDNAME + ".png");
+        }
+
+        /// <summary>A value of the row as text, or null when the row has no such property.</summary>
+        static string RowValue(object row, string name)
+        {
+            return row.GetType().GetProperty(name)?.GetValue(row)?.ToString();
+        }
+
+        public void Dispose()
+        {
+            App.objMainUserViewModel.ServerMessage -= OnServerMessage;
+            ObjChatBox.Dispose();
+        }
+
+        #endregion
+    }
+}
