@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using RalriBex.Models;
 using RalriBex.UtilityClasses;
 using RalriBex.Views.ActionButton;
+using RalriBex.Views.Cashier;
 using RalriBex.Views.Chat;
 using RalriBex.Views.GameTables.SubViews;
 using Rg.Plugins.Popup.Services;
@@ -161,12 +162,22 @@ namespace RalriBex.Views.GameTables
 
         /// <summary>
         /// A popup's, overlay's or the chat's command becomes the socket line for this table: the command, the
-        /// table id, then the command's values ("SENDCHAT\t{tableId}\t{text}\n"). Leaving the table closes it.
+        /// table id, then the command's values ("SENDCHAT\t{tableId}\t{text}\n"). Leaving the table closes it;
+        /// "DEPOSIT" opens the cashier over the table.
         /// </summary>
         public void SendTableCommand(params string[] command)
         {
             try
             {
+                if (command[0] == "DEPOSIT")
+                {
+                    if (!(Navigation.ModalStack.LastOrDefault() is CashierHomePage))
+                    {
+                        App.objMainUserViewModel.isBackBtnVisible = true;
+                        Navigation.PushModalAsync(new CashierHomePage("DEPOSIT"));
+                    }
+                    return;
+                }
                 App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Join("\t", new[] { command[0], TableId }.Concat(command.Skip(1))) + "\n");
                 if (command[0] == "FOLD")
                     BtnFold.IsEnabled = false;
