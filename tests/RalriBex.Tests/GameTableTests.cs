@@ -64,6 +64,20 @@ namespace RalriBex.Tests
         }
 
         [Fact]
+        public void A_row_handed_on_while_a_table_shows_switches_the_shown_table()
+        {
+            using var app = new AppHarness();
+            app.Login();
+            var cash = OpenTable(new { tableid = 7, TableName = "T7" });
+
+            Ui(() => GameTable.OpenTable(new { tableid = 3, Tournamentid = 12, DisplayTableName = "Sunday Special" }));
+
+            Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable shown && shown != cash));
+            Assert.Single(Ui(() => Application.Current.MainPage.Navigation.ModalStack));
+            Assert.Equal(new[] { "7", "12-3" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
+        }
+
+        [Fact]
         public void A_theme_change_re_themes_the_open_tables()
         {
             using var app = new AppHarness();
