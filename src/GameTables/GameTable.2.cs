@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -8,6 +9,7 @@ using RalriBex.UtilityClasses;
 using RalriBex.Views.ActionButton;
 using RalriBex.Views.Cashier;
 using RalriBex.Views.Chat;
+using RalriBex.Views.CocossharpGameTable.POPUPPAGES;
 using RalriBex.Views.GameTables.SubViews;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -27,7 +29,8 @@ namespace RalriBex.Views.GameTables
         Grid MainGridLayout;
         Image DealCards1, DealCards2, DealCards3, DealCards4, DealCards5, DealCards6, DealCards7, DealCards8, DealCards9, DealCards10;
         Label lblTableName;
-        SubmitImage ImgChat, BtnFold;
+        StackLayout SeatsLayout;
+        SubmitImage ImgTableInfo, ImgHandHistory, ImgTourneyInfo, ImgExit, ImgChat, BtnFold;
         CloseGameTableView ObjCloseGameTableView;
         TournamentWinnerView ObjTournamentWinnerView;
         TourneyAddOnRebuyView ObjTourneyAddOnRebuyView;
@@ -38,11 +41,23 @@ namespace RalriBex.Views.GameTables
         /// <summary>True when the player may check on this turn: folding then asks first.</summary>
         bool CanCheck;
 
+        /// <summary>True from the deal until the player's hand ends (he folds, or the hand's result comes).</summary>
+        bool IsInGame;
+
+        /// <summary>The player's rank in the tournament, as the server last sent it ("Rank 4").</summary>
+        string MyRank = "";
+
+        /// <summary>The player's finished hands at this table, the last one first.</summary>
+        ObservableCollection<object> HandList = new ObservableCollection<object>();
+
         /// <summary>The row the table was opened for.</summary>
         public object TableData { get; }
 
         /// <summary>The table id, "tournamentId-tableId" for a tournament table, as the socket lines carry it.</summary>
         public string TableId { get; }
+
+        /// <summary>The tournament of a tournament table, else null.</summary>
+        public string TourneyId => TableId.Contains("-") ? TableId.Split('-')[0] : null;
 
         public ImageSource TableImage { get => tableImage; set { tableImage = value; OnPropertyChanged(); } }
 
@@ -76,7 +91,12 @@ namespace RalriBex.Views.GameTables
             root.RowDefinitions.Add(new RowDefinition { Height = 60 });
 
             lblTableName = new Label { TextColor = Color.White, FontSize = 18, VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.StartAndExpand };
-            var topBar = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(10, 5), Children = { lblTableName } };
+            ImgTableInfo = TableButton("Info", OnTableInfoClick);
+            ImgHandHistory = TableButton("Hands", OnHandHistoryClick);
+            ImgTourneyInfo = TableButton("Tourney", OnTourneyInfoClick);
+            ImgTourneyInfo.IsVisible = TourneyId != null;
+            ImgExit = TableButton("Exit", OnExitClick);
+            var topBar = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(10, 5), Children = { lblTableName, ImgTableInfo, ImgHandHistory, ImgTourneyInfo, ImgExit } };
             root.Children.Add(topBar, 0, 0);
 
             var table = new Image { Aspect = Aspect.AspectFit };
@@ -87,6 +107,9 @@ namespace RalriBex.Views.GameTables
             MainGridLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
             MainGridLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
             root.Children.Add(MainGridLayout, 0, 1);
+            // The seated players; a tap on one opens his profile.
+            SeatsLayout = new StackLayout { Orientation = StackOrientation.Horizontal, VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Center };
+            root.Children.Add(SeatsLayout, 0, 1);
 
             ImgChat = TableButton("Chat", OnChatClick);
             BtnFold = TableButton("Fold", OnFoldClick);
@@ -118,6 +141,89 @@ namespace RalriBex.Views.GameTables
         }
 
         #region Buttons
+
+        async void OnTableInfoClick(SubmitImage sender)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PushAsync(new GameTableInfoPopup(TableData));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnTableInfoClick " + ex.Message);
+            }
+        }
+
+        async void OnHandHistoryClick(SubmitImage sender)
+        {
+            try
+            {
+                var handHistory = new PlayerHandHistory
+                {
+                    objHandHistoryList = HandList,
+                    HandGameId = RowValue(TableData, "GameID"),
+                    Blinds = RowValue(TableData, "Blinds"),
+                    IsTourney = TourneyId != null,
+                    TourneyId = TourneyId,
+                    IsPageOpen = true
+                };
+                await PopupNavigation.Instance.PushAsync(handHistory);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnHandHistoryClick " + ex.Message);
+            }
+        }
+
+        async void OnTourneyInfoClick(SubmitImage sender)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PushAsync(new TourneyInfo { TourneyId = TourneyId, MyRank = MyRank, IsPageOpen = true });
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnTourneyInfoClick " + ex.Message);
+            }
+        }
+
+        async void OnExitClick(SubmitImage sender)
+        {
+            try
+            {
+                var exitPopup = new TableExitPopup { IsInGame = IsInGame, IsPageOpen = true };
+                exitPopup.PopupCommand += SendTableCommand;
+                await PopupNavigation.Instance.PushAsync(exitPopup);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnExitClick " + ex.Message);
+            }
+        }
+
+        /// <summary>One's own seat opens the own profile, another player's seat his profile; their emojis go out for that seat.</summary>
+        async void OnSeatTapped(string seatNo, string playerId, string playerName, string avatar)
+        {
+            try
+            {
+                if (playerId == App.objMainUserViewModel.UserId.ToString())
+                {
+                    var ownProfile = new ShowOwnProfileData { PlayerName = playerName, PlayerID = playerId, objEmoji = seatNo, IsPageOpen = true };
+                    ownProfile.PopupCommand += SendTableCommand;
+                    await PopupNavigation.Instance.PushAsync(ownProfile);
+                }
+                else
+                {
+                    var otherProfile = new ShowOtherProfileData { PlayerName = playerName, PlayerID = playerId, ProfileURL = avatar, SeatNo = seatNo, objEmoji = seatNo, IsPageOpen = true };
+                    otherProfile.PopupCommand += SendTableCommand;
+                    await PopupNavigation.Instance.PushAsync(otherProfile);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnSeatTapped " + ex.Message);
+            }
+        }
 
         async void OnChatClick(SubmitImage sender)
         {
@@ -180,7 +286,10 @@ namespace RalriBex.Views.GameTables
                 }
                 App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Join("\t", new[] { command[0], TableId }.Concat(command.Skip(1))) + "\n");
                 if (command[0] == "FOLD")
+                {
                     BtnFold.IsEnabled = false;
+                    IsInGame = false;
+                }
                 else if (command[0] == "EXITTABLE" || command[0] == "CLOSETABLE")
                     CloseTable();
             }
@@ -208,6 +317,17 @@ namespace RalriBex.Views.GameTables
                         // The ten card images are made once and reused for every hand.
                         if (DealCards1 == null)
                             DealCards();
+                        IsInGame = true;
+                        break;
+                    case "SEAT":
+                        ShowSeat(fields[2], fields[3], fields[4], fields[5]);
+                        break;
+                    case "HAND":
+                        IsInGame = false;
+                        HandList.Insert(0, JsonConvert.DeserializeObject<HandHistoryItem>(fields[2]));
+                        break;
+                    case "RANK":
+                        MyRank = fields[2];
                         break;
                     case "TURN":
                         CanCheck = fields[2] == "Y";
@@ -240,6 +360,31 @@ namespace RalriBex.Views.GameTables
             }
         }
 
+        /// <summary>A player takes the seat (an empty name leaves it); the seat shows his note colour, if any.</summary>
+        void ShowSeat(string seatNo, string playerId, string playerName, string avatar)
+        {
+            var seat = SeatsLayout.Children.FirstOrDefault(s => s.ClassId == seatNo);
+            if (seat != null)
+                SeatsLayout.Children.Remove(seat);
+            if (playerName == "")
+                return;
+            var label = new Label { ClassId = seatNo, Text = playerName, TextColor = Color.White, FontSize = 15, Margin = new Thickness(8, 4) };
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += (sender, args) => OnSeatTapped(seatNo, playerId, playerName, avatar);
+            label.GestureRecognizers.Add(tap);
+            SeatsLayout.Children.Add(label);
+            if (SettingsImplementationChanges.ObjPlayerNote.TryGetValue(playerId, out PlayerNoteDetails note))
+                SetSeatColor(seatNo, note.PlayerColorCode);
+        }
+
+        /// <summary>The seat's name in the player's note colour; white without one.</summary>
+        void SetSeatColor(string seatNo, string colorCode)
+        {
+            var seat = SeatsLayout.Children.OfType<Label>().FirstOrDefault(s => s.ClassId == seatNo);
+            if (seat != null)
+                seat.TextColor = string.IsNullOrEmpty(colorCode) ? Color.White : Color.FromHex(colorCode);
+        }
+
         #endregion
 
         #region Open, show, leave
@@ -259,6 +404,8 @@ namespace RalriBex.Views.GameTables
                 foreach (GameTable table in ModCommon.ActiveGameList.Values)
                     table.SetTableTheme();
             });
+            // A note made in a player's profile recolours his seat: { seatNo, colour, userId }.
+            MessagingCenter.Subscribe<App, string[]>(app, "SetPlayerNoteColor", (sender, note) => CurrentTable?.SetSeatColor(note[0], note[1]));
         }
 
         /// <summary>The row the lobby hands on: its table is joined unless it is open already, and becomes the current one.</summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using RalriBex.Models;
 using RalriBex.NativeControls;
@@ -7,6 +8,7 @@ using RalriBex.ViewModels.Chat;
 using RalriBex.Views.ActionButton;
 using RalriBex.Views.Cashier;
 using RalriBex.Views.Chat;
+using RalriBex.Views.CocossharpGameTable.POPUPPAGES;
 using RalriBex.Views.GameTables;
 using RalriBex.Views.GameTables.SubViews;
 using Xamarin.Forms;
@@ -27,7 +29,7 @@ namespace RalriBex.Tests
             return Ui(() => (GameTable)Application.Current.MainPage.Navigation.ModalStack.Last());
         }
 
-        static GameTable OpenTourneyTable() => OpenTable(new { tableid = 3, Tournamentid = 12, DisplayTableName = "Sunday Special", IsTable = false });
+        static GameTable OpenTourneyTable() => OpenTable(new { tableid = 3, Tournamentid = 301, DisplayTableName = "Sunday Special", IsTable = false });
 
         static bool NoModal() => !Application.Current.MainPage.Navigation.ModalStack.Any();
 
@@ -54,12 +56,12 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(NoModal));
             Assert.False(Ui(() => ModCommon.IsGameTableOpen));
             OpenTourneyTable();
-            Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t12-3"));
+            Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t301-3"));
             PhoneHost.Back();
 
             Ui(() => MessagingCenter.Send((App)Application.Current, "CloseTableFromActiveList", "7"));
             Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t7"));
-            Assert.Equal(new[] { "12-3" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
+            Assert.Equal(new[] { "301-3" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
             Assert.Empty(PhoneHost.Errors);
         }
 
@@ -70,11 +72,94 @@ namespace RalriBex.Tests
             app.Login();
             var cash = OpenTable(new { tableid = 7, TableName = "T7" });
 
-            Ui(() => GameTable.OpenTable(new { tableid = 3, Tournamentid = 12, DisplayTableName = "Sunday Special" }));
+            Ui(() => GameTable.OpenTable(new { tableid = 3, Tournamentid = 301, DisplayTableName = "Sunday Special" }));
 
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable shown && shown != cash));
             Assert.Single(Ui(() => Application.Current.MainPage.Navigation.ModalStack));
-            Assert.Equal(new[] { "7", "12-3" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
+            Assert.Equal(new[] { "7", "301-3" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
+        }
+
+        static Label Seat(GameTable table, string name) => Ui(() => Field<StackLayout>(table, "SeatsLayout").Children.OfType<Label>().Single(l => l.Text == name));
+
+        [Fact]
+        public void The_table_opens_its_info_hand_history_player_profiles_and_exit_and_sends_their_commands()
+        {
+            using var app = new AppHarness();
+            app.Login();
+            var row = new { tableid = 7, TableName = "Texas Hold'em 7", GameID = 1, Blinds = "10/20" };
+            var table = OpenTable(row);
+            Assert.False(Ui(() => Field<SubmitImage>(table, "ImgTourneyInfo").IsVisible));
+
+            Touch(Field<SubmitImage>(table, "ImgTableInfo"));
+            Assert.True(WaitUntil(() => TopPopup is GameTableInfoPopup));
+            Assert.Same(row, Ui(() => TopPopup.BindingContext));
+            PhoneHost.Back();
+            Assert.True(WaitUntil(() => TopPopup == null));
+
+            // The fold ends the player's hand; the server's hand result goes into the hand history.
+            var fold = Field<SubmitImage>(table, "BtnFold");
+            Assert.True(WaitUntil(() => fold.IsEnabled));
+            app.Server.Push("TURN\t7\tN");
+            Assert.True(WaitUntil(() => !Field<bool>(table, "CanCheck")));
+            Touch(fold);
+            Assert.True(app.Server.WaitFor(r => r == "FOLD\t7"));
+            Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
+            Touch(Field<SubmitImage>(table, "ImgHandHistory"));
+            Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory history && Field<Label>(history, "lblHandNumber").Text == "Hand Id : 5002"));
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetHandDetailsData") && r.Contains("\"HandId\":5002") && r.Contains("\"GameId\":1"));
+            PhoneHost.Back();
+            Assert.True(WaitUntil(() => TopPopup == null));
+
+            app.Server.Push("SEAT\t7\t3\t208\tShark\tavatar6");
+            Assert.True(WaitUntil(() => Field<StackLayout>(table, "SeatsLayout").Children.Count == 3));
+            Tap(Seat(table, "Shark"));
+            Assert.True(WaitUntil(() => TopPopup is ShowOtherProfileData));
+            Tap(Field<Image>(TopPopup, "Tick3"));
+            Tap(Field<Image>(TopPopup, "ImgClosePopup"));
+            Assert.True(WaitUntil(() => TopPopup == null));
+            Assert.Equal(Color.FromHex("#00abe1"), Ui(() => Seat(table, "Shark").TextColor));
+            Tap(Seat(table, "Shark"));
+            Assert.True(WaitUntil(() => TopPopup is ShowOtherProfileData));
+            var emojis = Field<DLToolkit.Forms.Controls.FlowListView>(TopPopup, "EmojiItemList");
+            Ui(() => emojis.SendFlowItemTapped(emojis.FlowItemsSource[1]));
+            Assert.True(app.Server.WaitFor(r => r == "EMOJI\t7\t3\tEmoji2\t"));
+            Assert.True(WaitUntil(() => TopPopup == null));
+
+            Tap(Seat(table, "Ace"));
+            Assert.True(WaitUntil(() => TopPopup is ShowOwnProfileData));
+            PhoneHost.Back();
+            Assert.True(WaitUntil(() => TopPopup == null));
+
+            Touch(Field<SubmitImage>(table, "ImgExit"));
+            Assert.True(WaitUntil(() => TopPopup is TableExitPopup));
+            Assert.Equal("Are you sure want to leave the table.", Ui(() => Field<Label>(TopPopup, "TableExitMessage").Text));
+            Touch(Field<SubmitImage>(TopPopup, "ImgExit"));
+            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t7"));
+            Assert.True(WaitUntil(() => NoModal() && TopPopup == null));
+            Assert.Empty(Ui(() => ModCommon.ActiveGameList));
+        }
+
+        [Fact]
+        public void A_tournament_table_shows_its_tournament_info_with_the_rank_and_its_hands_by_tournament()
+        {
+            using var app = new AppHarness();
+            app.Login();
+            var table = OpenTourneyTable();
+            Assert.True(WaitUntil(() => Field<string>(table, "MyRank") == "Rank 4"));
+
+            Touch(Field<SubmitImage>(table, "ImgTourneyInfo"));
+            Assert.True(WaitUntil(() => TopPopup is TourneyInfo info && Field<ListView>(info, "TourneyInfoList").ItemsSource != null));
+            var rows = Ui(() => Field<ListView>(TopPopup, "TourneyInfoList").ItemsSource.Cast<TourneyListClass>().ToDictionary(r => r.HeaderName, r => r.Value));
+            Assert.Equal("301", rows["Tournament ID : "]);
+            Assert.Equal("4", rows["My Position : "]);
+            PhoneHost.Back();
+            Assert.True(WaitUntil(() => TopPopup == null));
+
+            app.Server.Push("HAND\t301-3\t{\"HandNumber\":7001,\"PlayerName\":\"Ace\"}");
+            Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
+            Touch(Field<SubmitImage>(table, "ImgHandHistory"));
+            Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory history && Field<Label>(history, "lblHandNumber").Text == "Hand Id : 7001"));
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyHandDetailsData") && r.Contains("\"TournamentId\":301"));
         }
 
         [Fact]
@@ -156,14 +241,14 @@ namespace RalriBex.Tests
             var message = Field<Label>(notice, "lblMessage");
             string Text() => message.FormattedText == null ? null : string.Concat(message.FormattedText.Spans.Select(s => s.Text));
 
-            app.Server.Push("TOURNEYRESULT\t12-3\tSunday Special\t150.5\t2nd");
+            app.Server.Push("TOURNEYRESULT\t301-3\tSunday Special\t150.5\t2nd");
             Assert.True(WaitUntil(() => notice.IsVisible && message.FormattedText != null));
             Assert.Equal("Dear player@ralribex.test,", Ui(() => Field<Label>(notice, "lblMessageHeader").Text));
             Assert.Equal("Thank you for playing the Sunday Special Tournament.\n\nYou placed 2nd in the tournament and won 150.5 which has been deposited in your account.", Ui(Text));
             Touch(Field<SubmitImage>(notice, "ImgOk"));
             Assert.True(WaitUntil(() => !notice.IsVisible && !notice.AnimationIsRunning("HIDETOURNEYWINNERVIEW")));
 
-            app.Server.Push("TOURNEYRESULT\t12-3\tSunday Special\t0\t9th");
+            app.Server.Push("TOURNEYRESULT\t301-3\tSunday Special\t0\t9th");
             Assert.True(WaitUntil(() => notice.IsVisible && Text().EndsWith("We wish you better luck next time.")));
             Assert.Contains("You placed 9th in the tournament.", Ui(Text));
         }
@@ -175,20 +260,20 @@ namespace RalriBex.Tests
             app.Login();
             var table = OpenTourneyTable();
             var panel = Field<TourneyAddOnRebuyView>(table, "ObjTourneyAddOnRebuyView");
-            const string rebuy = "REBUYBREAK\t12-3\t{\"HeaderText\":\"Rebuy\",\"TotalTime\":\"30\",\"EligibleBalance\":\"2500.5\",\"RubuyCost\":\"10\",\"ChipsToAdded\":\"1500\",\"TotalRebuys\":\"1\",\"IsDeactivateRebuy\":false}";
+            const string rebuy = "REBUYBREAK\t301-3\t{\"HeaderText\":\"Rebuy\",\"TotalTime\":\"30\",\"EligibleBalance\":\"2500.5\",\"RubuyCost\":\"10\",\"ChipsToAdded\":\"1500\",\"TotalRebuys\":\"1\",\"IsDeactivateRebuy\":false}";
 
             app.Server.Push(rebuy);
             Assert.True(WaitUntil(() => panel.IsVisible && panel.IsVisibleRebuy));
             Assert.Equal("1500", Ui(() => Field<Label>(panel, "lblChipsToAddValue").Text));
             Touch(Field<SubmitImage>(panel, "ImgRebuy1"));
-            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK1\t12-3"));
+            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK1\t301-3"));
             Assert.True(WaitUntil(() => !panel.IsVisible));
             app.Server.Push(rebuy);
             Assert.True(WaitUntil(() => panel.IsVisible));
             Touch(Field<SubmitImage>(panel, "ImgRebuy2"));
-            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK2\t12-3"));
+            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK2\t301-3"));
 
-            app.Server.Push("REBUYBREAK\t12-3\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"5000\"}");
+            app.Server.Push("REBUYBREAK\t301-3\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"5000\"}");
             Assert.True(WaitUntil(() => panel.IsVisible && panel.IsVisibleAddOn));
             Assert.Equal("Do you want to buy add on 3000 chips for 5000?", Ui(() => Field<Label>(panel, "lblMessage").Text));
             Touch(Field<SubmitImage>(panel, "ImgAddOn"));
@@ -198,11 +283,11 @@ namespace RalriBex.Tests
             Assert.True(Ui(() => panel.IsVisible));
             PhoneHost.Back();
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() == table));
-            app.Server.Push("REBUYBREAK\t12-3\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"100\"}");
+            app.Server.Push("REBUYBREAK\t301-3\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"100\"}");
             Assert.True(WaitUntil(() => Field<Label>(panel, "lblMessage").Text.EndsWith("for 100?")));
             Touch(Field<SubmitImage>(panel, "ImgAddOn"));
-            Assert.True(app.Server.WaitFor(r => r == "ADDON\t12-3"));
-            Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("ADDON") && r != "ADDON\t12-3");
+            Assert.True(app.Server.WaitFor(r => r == "ADDON\t301-3"));
+            Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("ADDON") && r != "ADDON\t301-3");
 
             app.Server.Push(rebuy.Replace("\"30\"", "\"2\""));
             Assert.True(WaitUntil(() => panel.IsVisible));
@@ -218,7 +303,7 @@ namespace RalriBex.Tests
             var table = OpenTourneyTable();
             var deal = Field<TourneyDealDetailsView>(table, "ObjTourneyDealDetailsView");
             var list = Field<ListView>(deal, "TourneyDealPlayerList");
-            const string offer = "ICMDEAL\t12-3\t1]rival@ralribex.test-700|2]player@ralribex.test-500\t30\t5\t1";
+            const string offer = "ICMDEAL\t301-3\t1]rival@ralribex.test-700|2]player@ralribex.test-500\t30\t5\t1";
 
             app.Server.Push(offer);
             Assert.True(WaitUntil(() => deal.IsVisible && list.ItemsSource != null && list.ItemsSource.Cast<DealDataClass>().Count() == 2));
@@ -229,13 +314,13 @@ namespace RalriBex.Tests
             Assert.Equal("Ready to deal : 1", Ui(() => Field<Label>(deal, "lblReadyToDeal").Text));
             Assert.Equal("25 sec", Ui(() => deal.TimerCount));
             Touch(Field<SubmitImage>(deal, "ImgAccept"));
-            Assert.True(app.Server.WaitFor(r => r == "ICMACCEPT\t12-3"));
+            Assert.True(app.Server.WaitFor(r => r == "ICMACCEPT\t301-3"));
             Assert.True(WaitUntil(() => !deal.IsVisible));
 
             app.Server.Push(offer);
             Assert.True(WaitUntil(() => deal.IsVisible));
             Touch(Field<SubmitImage>(deal, "ImgReject"));
-            Assert.True(app.Server.WaitFor(r => r == "ICMDECLINED\t12-3"));
+            Assert.True(app.Server.WaitFor(r => r == "ICMDECLINED\t301-3"));
 
             app.Server.Push(offer.Replace("\t30\t5\t", "\t3\t1\t"));
             Assert.True(WaitUntil(() => deal.IsVisible));
