@@ -22,7 +22,7 @@ namespace RalriBex.Views.Chat
 		public event ChatCommandDelegate ChatCommand;
 		public event ChatAddDelegate ChatMsgUpdate;
 		private string outgoingText=string.Empty;
-		System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+		System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 		public ChatBox()
 		{
 			vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;

@@ -17,7 +17,7 @@ namespace RalriBex.Views.GameTables.SubViews
         public event PopupCommandDelegate PopupCommand;
         bool disposed = false;
         public object ObjFormdata;
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public FoldCheckPopup()
         {
