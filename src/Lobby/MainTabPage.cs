@@ -32,6 +32,7 @@ namespace RalriBex.Views.Lobby
                 if (!ModCommon.ActiveGameList.ContainsKey(TableID))
                     App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("EXITTABLE\t" + TableID + "\n");
             });
+            GameTables.GameTable.SubscribeMessages();
         }
 
         protected override bool OnBackButtonPressed()
