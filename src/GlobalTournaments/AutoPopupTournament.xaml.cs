@@ -125,16 +125,15 @@ namespace RalriBex.Views.GlobalTournaments
         {
             try
             {
-                // The check uses >=, so with 2 open tables and a limit of 4, joining 2 more is
-                // refused; the total after joining must stay below the limit.
-                if (ModCommon.ActiveGameList.Count + tableCount >= ModCommon.MaxTableOpenCount)
+                // The total after joining may reach the limit but not pass it.
+                if (ModCommon.ActiveGameList.Count + tableCount > ModCommon.MaxTableOpenCount)
                     return false;
                 else
                     return true;
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog(string.Format("GameTable - SetTableLimit", ex.Message, ex.StackTrace));
+                ModCommon.TraceLog(string.Format("GameTable - SetTableLimit {0} {1}", ex.Message, ex.StackTrace));
             }
             // Returning true here means a failure while reading the counts lets the join go ahead
             // instead of blocking it.

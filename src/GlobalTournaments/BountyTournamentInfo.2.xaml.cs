@@ -11,6 +11,11 @@ namespace RalriBex.Views.GlobalTournaments
 {
     public partial class BountyTournamentInfo : PopupPage
     {
+        private Label LblBountyInfo, LblBountyType, LblBountyTypeTxt, LblBountyFees, LblBountyFeesTxt, LblBountyPlayer, LblBountyPlayerTxt,
+            LblBountyPool, LblBountyPoolTxt, LblBountyDescription, LblBountyDescriptionTxt;
+        private Image ImgClosePopup, ImgFooterBG;
+        private SubmitImage lblOK;
+
         /// <summary>
         /// Builds the bounty popup in code; player and pool share row 2 and start hidden.
         /// </summary>
@@ -252,7 +257,7 @@ namespace RalriBex.Views.GlobalTournaments
             layoutGrid.Children.Add(popupGrid);
 
             var relativeLayout = new RelativeLayout();
-            relativeLayout.Children.Add(layoutGrid);
+            ((System.Collections.Generic.ICollection<View>)relativeLayout.Children).Add(layoutGrid);
 
             Content = new ScrollView { Content = relativeLayout };
 

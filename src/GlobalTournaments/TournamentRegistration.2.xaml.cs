@@ -10,6 +10,12 @@ namespace RalriBex.Views.GlobalTournaments {
     using Xamarin.Forms.Xaml;
 
     public partial class TournamentRegistration : PopupPage {
+        private Label TournamentFeesLbl, lblTbuyIn, lblTAvailable, LblPayCash, LblTournyChips, LblVIPPoints, LblUseTickets, LblTicketName, LblAvailableTicket;
+        private Image ImgClosePopup, PopupBG, PayCashBtn1, PayCashBtn2, TourneyChipsBtn1, TourneyChipsBtn2, VIPPointsBtn1, VIPPointsBtn2,
+            UseTicketsBtn1, UseTicketsBtn2, IconSort;
+        private BoxView PicketBtn, Bx_Note;
+        private Picker TicketPicker;
+        private SubmitImage BtnDeposit, BtnCancel, BtnOk;
 
         /// <summary>
         /// Builds the popup in code; the pairs of radio images at opacity 1 and 0 in each row are
@@ -338,7 +344,7 @@ namespace RalriBex.Views.GlobalTournaments {
             outerGrid.Children.Add(innerGrid);
 
             var mainLayout = new RelativeLayout();
-            mainLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
             Content = mainLayout;
         }
     }

@@ -386,7 +386,7 @@ namespace RalriBex.Views.GlobalTournaments
                             ClosePopup();
                         }
                     }
-                    else if ((string.IsNullOrEmpty(tvm.TicketName) && TournamentType == "TK") || tvm.TicketName== "Select Ticket" || tvm.TicketName == "No Ticket Found")
+                    else if ((string.IsNullOrEmpty(tvm.TicketName) || tvm.TicketName== "Select Ticket" || tvm.TicketName == "No Ticket Found") && TournamentType == "TK")
                     {
                         CustomToast.ShortMessage("You don't have any ticket for this tournament");
                     }
