@@ -35,7 +35,8 @@ namespace Rg.Plugins.Popup.Services
             var args = new PopupNavigationEventArgs(page, animate);
             Pushing?.Invoke(this, args);
 
-            page.Parent = Application.Current;
+            // As the library does on the phone: the popup hangs under the main page, so its Navigation reaches the app's.
+            page.Parent = Application.Current.MainPage;
             _stack.Add(page);
             var animation = animate ? page.Animation : null;
             if (animation != null)
@@ -73,7 +74,11 @@ namespace Rg.Plugins.Popup.Services
 
             var animation = animate ? page.Animation : null;
             if (animation != null)
+            {
+                // The phone animates the popup out over some frames: work already queued on the main thread runs first.
+                await Task.Yield();
                 await animation.Disappearing(page.Content, page);
+            }
             _stack.Remove(page);
             ((IPageController)page).SendDisappearing();
             if (animation != null)
