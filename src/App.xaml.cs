@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.Reflection;
+using Plugin.Multilingual;
+using RalriBex.UtilityClasses;
 using RalriBex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -13,9 +16,19 @@ namespace RalriBex
         /// <summary>The logged-in user and the game socket, shared by every page.</summary>
         public static MainUserViewModel objMainUserViewModel;
 
+        /// <summary>The screen as the platform reports it: size in pixels, density, pixels per point, status bar height.</summary>
+        public static double DisplayScreenHeight => Device.Info.PixelScreenSize.Height;
+        public static double DisplayScreenWidth => Device.Info.PixelScreenSize.Width;
+        public static double DSF => Device.Info.ScalingFactor;
+        public static double DisplayScaleX => Device.Info.PixelScreenSize.Width / Device.Info.ScaledScreenSize.Width;
+        public static double DisplayScaleY => Device.Info.PixelScreenSize.Height / Device.Info.ScaledScreenSize.Height;
+        public static double BarHeight { get; set; }
+
         public App()
         {
             objMainUserViewModel = new MainUserViewModel();
+            // The app starts in the language the player chose last.
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             InitializeComponent();
             MainPage = new Views.LOGIN.LoginPage(new Views.Lobby.MainTabPage());
         }
