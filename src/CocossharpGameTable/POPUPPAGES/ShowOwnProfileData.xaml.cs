@@ -26,7 +26,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         ProfileDataOnTable ObjProfileData;
         SetPlayerAvatarPopup ObjSetPlayerAvatarPopup;
         bool disposed;
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public ShowOwnProfileData()
         {
             try
@@ -67,7 +67,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 OwnEmojiItemList.FlowItemsSource = AnimationCLS.objOwnEmojiSpriteBtn.ToList();
                 // Scrolls back to the first emoji row without animation so a reopened popup never
                 // keeps the old scroll position.
-                OwnEmojiItemList.FlowScrollTo(0, ScrollToPosition.Start, false);
+                OwnEmojiItemList.FlowScrollTo(OwnEmojiItemList.FlowItemsSource[0], ScrollToPosition.Start, false);
                 GetProfileData();
             }
             catch (Exception ex)

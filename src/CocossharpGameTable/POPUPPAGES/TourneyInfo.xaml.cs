@@ -80,7 +80,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                     TourneyDatalist.Add(new TourneyListClass
                     {
                         HeaderName = "My Position : ",
-                        Value = MyRank != null ? MyRank.Substring(5) : "-"
+                        Value = MyRank != null && MyRank.Length > 5 ? MyRank.Substring(5) : "-"
                     });
                     TourneyDatalist.Add(new TourneyListClass
                     {
@@ -180,7 +180,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         #region IDisposable Support
         private bool disposed; // to detect redundant calls
 
-        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
         /// The finalizer calls the public Dispose, which runs Dispose(true) and so disposes the
