@@ -71,7 +71,7 @@ namespace RalriBex.Views.GameTables
             SetTableTheme();
             BindingContext = this;
             CreateTableLayout();
-            lblTableName.Text = RowValue(tableData, "TableName") ?? RowValue(tableData, "DisplayTableName");
+            lblTableName.Text = RowValue(tableData, "TableName") ?? RowValue(tableData, "DisplayTableName") ?? RowValue(tableData, "DisplayTournamentName");
 
             ObjChatBox = new ChatBox();
             ObjChatBox.ChatCommand += SendTableCommand;

@@ -11,6 +11,10 @@ using RalriBex.Views.Chat;
 using RalriBex.Views.CocossharpGameTable.POPUPPAGES;
 using RalriBex.Views.GameTables;
 using RalriBex.Views.GameTables.SubViews;
+using RalriBex.Views.Lobby;
+using RalriBex.ViewModels.Lobby;
+using DLToolkit.Forms.Controls;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 using static RalriBex.Tests.AppHarness;
@@ -20,16 +24,35 @@ namespace RalriBex.Tests
 {
     public class GameTableTests
     {
-        /// <summary>Opens a table the way the lobby pages do: the row is handed on, then "ShowTableGameTable".</summary>
-        static GameTable OpenTable(object row)
+        static MainTabPage Main => Ui(() => (MainTabPage)Application.Current.MainPage);
+
+        static GameTable ShownTable()
         {
-            Ui(() => GameTable.OpenTable(row));
-            Ui(() => MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", true));
-            Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable));
+            Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable && !PopupNavigation.Instance.PopupStack.Any()));
             return Ui(() => (GameTable)Application.Current.MainPage.Navigation.ModalStack.Last());
         }
 
-        static GameTable OpenTourneyTable() => OpenTable(new { tableid = 3, Tournamentid = 301, DisplayTableName = "Sunday Special", IsTable = false });
+        /// <summary>A tap on a cash table of the cash-game lobby (Tokyo is table 102).</summary>
+        static GameTable OpenFromLobby(string name = "Tokyo")
+        {
+            Ui(() => Main.CurrentPage = Main.Children[1]);
+            var list = Field<ListView>(Ui(() => Main.CurrentPage), "GameTableList");
+            Assert.True(WaitUntil(() => list.ItemsSource != null && list.ItemsSource.Cast<RingGameTable>().Any()));
+            Ui(() => list.NotifyRowTapped(list.ItemsSource.Cast<RingGameTable>().ToList().FindIndex(t => t.TableName == name), null));
+            return ShownTable();
+        }
+
+        /// <summary>A tap on a card of the active-tables page: 0 is the cash table Paris (103), 1 the Sunday Million's table (501-7).</summary>
+        static GameTable OpenFromActiveTables(int index)
+        {
+            Ui(() => Main.CurrentPage = Main.Children[3]);
+            var list = Field<FlowListView>(Ui(() => Main.CurrentPage), "ActiveTableList");
+            Assert.True(WaitUntil(() => list.FlowItemsSource != null && list.FlowItemsSource.Count == 2));
+            Ui(() => list.SendFlowItemTapped(list.FlowItemsSource[index]));
+            return ShownTable();
+        }
+
+        static GameTable OpenTourneyTable() => OpenFromActiveTables(1);
 
         static bool NoModal() => !Application.Current.MainPage.Navigation.ModalStack.Any();
 
@@ -39,29 +62,33 @@ namespace RalriBex.Tests
         static View CellView(ListView list, int index) => Ui(() => ((ViewCell)list.TemplatedItems[index]).View);
 
         [Fact]
-        public void A_lobby_row_and_an_active_tournament_row_open_their_tables_deal_and_close()
+        public void Tables_open_from_the_lobby_and_the_active_tables_deal_and_close_from_the_active_tables()
         {
             using var app = new AppHarness();
             app.Login();
 
-            var table = OpenTable(new { tableid = 7, TableName = "Texas Hold'em 7" });
-            Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t7"));
+            var table = OpenFromLobby("Tokyo");
+            Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t102"));
             var grid = Field<Grid>(table, "MainGridLayout");
             Assert.True(WaitUntil(() => grid.Children.Count == 10));
             Assert.All(Ui(() => grid.Children.Cast<Image>().Select(i => ((FileImageSource)i.Source).File).ToList()), file => Assert.Equal("backcard1.png", file));
-            Assert.Equal("Texas Hold'em 7", Ui(() => Field<Label>(table, "lblTableName").Text));
+            Assert.Equal("Tokyo", Ui(() => Field<Label>(table, "lblTableName").Text));
             Assert.True(Ui(() => ModCommon.IsGameTableOpen));
 
             PhoneHost.Back();
             Assert.True(WaitUntil(NoModal));
             Assert.False(Ui(() => ModCommon.IsGameTableOpen));
-            OpenTourneyTable();
-            Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t301-3"));
+            var tourney = OpenTourneyTable();
+            Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t501-7"));
+            Assert.Equal("Sunday Million", Ui(() => Field<Label>(tourney, "lblTableName").Text));
             PhoneHost.Back();
+            Assert.True(WaitUntil(NoModal));
 
-            Ui(() => MessagingCenter.Send((App)Application.Current, "CloseTableFromActiveList", "7"));
-            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t7"));
-            Assert.Equal(new[] { "301-3" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
+            var list = Field<FlowListView>(Ui(() => Main.CurrentPage), "ActiveTableList");
+            Tap(Ui(() => ((ViewCell)list.TemplatedItems[0]).View.Descendants().OfType<BoxView>().First(b => b.BindingContext is GameLobbyViewModel.ActiveTableTabModel m && m.IsTourney && b.GestureRecognizers.Any())));
+            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t501-7"));
+            Assert.Equal(new[] { "102" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
+            Assert.Single(app.Server.Received, r => r.StartsWith("EXITTABLE"));
             Assert.Empty(PhoneHost.Errors);
         }
 
@@ -70,13 +97,14 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var cash = OpenTable(new { tableid = 7, TableName = "T7" });
+            var cash = OpenFromLobby();
 
-            Ui(() => GameTable.OpenTable(new { tableid = 3, Tournamentid = 301, DisplayTableName = "Sunday Special" }));
+            // A running tournament's table is handed on as the lobby hands a row on.
+            Ui(() => ModCommon.ImplemultiTable.NotifyMultiGameTableControl(new GameLobbyViewModel.ActiveTableTabModel { tableid = 41, Tournamentid = 601, DisplayTableName = "Sunday Major - Table 41" }));
 
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable shown && shown != cash));
             Assert.Single(Ui(() => Application.Current.MainPage.Navigation.ModalStack));
-            Assert.Equal(new[] { "7", "301-3" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
+            Assert.Equal(new[] { "102", "601-41" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
         }
 
         static Label Seat(GameTable table, string name) => Ui(() => Field<StackLayout>(table, "SeatsLayout").Children.OfType<Label>().Single(l => l.Text == name));
@@ -86,23 +114,22 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var row = new { tableid = 7, TableName = "Texas Hold'em 7", GameID = 1, Blinds = "10/20" };
-            var table = OpenTable(row);
+            var table = OpenFromLobby();
             Assert.False(Ui(() => Field<SubmitImage>(table, "ImgTourneyInfo").IsVisible));
 
             Touch(Field<SubmitImage>(table, "ImgTableInfo"));
             Assert.True(WaitUntil(() => TopPopup is GameTableInfoPopup));
-            Assert.Same(row, Ui(() => TopPopup.BindingContext));
+            Assert.Equal("Tokyo", Ui(() => ((RingGameTable)TopPopup.BindingContext).TableName));
             PhoneHost.Back();
             Assert.True(WaitUntil(() => TopPopup == null));
 
             // The fold ends the player's hand; the server's hand result goes into the hand history.
             var fold = Field<SubmitImage>(table, "BtnFold");
             Assert.True(WaitUntil(() => fold.IsEnabled));
-            app.Server.Push("TURN\t7\tN");
+            app.Server.Push("TURN\t102\tN");
             Assert.True(WaitUntil(() => !Field<bool>(table, "CanCheck")));
             Touch(fold);
-            Assert.True(app.Server.WaitFor(r => r == "FOLD\t7"));
+            Assert.True(app.Server.WaitFor(r => r == "FOLD\t102"));
             Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
             Touch(Field<SubmitImage>(table, "ImgHandHistory"));
             Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory history && Field<Label>(history, "lblHandNumber").Text == "Hand Id : 5002"));
@@ -110,7 +137,7 @@ namespace RalriBex.Tests
             PhoneHost.Back();
             Assert.True(WaitUntil(() => TopPopup == null));
 
-            app.Server.Push("SEAT\t7\t3\t208\tShark\tavatar6");
+            app.Server.Push("SEAT\t102\t3\t208\tShark\tavatar6");
             Assert.True(WaitUntil(() => Field<StackLayout>(table, "SeatsLayout").Children.Count == 3));
             Tap(Seat(table, "Shark"));
             Assert.True(WaitUntil(() => TopPopup is ShowOtherProfileData));
@@ -120,9 +147,9 @@ namespace RalriBex.Tests
             Assert.Equal(Color.FromHex("#00abe1"), Ui(() => Seat(table, "Shark").TextColor));
             Tap(Seat(table, "Shark"));
             Assert.True(WaitUntil(() => TopPopup is ShowOtherProfileData));
-            var emojis = Field<DLToolkit.Forms.Controls.FlowListView>(TopPopup, "EmojiItemList");
+            var emojis = Field<FlowListView>(TopPopup, "EmojiItemList");
             Ui(() => emojis.SendFlowItemTapped(emojis.FlowItemsSource[1]));
-            Assert.True(app.Server.WaitFor(r => r == "EMOJI\t7\t3\tEmoji2\t"));
+            Assert.True(app.Server.WaitFor(r => r == "EMOJI\t102\t3\tEmoji2\t"));
             Assert.True(WaitUntil(() => TopPopup == null));
 
             Tap(Seat(table, "Ace"));
@@ -134,7 +161,7 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => TopPopup is TableExitPopup));
             Assert.Equal("Are you sure want to leave the table.", Ui(() => Field<Label>(TopPopup, "TableExitMessage").Text));
             Touch(Field<SubmitImage>(TopPopup, "ImgExit"));
-            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t7"));
+            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t102"));
             Assert.True(WaitUntil(() => NoModal() && TopPopup == null));
             Assert.Empty(Ui(() => ModCommon.ActiveGameList));
         }
@@ -150,16 +177,16 @@ namespace RalriBex.Tests
             Touch(Field<SubmitImage>(table, "ImgTourneyInfo"));
             Assert.True(WaitUntil(() => TopPopup is TourneyInfo info && Field<ListView>(info, "TourneyInfoList").ItemsSource != null));
             var rows = Ui(() => Field<ListView>(TopPopup, "TourneyInfoList").ItemsSource.Cast<TourneyListClass>().ToDictionary(r => r.HeaderName, r => r.Value));
-            Assert.Equal("301", rows["Tournament ID : "]);
+            Assert.Equal("501", rows["Tournament ID : "]);
             Assert.Equal("4", rows["My Position : "]);
             PhoneHost.Back();
             Assert.True(WaitUntil(() => TopPopup == null));
 
-            app.Server.Push("HAND\t301-3\t{\"HandNumber\":7001,\"PlayerName\":\"Ace\"}");
+            app.Server.Push("HAND\t501-7\t{\"HandNumber\":7101,\"PlayerName\":\"Ace\"}");
             Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
             Touch(Field<SubmitImage>(table, "ImgHandHistory"));
-            Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory history && Field<Label>(history, "lblHandNumber").Text == "Hand Id : 7001"));
-            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyHandDetailsData") && r.Contains("\"TournamentId\":301"));
+            Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory history && Field<Label>(history, "lblHandNumber").Text == "Hand Id : 7101"));
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyHandDetailsData") && r.Contains("\"TournamentId\":501"));
         }
 
         [Fact]
@@ -167,7 +194,7 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var table = OpenTable(new { tableid = 7, TableName = "T7" });
+            var table = OpenFromLobby();
             var grid = Field<Grid>(table, "MainGridLayout");
             Assert.True(WaitUntil(() => grid.Children.Count == 10));
 
@@ -187,7 +214,7 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var table = OpenTable(new { tableid = 7, TableName = "T7" });
+            var table = OpenFromLobby();
             var fold = Field<SubmitImage>(table, "BtnFold");
             Assert.True(WaitUntil(() => fold.IsEnabled));
 
@@ -203,15 +230,15 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => TopPopup is FoldCheckPopup));
             Touch(Field<TouchEffect.TouchView>(TopPopup, "ImgConfirm"));
 
-            Assert.True(app.Server.WaitFor(r => r == "FOLD\t7"));
+            Assert.True(app.Server.WaitFor(r => r == "FOLD\t102"));
             Assert.Single(app.Server.Received, r => r.StartsWith("FOLD"));
             Assert.True(WaitUntil(() => TopPopup == null && !fold.IsEnabled));
 
             // Without check possible the fold goes out at once.
-            app.Server.Push("TURN\t7\tN");
+            app.Server.Push("TURN\t102\tN");
             Assert.True(WaitUntil(() => fold.IsEnabled));
             Touch(fold);
-            Assert.True(app.Server.WaitFor(r => r == "FOLD\t7" && app.Server.Received.Count(l => l == "FOLD\t7") == 2));
+            Assert.True(app.Server.WaitFor(r => r == "FOLD\t102" && app.Server.Received.Count(l => l == "FOLD\t102") == 2));
             Assert.Null(TopPopup);
         }
 
@@ -220,7 +247,7 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var table = OpenTable(new { tableid = 7, TableName = "T7" });
+            var table = OpenFromLobby();
             var notice = Field<CloseGameTableView>(table, "ObjCloseGameTableView");
 
             app.Server.Dispose();
@@ -228,7 +255,7 @@ namespace RalriBex.Tests
             Touch(Field<SubmitImage>(notice, "ImgExit"));
 
             Assert.True(WaitUntil(NoModal));
-            Assert.False(Ui(() => ModCommon.IsGameTableOpen || ModCommon.ActiveGameList.ContainsKey("7")));
+            Assert.False(Ui(() => ModCommon.IsGameTableOpen || ModCommon.ActiveGameList.ContainsKey("102")));
         }
 
         [Fact]
@@ -241,14 +268,14 @@ namespace RalriBex.Tests
             var message = Field<Label>(notice, "lblMessage");
             string Text() => message.FormattedText == null ? null : string.Concat(message.FormattedText.Spans.Select(s => s.Text));
 
-            app.Server.Push("TOURNEYRESULT\t301-3\tSunday Special\t150.5\t2nd");
+            app.Server.Push("TOURNEYRESULT\t501-7\tSunday Million\t150.5\t2nd");
             Assert.True(WaitUntil(() => notice.IsVisible && message.FormattedText != null));
             Assert.Equal("Dear player@ralribex.test,", Ui(() => Field<Label>(notice, "lblMessageHeader").Text));
-            Assert.Equal("Thank you for playing the Sunday Special Tournament.\n\nYou placed 2nd in the tournament and won 150.5 which has been deposited in your account.", Ui(Text));
+            Assert.Equal("Thank you for playing the Sunday Million Tournament.\n\nYou placed 2nd in the tournament and won 150.5 which has been deposited in your account.", Ui(Text));
             Touch(Field<SubmitImage>(notice, "ImgOk"));
             Assert.True(WaitUntil(() => !notice.IsVisible && !notice.AnimationIsRunning("HIDETOURNEYWINNERVIEW")));
 
-            app.Server.Push("TOURNEYRESULT\t301-3\tSunday Special\t0\t9th");
+            app.Server.Push("TOURNEYRESULT\t501-7\tSunday Million\t0\t9th");
             Assert.True(WaitUntil(() => notice.IsVisible && Text().EndsWith("We wish you better luck next time.")));
             Assert.Contains("You placed 9th in the tournament.", Ui(Text));
         }
@@ -260,20 +287,20 @@ namespace RalriBex.Tests
             app.Login();
             var table = OpenTourneyTable();
             var panel = Field<TourneyAddOnRebuyView>(table, "ObjTourneyAddOnRebuyView");
-            const string rebuy = "REBUYBREAK\t301-3\t{\"HeaderText\":\"Rebuy\",\"TotalTime\":\"30\",\"EligibleBalance\":\"2500.5\",\"RubuyCost\":\"10\",\"ChipsToAdded\":\"1500\",\"TotalRebuys\":\"1\",\"IsDeactivateRebuy\":false}";
+            const string rebuy = "REBUYBREAK\t501-7\t{\"HeaderText\":\"Rebuy\",\"TotalTime\":\"30\",\"EligibleBalance\":\"2500.5\",\"RubuyCost\":\"10\",\"ChipsToAdded\":\"1500\",\"TotalRebuys\":\"1\",\"IsDeactivateRebuy\":false}";
 
             app.Server.Push(rebuy);
             Assert.True(WaitUntil(() => panel.IsVisible && panel.IsVisibleRebuy));
             Assert.Equal("1500", Ui(() => Field<Label>(panel, "lblChipsToAddValue").Text));
             Touch(Field<SubmitImage>(panel, "ImgRebuy1"));
-            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK1\t301-3"));
+            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK1\t501-7"));
             Assert.True(WaitUntil(() => !panel.IsVisible));
             app.Server.Push(rebuy);
             Assert.True(WaitUntil(() => panel.IsVisible));
             Touch(Field<SubmitImage>(panel, "ImgRebuy2"));
-            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK2\t301-3"));
+            Assert.True(app.Server.WaitFor(r => r == "REBUYBREAK2\t501-7"));
 
-            app.Server.Push("REBUYBREAK\t301-3\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"5000\"}");
+            app.Server.Push("REBUYBREAK\t501-7\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"5000\"}");
             Assert.True(WaitUntil(() => panel.IsVisible && panel.IsVisibleAddOn));
             Assert.Equal("Do you want to buy add on 3000 chips for 5000?", Ui(() => Field<Label>(panel, "lblMessage").Text));
             Touch(Field<SubmitImage>(panel, "ImgAddOn"));
@@ -283,11 +310,11 @@ namespace RalriBex.Tests
             Assert.True(Ui(() => panel.IsVisible));
             PhoneHost.Back();
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() == table));
-            app.Server.Push("REBUYBREAK\t301-3\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"100\"}");
+            app.Server.Push("REBUYBREAK\t501-7\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"100\"}");
             Assert.True(WaitUntil(() => Field<Label>(panel, "lblMessage").Text.EndsWith("for 100?")));
             Touch(Field<SubmitImage>(panel, "ImgAddOn"));
-            Assert.True(app.Server.WaitFor(r => r == "ADDON\t301-3"));
-            Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("ADDON") && r != "ADDON\t301-3");
+            Assert.True(app.Server.WaitFor(r => r == "ADDON\t501-7"));
+            Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("ADDON") && r != "ADDON\t501-7");
 
             app.Server.Push(rebuy.Replace("\"30\"", "\"2\""));
             Assert.True(WaitUntil(() => panel.IsVisible));
@@ -303,7 +330,7 @@ namespace RalriBex.Tests
             var table = OpenTourneyTable();
             var deal = Field<TourneyDealDetailsView>(table, "ObjTourneyDealDetailsView");
             var list = Field<ListView>(deal, "TourneyDealPlayerList");
-            const string offer = "ICMDEAL\t301-3\t1]rival@ralribex.test-700|2]player@ralribex.test-500\t30\t5\t1";
+            const string offer = "ICMDEAL\t501-7\t1]rival@ralribex.test-700|2]player@ralribex.test-500\t30\t5\t1";
 
             app.Server.Push(offer);
             Assert.True(WaitUntil(() => deal.IsVisible && list.ItemsSource != null && list.ItemsSource.Cast<DealDataClass>().Count() == 2));
@@ -314,13 +341,13 @@ namespace RalriBex.Tests
             Assert.Equal("Ready to deal : 1", Ui(() => Field<Label>(deal, "lblReadyToDeal").Text));
             Assert.Equal("25 sec", Ui(() => deal.TimerCount));
             Touch(Field<SubmitImage>(deal, "ImgAccept"));
-            Assert.True(app.Server.WaitFor(r => r == "ICMACCEPT\t301-3"));
+            Assert.True(app.Server.WaitFor(r => r == "ICMACCEPT\t501-7"));
             Assert.True(WaitUntil(() => !deal.IsVisible));
 
             app.Server.Push(offer);
             Assert.True(WaitUntil(() => deal.IsVisible));
             Touch(Field<SubmitImage>(deal, "ImgReject"));
-            Assert.True(app.Server.WaitFor(r => r == "ICMDECLINED\t301-3"));
+            Assert.True(app.Server.WaitFor(r => r == "ICMDECLINED\t501-7"));
 
             app.Server.Push(offer.Replace("\t30\t5\t", "\t3\t1\t"));
             Assert.True(WaitUntil(() => deal.IsVisible));
@@ -333,7 +360,7 @@ namespace RalriBex.Tests
             using var app = new AppHarness();
             Ui(() => { SettingsImplementationChanges.DColor = "#FF8800"; SettingsImplementationChanges.WColor = "#00FF00"; SettingsImplementationChanges.PColor = "#DDDDDD"; });
             app.Login();
-            var table = OpenTable(new { tableid = 7, TableName = "T7" });
+            var table = OpenFromLobby();
             Touch(Field<SubmitImage>(table, "ImgChat"));
             Assert.True(WaitUntil(() => TopPopup is ChatBox));
             var chat = (ChatBox)TopPopup;
@@ -344,13 +371,13 @@ namespace RalriBex.Tests
             Assert.Equal(65, Ui(() => vm.OutGoingText.Length));
             Ui(() => editor.Text = "Nice hand");
             Tap(Ui(() => Descendants(chat).OfType<Image>().Single(i => i.Source is FileImageSource f && f.File == "iconsend.png")));
-            Assert.True(app.Server.WaitFor(r => r == "SENDCHAT\t7\tNice hand"));
+            Assert.True(app.Server.WaitFor(r => r == "SENDCHAT\t102\tNice hand"));
             Assert.Equal("", Ui(() => editor.Text));
             Assert.True(WaitUntil(() => vm.Messages.Count == 1));
             Assert.False(Ui(() => vm.Messages[0].IsIncoming));
 
-            app.Server.Push("CHAT\t7\trival@ralribex.test\tGood luck\tavatar2");
-            app.Server.Push("DEALERCHAT\t7\tAce won 120");
+            app.Server.Push("CHAT\t102\trival@ralribex.test\tGood luck\tavatar2");
+            app.Server.Push("DEALERCHAT\t102\tAce won 120");
             Assert.True(WaitUntil(() => vm.Messages.Count == 2 && vm.AdminMessages.Count == 4));
             Assert.True(Ui(() => vm.Messages[1].IsIncoming && vm.Messages[1].TimeNPlayerName.EndsWith("   rival@ralribex.test")));
             var bubbleText = (Label)((StackLayout)((StackLayout)CellView(Field<ListView>(chat, "MessagesListView"), 1)).Children[1]).Children[1];
