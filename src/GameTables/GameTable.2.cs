@@ -16,11 +16,7 @@ using Xamarin.Forms;
 
 namespace RalriBex.Views.GameTables
 {
-    /// <summary>
-    /// The game table of one open table (a lobby or active-tables row): the table and deal-card images, the
-    /// buttons, the overlays and the table chat, and the server's lines for this table. The open tables are kept
-    /// in ModCommon.ActiveGameList by table id; the one the player looks at is shown as a modal page.
-    /// </summary>
+    /// <summary>One open table (kept in ModCommon.ActiveGameList by table id), shown as a modal page.</summary>
     public partial class GameTable : ContentPage, IDisposable
     {
         /// <summary>The table the lobby handed on last: the one "ShowTableGameTable" shows.</summary>
@@ -266,11 +262,7 @@ namespace RalriBex.Views.GameTables
 
         #region Commands and server lines
 
-        /// <summary>
-        /// A popup's, overlay's or the chat's command becomes the socket line for this table: the command, the
-        /// table id, then the command's values ("SENDCHAT\t{tableId}\t{text}\n"). Leaving the table closes it;
-        /// "DEPOSIT" opens the cashier over the table.
-        /// </summary>
+        /// <summary>A popup's or the chat's command as this table's socket line ("SENDCHAT\t{tableId}\t{text}\n"); "DEPOSIT" opens the cashier.</summary>
         public void SendTableCommand(params string[] command)
         {
             try
