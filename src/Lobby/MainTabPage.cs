@@ -1,5 +1,6 @@
 using System;
 using RalriBex.UtilityClasses;
+using RalriBex.ViewModels.CommanPages;
 using RalriBex.Views.CommanPages;
 using RalriBex.Views.Home;
 using Rg.Plugins.Popup.Services;
@@ -33,6 +34,9 @@ namespace RalriBex.Views.Lobby
                     App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("EXITTABLE\t" + TableID + "\n");
             });
             GameTables.GameTable.SubscribeMessages();
+            // The server's report of the player's started tournaments opens AutoPopupTournament.
+            App.objMainUserViewModel.ServerMessage -= CommonPagesViewModel.OnServerMessage;
+            App.objMainUserViewModel.ServerMessage += CommonPagesViewModel.OnServerMessage;
         }
 
         protected override bool OnBackButtonPressed()
