@@ -26,7 +26,7 @@ namespace RalriBex.Views.GameTables
         Image DealCards1, DealCards2, DealCards3, DealCards4, DealCards5, DealCards6, DealCards7, DealCards8, DealCards9, DealCards10;
         Label lblTableName;
         StackLayout SeatsLayout;
-        SubmitImage ImgTableInfo, ImgHandHistory, ImgTourneyInfo, ImgExit, ImgChat, BtnFold;
+        SubmitImage ImgTableInfo, ImgHandHistory, ImgReplayer, ImgTourneyInfo, ImgExit, ImgChat, BtnFold;
         CloseGameTableView ObjCloseGameTableView;
         TournamentWinnerView ObjTournamentWinnerView;
         TourneyAddOnRebuyView ObjTourneyAddOnRebuyView;
@@ -89,10 +89,11 @@ namespace RalriBex.Views.GameTables
             lblTableName = new Label { TextColor = Color.White, FontSize = 18, VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.StartAndExpand };
             ImgTableInfo = TableButton("Info", OnTableInfoClick);
             ImgHandHistory = TableButton("Hands", OnHandHistoryClick);
+            ImgReplayer = TableButton("Replayer", OnReplayerClick);
             ImgTourneyInfo = TableButton("Tourney", OnTourneyInfoClick);
             ImgTourneyInfo.IsVisible = TourneyId != null;
             ImgExit = TableButton("Exit", OnExitClick);
-            var topBar = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(10, 5), Children = { lblTableName, ImgTableInfo, ImgHandHistory, ImgTourneyInfo, ImgExit } };
+            var topBar = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(10, 5), Children = { lblTableName, ImgTableInfo, ImgHandHistory, ImgReplayer, ImgTourneyInfo, ImgExit } };
             root.Children.Add(topBar, 0, 0);
 
             var table = new Image { Aspect = Aspect.AspectFit };
@@ -168,6 +169,18 @@ namespace RalriBex.Views.GameTables
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error GameTable-OnHandHistoryClick " + ex.Message);
+            }
+        }
+
+        async void OnReplayerClick(SubmitImage sender)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PushAsync(new SelectHandForVisualizer());
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OnReplayerClick " + ex.Message);
             }
         }
 

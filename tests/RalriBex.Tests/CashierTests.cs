@@ -14,10 +14,15 @@ namespace RalriBex.Tests
 {
     public class CashierTests
     {
-        /// <summary>Opens the cashier as the top bar's balance does (HomeLobby.OnOpenCashierTapped).</summary>
+        /// <summary>A tap on the top bar's balance (lblBalance) of the home lobby shown after login (HomeLobby.OnOpenCashierTapped).</summary>
         static CashierHomePage OpenCashier()
         {
-            Ui(() => Application.Current.MainPage.Navigation.PushModalAsync(new CashierHomePage("DEPOSIT")));
+            Ui(() =>
+            {
+                var home = ((TabbedPage)Application.Current.MainPage).CurrentPage;
+                var balance = home.Descendants().OfType<Label>().First(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => (string)t.CommandParameter == "OnOpenCashierTapped"));
+                balance.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(balance);
+            });
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is CashierHomePage));
             return Ui(() => (CashierHomePage)Application.Current.MainPage.Navigation.ModalStack.Last());
         }
@@ -100,20 +105,6 @@ namespace RalriBex.Tests
             Assert.Equal("USDT Amount : 300.00", Ui(() => Field<Label>(page, "lblUSDTAmount").Text));
             Assert.EndsWith("/SolanaWalletQR.png", Ui(() => Vm(page).WalletIDScanCodeURL));
             Assert.True(Ui(() => Field<Label>(page, "lblAdminSolWalletID").IsVisible));
-        }
-
-        [Fact]
-        public void From_tournament_registration_the_cashier_has_a_back_button_that_closes_it()
-        {
-            using var app = new AppHarness();
-            app.Login();
-            Ui(() => App.objMainUserViewModel.isBackBtnVisible = true);
-            var page = OpenCashier();
-
-            Assert.True(Ui(() => Field<Image>(page, "ImgBack").IsVisible));
-            Tap(Field<Image>(page, "ImgBack"));
-
-            Assert.True(WaitUntil(() => !Application.Current.MainPage.Navigation.ModalStack.Any()));
         }
 
         static CashierHomePage OpenWithdraw(AppHarness app)

@@ -26,14 +26,14 @@ namespace RalriBex.Tests
     {
         static MainTabPage Main => Ui(() => (MainTabPage)Application.Current.MainPage);
 
-        static GameTable ShownTable()
+        internal static GameTable ShownTable()
         {
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable && !PopupNavigation.Instance.PopupStack.Any()));
             return Ui(() => (GameTable)Application.Current.MainPage.Navigation.ModalStack.Last());
         }
 
         /// <summary>A tap on a cash table of the cash-game lobby (Tokyo is table 102).</summary>
-        static GameTable OpenFromLobby(string name = "Tokyo")
+        internal static GameTable OpenFromLobby(string name = "Tokyo")
         {
             Ui(() => Main.CurrentPage = Main.Children[1]);
             var list = Field<ListView>(Ui(() => Main.CurrentPage), "GameTableList");
@@ -52,9 +52,9 @@ namespace RalriBex.Tests
             return ShownTable();
         }
 
-        static GameTable OpenTourneyTable() => OpenFromActiveTables(1);
+        internal static GameTable OpenTourneyTable() => OpenFromActiveTables(1);
 
-        static bool NoModal() => !Application.Current.MainPage.Navigation.ModalStack.Any();
+        internal static bool NoModal() => !Application.Current.MainPage.Navigation.ModalStack.Any();
 
         static IEnumerable<Element> Descendants(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
@@ -105,88 +105,6 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable shown && shown != cash));
             Assert.Single(Ui(() => Application.Current.MainPage.Navigation.ModalStack));
             Assert.Equal(new[] { "102", "601-41" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
-        }
-
-        static Label Seat(GameTable table, string name) => Ui(() => Field<StackLayout>(table, "SeatsLayout").Children.OfType<Label>().Single(l => l.Text == name));
-
-        [Fact]
-        public void The_table_opens_its_info_hand_history_player_profiles_and_exit_and_sends_their_commands()
-        {
-            using var app = new AppHarness();
-            app.Login();
-            var table = OpenFromLobby();
-            Assert.False(Ui(() => Field<SubmitImage>(table, "ImgTourneyInfo").IsVisible));
-
-            Touch(Field<SubmitImage>(table, "ImgTableInfo"));
-            Assert.True(WaitUntil(() => TopPopup is GameTableInfoPopup));
-            Assert.Equal("Tokyo", Ui(() => ((RingGameTable)TopPopup.BindingContext).TableName));
-            PhoneHost.Back();
-            Assert.True(WaitUntil(() => TopPopup == null));
-
-            // The fold ends the player's hand; the server's hand result goes into the hand history.
-            var fold = Field<SubmitImage>(table, "BtnFold");
-            Assert.True(WaitUntil(() => fold.IsEnabled));
-            app.Server.Push("TURN\t102\tN");
-            Assert.True(WaitUntil(() => !Field<bool>(table, "CanCheck")));
-            Touch(fold);
-            Assert.True(app.Server.WaitFor(r => r == "FOLD\t102"));
-            Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
-            Touch(Field<SubmitImage>(table, "ImgHandHistory"));
-            Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory history && Field<Label>(history, "lblHandNumber").Text == "Hand Id : 5002"));
-            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetHandDetailsData") && r.Contains("\"HandId\":5002") && r.Contains("\"GameId\":1"));
-            PhoneHost.Back();
-            Assert.True(WaitUntil(() => TopPopup == null));
-
-            app.Server.Push("SEAT\t102\t3\t208\tShark\tavatar6");
-            Assert.True(WaitUntil(() => Field<StackLayout>(table, "SeatsLayout").Children.Count == 3));
-            Tap(Seat(table, "Shark"));
-            Assert.True(WaitUntil(() => TopPopup is ShowOtherProfileData));
-            Tap(Field<Image>(TopPopup, "Tick3"));
-            Tap(Field<Image>(TopPopup, "ImgClosePopup"));
-            Assert.True(WaitUntil(() => TopPopup == null));
-            Assert.Equal(Color.FromHex("#00abe1"), Ui(() => Seat(table, "Shark").TextColor));
-            Tap(Seat(table, "Shark"));
-            Assert.True(WaitUntil(() => TopPopup is ShowOtherProfileData));
-            var emojis = Field<FlowListView>(TopPopup, "EmojiItemList");
-            Ui(() => emojis.SendFlowItemTapped(emojis.FlowItemsSource[1]));
-            Assert.True(app.Server.WaitFor(r => r == "EMOJI\t102\t3\tEmoji2\t"));
-            Assert.True(WaitUntil(() => TopPopup == null));
-
-            Tap(Seat(table, "Ace"));
-            Assert.True(WaitUntil(() => TopPopup is ShowOwnProfileData));
-            PhoneHost.Back();
-            Assert.True(WaitUntil(() => TopPopup == null));
-
-            Touch(Field<SubmitImage>(table, "ImgExit"));
-            Assert.True(WaitUntil(() => TopPopup is TableExitPopup));
-            Assert.Equal("Are you sure want to leave the table.", Ui(() => Field<Label>(TopPopup, "TableExitMessage").Text));
-            Touch(Field<SubmitImage>(TopPopup, "ImgExit"));
-            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t102"));
-            Assert.True(WaitUntil(() => NoModal() && TopPopup == null));
-            Assert.Empty(Ui(() => ModCommon.ActiveGameList));
-        }
-
-        [Fact]
-        public void A_tournament_table_shows_its_tournament_info_with_the_rank_and_its_hands_by_tournament()
-        {
-            using var app = new AppHarness();
-            app.Login();
-            var table = OpenTourneyTable();
-            Assert.True(WaitUntil(() => Field<string>(table, "MyRank") == "Rank 4"));
-
-            Touch(Field<SubmitImage>(table, "ImgTourneyInfo"));
-            Assert.True(WaitUntil(() => TopPopup is TourneyInfo info && Field<ListView>(info, "TourneyInfoList").ItemsSource != null));
-            var rows = Ui(() => Field<ListView>(TopPopup, "TourneyInfoList").ItemsSource.Cast<TourneyListClass>().ToDictionary(r => r.HeaderName, r => r.Value));
-            Assert.Equal("501", rows["Tournament ID : "]);
-            Assert.Equal("4", rows["My Position : "]);
-            PhoneHost.Back();
-            Assert.True(WaitUntil(() => TopPopup == null));
-
-            app.Server.Push("HAND\t501-7\t{\"HandNumber\":7101,\"PlayerName\":\"Ace\"}");
-            Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
-            Touch(Field<SubmitImage>(table, "ImgHandHistory"));
-            Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory history && Field<Label>(history, "lblHandNumber").Text == "Hand Id : 7101"));
-            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyHandDetailsData") && r.Contains("\"TournamentId\":501"));
         }
 
         [Fact]

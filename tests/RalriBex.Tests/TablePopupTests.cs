@@ -8,6 +8,7 @@ using RalriBex.Models;
 using RalriBex.UtilityClasses;
 using RalriBex.Views.ActionButton;
 using RalriBex.Views.CocossharpGameTable.POPUPPAGES;
+using RalriBex.Views.GameTables;
 using RalriBex.Views.GameTables.SubViews;
 using RalriBex.Views.Menu;
 using Rg.Plugins.Popup.Pages;
@@ -20,12 +21,11 @@ using PhoneHost = Phone.Phone;
 
 namespace RalriBex.Tests
 {
-    /// <summary>
-    /// The game table's popups. Until the table page is joined, each popup is pushed as the table
-    /// would push it, with the fields the table sets.
-    /// </summary>
+    /// <summary>The game table's popups, each opened from a table of the lobby by its button or seat.</summary>
     public class TablePopupTests
     {
+        static GameTable OpenTable() => GameTableTests.OpenFromLobby();
+
         static IEnumerable<Element> Descendants(Element element)
         {
             foreach (Element child in ((IElementController)element).LogicalChildren)
@@ -38,51 +38,77 @@ namespace RalriBex.Tests
 
         static List<string> Texts(Element element) => Ui(() => Descendants(element).OfType<Label>().Select(l => l.Text).ToList());
 
-        static T Open<T>(T popup) where T : PopupPage
+        /// <summary>A touch on the table's button, and the popup it opens.</summary>
+        static T Open<T>(GameTable table, string button) where T : PopupPage
         {
-            Ui(() => PopupNavigation.Instance.PushAsync(popup));
-            Assert.True(WaitUntil(() => TopPopup == popup));
-            return popup;
+            Touch(Field<SubmitImage>(table, button));
+            Assert.True(WaitUntil(() => TopPopup is T));
+            return (T)TopPopup;
+        }
+
+        static Label Seat(GameTable table, string name)
+        {
+            Assert.True(WaitUntil(() => Field<StackLayout>(table, "SeatsLayout").Children.OfType<Label>().Any(l => l.Text == name)));
+            return Ui(() => Field<StackLayout>(table, "SeatsLayout").Children.OfType<Label>().Single(l => l.Text == name));
+        }
+
+        /// <summary>A tap on the player's seat, and the profile popup it opens.</summary>
+        static T OpenSeat<T>(GameTable table, string name) where T : PopupPage
+        {
+            Tap(Seat(table, name));
+            Assert.True(WaitUntil(() => TopPopup is T));
+            return (T)TopPopup;
+        }
+
+        /// <summary>The server's hand results at table 102, the last given first in the list.</summary>
+        static void Hands(AppHarness app, GameTable table, params int[] hands)
+        {
+            var list = Field<ObservableCollection<object>>(table, "HandList");
+            int count = Ui(() => list.Count);
+            foreach (int hand in hands.Reverse())
+                app.Server.Push("HAND\t102\t{\"HandNumber\":" + hand + ",\"PlayerName\":\"Ace\"}");
+            Assert.True(WaitUntil(() => list.Count == count + hands.Length));
         }
 
         static string File(ImageSource source) => ((FileImageSource)source)?.File;
 
         [Fact]
-        public void Table_info_shows_the_open_tables_row_and_OK_closes_it()
+        public void Table_info_shows_the_tables_row_and_OK_closes_it()
         {
             using var app = new AppHarness();
             app.Login();
-            var row = new { tableid = "12", TableName = "Ace High", Min_Limit = 100, Max_Limit = 5000, Rake = 5, RakeCap = 300, ShowGameLimit = "No Limit", ShowGameType = "Texas Hold'em" };
-            var popup = Open(Ui(() => new GameTableInfoPopup(row)));
+            var table = OpenTable();
+            Assert.False(Ui(() => Field<SubmitImage>(table, "ImgTourneyInfo").IsVisible));
+            var popup = Open<GameTableInfoPopup>(table, "ImgTableInfo");
 
             var texts = Texts(popup);
             Assert.Contains("Table ID", texts);
-            Assert.Contains("Ace High", texts);
-            Assert.Contains("5,000", texts);
-            Assert.Contains("5%", texts);
-            Assert.Contains("Texas Hold'em", texts);
+            Assert.Contains("Tokyo", texts);
+            Assert.Contains("200", texts);
 
             Touch(Field<SubmitImage>(popup, "ImgConfirm"));
             Assert.True(WaitUntil(() => TopPopup == null));
         }
-
-        static PlayerHandHistory OpenHandHistory(params int[] hands) => Open(Ui(() => new PlayerHandHistory
-        {
-            objHandHistoryList = new ObservableCollection<object>(hands.Select(h => new HandHistoryItem { HandNumber = h, PlayerName = "Ace", MyCard1 = "card_as.png", OpenCard1 = "Kd" })),
-            HandGameId = "1",
-            Blinds = "10/20",
-            IsPageOpen = true
-        }));
 
         [Fact]
         public void Hand_history_lists_the_hands_opens_one_with_its_streets_and_goes_back_to_the_list()
         {
             using var app = new AppHarness();
             app.Login();
-            var popup = OpenHandHistory(5001, 5002);
+            var table = OpenTable();
+            // The fold ends the player's hand; the server's hand result (5002) goes into the hand history.
+            var fold = Field<SubmitImage>(table, "BtnFold");
+            Assert.True(WaitUntil(() => fold.IsEnabled));
+            app.Server.Push("TURN\t102\tN");
+            Assert.True(WaitUntil(() => !Field<bool>(table, "CanCheck")));
+            Touch(fold);
+            Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
+            Hands(app, table, 5001);
+            var popup = Open<PlayerHandHistory>(table, "ImgHandHistory");
 
             var handNumber = Field<Label>(popup, "lblHandNumber");
             Assert.True(WaitUntil(() => handNumber.Text == "Hand Id : 5001"));
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetHandDetailsData") && r.Contains("\"HandId\":5001") && r.Contains("\"GameId\":1"));
             var streets = Ui(() => Field<ListView>(popup, "LastHandDetailsListView").ItemsSource.Cast<HandHDetails>().ToList());
             Assert.Equal(3, streets.Count);
             var flop = Ui(() =>
@@ -114,19 +140,15 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var popup = Open(Ui(() => new PlayerHandHistory
-            {
-                objHandHistoryList = new ObservableCollection<object> { new HandHistoryItem { HandNumber = 7001, PlayerName = "Ace" } },
-                HandGameId = "1",
-                Blinds = "100/200",
-                IsTourney = true,
-                TourneyId = "301",
-                IsPageOpen = true
-            }));
-            Assert.True(WaitUntil(() => Field<Label>(popup, "lblHandNumber").Text == "Hand Id : 7001"));
-            Assert.Equal("Tour ID:301", Ui(() => Field<Label>(popup, "lblTourId").Text));
+            var table = GameTableTests.OpenTourneyTable();
+            app.Server.Push("HAND\t501-7\t{\"HandNumber\":7101,\"PlayerName\":\"Ace\"}");
+            Assert.True(WaitUntil(() => Field<ObservableCollection<object>>(table, "HandList").Count == 1));
+            var popup = Open<PlayerHandHistory>(table, "ImgHandHistory");
+
+            Assert.True(WaitUntil(() => Field<Label>(popup, "lblHandNumber").Text == "Hand Id : 7101"));
+            Assert.Equal("Tour ID:501", Ui(() => Field<Label>(popup, "lblTourId").Text));
             Assert.True(Ui(() => Field<Label>(popup, "lblTourId").IsVisible));
-            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyHandDetailsData") && r.Contains("\"TournamentId\":301"));
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyHandDetailsData") && r.Contains("\"TournamentId\":501"));
         }
 
         [Fact]
@@ -134,8 +156,10 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
+            var table = OpenTable();
             // 5009 is unknown to the server; 5003's log has no start entry.
-            var popup = OpenHandHistory(5009, 5003);
+            Hands(app, table, 5009, 5003);
+            var popup = Open<PlayerHandHistory>(table, "ImgHandHistory");
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Count(t => t == "The hand details could not be loaded") == 1));
             Assert.False(Ui(() => Field<View>(popup, "PageLoader").IsVisible));
 
@@ -149,7 +173,7 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var popup = Open(Ui(() => new SelectHandForVisualizer()));
+            var popup = Open<SelectHandForVisualizer>(OpenTable(), "ImgReplayer");
             var calendar = Field<Calendar>(popup, "CalendarCtrl");
             var content = Ui(() => (Grid)Field<Label>(popup, "lblFromDate").Parent);
             View TapArea(int column) => Ui(() => content.Children.OfType<BoxView>().First(b => Grid.GetRow(b) == 0 && Grid.GetColumn(b) == column && b.GestureRecognizers.Any()));
@@ -188,60 +212,42 @@ namespace RalriBex.Tests
             Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetHandDetailsData") && r.Contains("\"HandId\":5001") && r.Contains("\"GameId\":1")));
         }
 
-        static ShowOtherProfileData OpenOtherProfile(ShowOtherProfileData popup, string playerId)
-        {
-            Ui(() =>
-            {
-                popup.PlayerName = "Bluff";
-                popup.PlayerID = playerId;
-                popup.ProfileURL = "avatar5";
-                popup.SeatNo = "3";
-                popup.objEmoji = "3";
-                popup.IsPageOpen = true;
-            });
-            return Open(popup);
-        }
-
         [Fact]
         public void Another_players_figures_come_from_the_server_and_his_note_and_mute_are_kept_for_him_only()
         {
             using var app = new AppHarness();
             app.Login();
-            string[] recoloured = null;
-            var subscriber = new object();
-            Ui(() => MessagingCenter.Subscribe<App, string[]>(subscriber, "SetPlayerNoteColor", (a, p) => recoloured = p));
-            var popup = Ui(() => new ShowOtherProfileData());
-            OpenOtherProfile(popup, "205");
+            var table = OpenTable();
+            var popup = OpenSeat<ShowOtherProfileData>(table, "Bluff");
             Assert.True(WaitUntil(() => Texts(popup).Contains("1,234")));
             Assert.Contains("27.5 %", Texts(popup));
 
-            var tick = Field<Image>(popup, "Tick3");
-            var mute = Field<CSTCheckBox>(popup, "chkMutePlayer");
-            Tap(tick);
+            Tap(Field<Image>(popup, "Tick3"));
             Ui(() => Field<Entry>(popup, "ColorNote").Text = "Nit");
-            Tap(mute);
+            Tap(Field<CSTCheckBox>(popup, "chkMutePlayer"));
             Assert.Equal("AvatarBlue", Ui(() => File(Field<Image>(popup, "BG_PlayerAvatar").Source)));
             Tap(Field<Image>(popup, "ImgClosePopup"));
             Assert.True(WaitUntil(() => TopPopup == null));
-            Assert.Equal(new[] { "3", "#00abe1", "205" }, recoloured);
+            Assert.Equal(Color.FromHex("#00abe1"), Ui(() => Seat(table, "Bluff").TextColor));
             CrossSettings.Reload();
             Assert.Contains("\"205\":{\"PlayerColorCode\":\"#00abe1\",\"PlayerTagText\":\"Nit\",\"IsMutePlayer\":true}", SettingsImplementationChanges.PlayerNoteData);
 
-            OpenOtherProfile(popup, "205");
-            Assert.Equal(1, Ui(() => tick.Opacity));
+            popup = OpenSeat<ShowOtherProfileData>(table, "Bluff");
+            Assert.Equal(1, Ui(() => Field<Image>(popup, "Tick3").Opacity));
             Assert.Equal("Nit", Ui(() => Field<Entry>(popup, "ColorNote").Text));
-            Assert.True(Ui(() => mute.IsChecked));
+            Assert.True(Ui(() => Field<CSTCheckBox>(popup, "chkMutePlayer").IsChecked));
             Tap(Field<Image>(popup, "ImgClosePopup"));
             Assert.True(WaitUntil(() => TopPopup == null));
 
-            OpenOtherProfile(popup, "206");
-            Assert.Equal(0, Ui(() => tick.Opacity));
+            app.Server.Push("SEAT\t102\t3\t206\tShark\tavatar6");
+            popup = OpenSeat<ShowOtherProfileData>(table, "Shark");
+            Assert.Equal(0, Ui(() => Field<Image>(popup, "Tick3").Opacity));
             Assert.Equal("", Ui(() => Field<Entry>(popup, "ColorNote").Text));
-            Assert.False(Ui(() => mute.IsChecked));
+            Assert.False(Ui(() => Field<CSTCheckBox>(popup, "chkMutePlayer").IsChecked));
             Tap(Field<Image>(popup, "ImgClosePopup"));
             Assert.True(WaitUntil(() => TopPopup == null));
             Assert.False(SettingsImplementationChanges.ObjPlayerNote.ContainsKey("206"));
-            Ui(() => MessagingCenter.Unsubscribe<App, string[]>(subscriber, "SetPlayerNoteColor"));
+            Assert.Equal(Color.White, Ui(() => Seat(table, "Shark").TextColor));
         }
 
         [Fact]
@@ -249,7 +255,7 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var profile = OpenOtherProfile(Ui(() => new ShowOtherProfileData()), "205");
+            var profile = OpenSeat<ShowOtherProfileData>(OpenTable(), "Bluff");
             Tap(Ui(() => Descendants(profile).OfType<Image>().Single(i => File(i.Source) == "btnreportplayer")));
             Assert.True(WaitUntil(() => TopPopup is OtherUserComplaintData));
             var report = (OtherUserComplaintData)TopPopup;
@@ -268,39 +274,28 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var commands = new List<string[]>();
-            var popup = Ui(() => new ShowOtherProfileData());
-            Ui(() => popup.PopupCommand += c => commands.Add(c));
-            OpenOtherProfile(popup, "205");
+            var popup = OpenSeat<ShowOtherProfileData>(OpenTable(), "Bluff");
             var emojis = Field<DLToolkit.Forms.Controls.FlowListView>(popup, "EmojiItemList");
 
             Ui(() => emojis.SendFlowItemTapped(emojis.FlowItemsSource[1]));
+            Assert.True(app.Server.WaitFor(r => r == "EMOJI\t102\t2\tEmoji2\t"));
             Assert.True(WaitUntil(() => TopPopup == null));
-            Assert.Equal(new[] { "EMOJI", "3", "Emoji2", "" }, commands.Single());
         }
-
-        static ShowOwnProfileData OpenOwnProfile(List<string[]> commands) => Open(Ui(() =>
-        {
-            var p = new ShowOwnProfileData { PlayerName = App.objMainUserViewModel.UserName, PlayerID = App.objMainUserViewModel.UserId.ToString(), objEmoji = "1", IsPageOpen = true };
-            p.PopupCommand += c => commands.Add(c);
-            return p;
-        }));
 
         [Fact]
         public void Own_profile_shows_the_servers_figures_and_hands_an_own_emoji_to_the_table()
         {
             using var app = new AppHarness();
             app.Login();
-            var commands = new List<string[]>();
-            var popup = OpenOwnProfile(commands);
+            var popup = OpenSeat<ShowOwnProfileData>(OpenTable(), "Ace");
             Assert.True(WaitUntil(() => Texts(popup).Contains("4,321")));
             Assert.Contains("Ace", Texts(popup));
             Assert.Contains("40", Texts(popup));
 
             var emojis = Field<DLToolkit.Forms.Controls.FlowListView>(popup, "OwnEmojiItemList");
             Ui(() => emojis.SendFlowItemTapped(emojis.FlowItemsSource[0]));
+            Assert.True(app.Server.WaitFor(r => r == "EMOJI\t102\t1\tOwnEmoji1\tISOWNEMOJI"));
             Assert.True(WaitUntil(() => TopPopup == null));
-            Assert.Equal(new[] { "EMOJI", "1", "OwnEmoji1", "ISOWNEMOJI" }, commands.Single());
         }
 
         [Fact]
@@ -308,7 +303,7 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var popup = OpenOwnProfile(new List<string[]>());
+            var popup = OpenSeat<ShowOwnProfileData>(OpenTable(), "Ace");
             var avatar = Field<Image>(popup, "ImgPlayerAvatar");
             PopupPage OpenAvatars()
             {
@@ -341,37 +336,33 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login("play@ralribex.test", "secret2");
-            var popup = OpenOwnProfile(new List<string[]>());
+            var table = OpenTable();
+            app.Server.Push("SEAT\t102\t4\t102\tRookie\tavatar1");
+            var popup = OpenSeat<ShowOwnProfileData>(table, "Rookie");
             Tap(Field<Image>(popup, "ImgPlayerAvatar"));
             Assert.False(PhoneHost.WaitUntil(() => TopPopup != popup, 500));
         }
 
         [Fact]
-        public void Exit_hands_EXITTABLE_to_the_table_and_cancel_keeps_the_table()
+        public void Exit_in_a_hand_asks_first_cancel_keeps_the_table_and_exit_sends_EXITTABLE()
         {
             using var app = new AppHarness();
             app.Login();
-            var commands = new List<string[]>();
-            int closed = 0;
-            TableExitPopup NewPopup() => Ui(() =>
-            {
-                var p = new TableExitPopup { IsInGame = true, IsPageOpen = true };
-                p.PopupCommand += c => commands.Add(c);
-                p.PopupClose += () => { closed++; return Task.CompletedTask; };
-                return p;
-            });
+            var table = OpenTable();
+            Assert.True(WaitUntil(() => Field<SubmitImage>(table, "BtnFold").IsEnabled));
 
-            var popup = Open(NewPopup());
+            var popup = Open<TableExitPopup>(table, "ImgExit");
             Assert.Equal("You are in the middle of a hand.\n Are you sure want to leave the table.", Ui(() => Field<Label>(popup, "TableExitMessage").Text));
             Touch(Field<SubmitImage>(popup, "ImgCancel"));
             Assert.True(WaitUntil(() => TopPopup == null));
-            Assert.Empty(commands);
-            Assert.Equal(1, closed);
+            Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("EXITTABLE"));
+            Assert.Equal(table, Ui(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()));
 
-            popup = Open(NewPopup());
+            popup = Open<TableExitPopup>(table, "ImgExit");
             Touch(Field<SubmitImage>(popup, "ImgExit"));
-            Assert.True(WaitUntil(() => TopPopup == null));
-            Assert.Equal(new[] { "EXITTABLE" }, commands.Single());
+            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t102"));
+            Assert.True(WaitUntil(() => GameTableTests.NoModal() && TopPopup == null));
+            Assert.Empty(Ui(() => ModCommon.ActiveGameList));
         }
 
         [Fact]
@@ -379,22 +370,27 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var popup = Open(Ui(() => new TourneyInfo { TourneyId = "301", MyRank = "Rank 4", IsPageOpen = true }));
+            var table = GameTableTests.OpenTourneyTable();
+            Assert.True(WaitUntil(() => Field<string>(table, "MyRank") == "Rank 4"));
+            var popup = Open<TourneyInfo>(table, "ImgTourneyInfo");
             var list = Field<ListView>(popup, "TourneyInfoList");
             Assert.True(WaitUntil(() => list.ItemsSource != null));
             var rows = Ui(() => list.ItemsSource.Cast<TourneyListClass>().ToDictionary(r => r.HeaderName, r => r.Value));
             Assert.Equal(12, rows.Count);
-            Assert.Equal("301", rows["Tournament ID : "]);
-            Assert.Equal("100/200", rows["Current Level : "]);
+            Assert.Equal("501", rows["Tournament ID : "]);
+            Assert.Equal("200/400", rows["Current Level : "]);
             Assert.Equal("4", rows["My Position : "]);
-            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyInfoData") && r.Contains("\"TourId\":\"301\""));
-            Ui(() => PopupNavigation.Instance.PopAsync());
+            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyInfoData") && r.Contains("\"TourId\":\"501\""));
+            PhoneHost.Back();
             Assert.True(WaitUntil(() => TopPopup == null));
 
             // A rank too short to hold a position keeps the other rows.
-            popup = Open(Ui(() => new TourneyInfo { TourneyId = "301", MyRank = "4" }));
+            app.Server.Push("RANK\t501-7\t4");
+            Assert.True(WaitUntil(() => Field<string>(table, "MyRank") == "4"));
+            popup = Open<TourneyInfo>(table, "ImgTourneyInfo");
             list = Field<ListView>(popup, "TourneyInfoList");
             Assert.True(WaitUntil(() => list.ItemsSource != null));
+            Assert.Equal(12, Ui(() => list.ItemsSource.Cast<TourneyListClass>().Count()));
             Assert.Equal("-", Ui(() => list.ItemsSource.Cast<TourneyListClass>().Single(r => r.HeaderName == "My Position : ").Value));
         }
     }

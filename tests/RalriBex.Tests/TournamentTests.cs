@@ -256,6 +256,11 @@ namespace RalriBex.Tests
 
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is CashierHomePage c && Field<View>(c, "DepositMoney").IsVisible));
             Assert.True(WaitUntil(() => !PopupNavigation.Instance.PopupStack.Any()));
+            // Opened from the registration, the cashier has a back button that closes it.
+            var cashier = Ui(() => (CashierHomePage)Application.Current.MainPage.Navigation.ModalStack.Last());
+            Assert.True(Ui(() => Field<Image>(cashier, "ImgBack").IsVisible));
+            Tap(Field<Image>(cashier, "ImgBack"));
+            Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is TournamentGameDetails));
         }
 
         /// <summary>Logs in and has the server report two of the player's tournaments as started.</summary>
