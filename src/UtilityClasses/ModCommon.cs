@@ -40,7 +40,10 @@ namespace RalriBex.UtilityClasses
         #region Settings
 
         /// <summary>The web root of the game server (API and pages).</summary>
-        public static string BaseURL => Setting("RALRIBEX_BASEURL", "http://127.0.0.1:5080");
+        public static string BaseURL => Setting("RALRIBEX_BASEURL", GameServerURL);
+
+        /// <summary>The GameServer's loopback address, the default of the web settings.</summary>
+        internal const string GameServerURL = "http://127.0.0.1:5080";
 
         /// <summary>The game server's socket, as "host:port".</summary>
         public static string SocketEndpoint => Setting("RALRIBEX_SOCKET", "127.0.0.1:5081");

@@ -10,7 +10,7 @@ namespace RalriBex.UtilityClasses
             get
             {
                 string value = Environment.GetEnvironmentVariable("RALRIBEX_TESTSERVICEURL");
-                return string.IsNullOrEmpty(value) ? "http://127.0.0.1:5080" : value;
+                return string.IsNullOrEmpty(value) ? ModCommon.GameServerURL : value;
             }
         }
     }
