@@ -231,7 +231,7 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void A_saved_bank_account_fills_the_withdraw_form_and_a_bank_document_is_attached_and_removed()
+        public void A_saved_bank_account_and_a_bank_document_go_with_the_withdrawal_and_the_document_is_removed()
         {
             using var app = new AppHarness();
             var page = OpenWithdraw(app);
@@ -250,7 +250,11 @@ namespace RalriBex.Tests
             Phone.PhoneImagePicker.NextPick = document;
             Tap(Field<Image>(page, "ImgBankDoc"));
             Assert.True(WaitUntil(() => Field<Label>(page, "lblBankDocPathName").Text == "bankproof.jpg"));
-            Assert.Equal(2048, Ui(() => Vm(page).BankDocImageArray.Length));
+            Touch(Field<SubmitImage>(AskToWithdraw(page, "100"), "BtnYes"));
+            Assert.True(WaitUntil(() => Field<View>(page, "OtpPanel").IsVisible));
+            Click(Field<Button>(page, "BtnSubmitWithdrawOtp"));
+            Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetSubmitCashoutETH") && r.Contains("\"SavedBankName\":\"HDFC Bank\",\"WithdrawAcctNo\":\"50100012345678\",\"BankAccountName\":\"Ace Player\"")
+                && r.Contains("\"BankDocument\":\"" + Convert.ToBase64String(new byte[2048]))));
 
             Tap(Field<Image>(page, "ImgDeleteBankDoc"));
             Assert.Equal("", Ui(() => Field<Label>(page, "lblBankDocPathName").Text));

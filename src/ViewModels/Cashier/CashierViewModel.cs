@@ -257,7 +257,8 @@ namespace RalriBex.ViewModels.Cashier
         /// <summary>Places the withdrawal; on success the form is cleared and the balance asked for again.</summary>
         async Task SubmitCashout(string apiName, string walletID)
         {
-            CashierReply reply = await Call<CashierReply>(apiName, new { App.objMainUserViewModel.UserEmail, App.objMainUserViewModel.SkinID, Amount = WithdrawAmount, WalletID = walletID, OTP = WithdrawOTP, IPAddress = ModCommon.MyIPAddress });
+            CashierReply reply = await Call<CashierReply>(apiName, new { App.objMainUserViewModel.UserEmail, App.objMainUserViewModel.SkinID, Amount = WithdrawAmount, WalletID = walletID, OTP = WithdrawOTP, IPAddress = ModCommon.MyIPAddress,
+                SavedBankName, WithdrawAcctNo, BankAccountName, WithdrawIFSCCode, BankDocument = BankDocImageArray == null ? null : Convert.ToBase64String(BankDocImageArray) });
             IsShowLoadrPage = false;
             if (reply?.Status == "Success")
             {
