@@ -59,6 +59,7 @@ namespace Phone
                 Device.PlatformServices = new PlatformServices(Main);
                 Device.Info = new PhoneDeviceInfo();
                 Device.SetIdiom(TargetIdiom.Phone);
+                Xamarin.Essentials.Platform.Init(new Essentials());
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
                 // A new process starts with no popups and no message subscribers.
                 while (PopupNavigation.Instance.PopupStack.Count > 0) PopupNavigation.Instance.PopAsync(false);

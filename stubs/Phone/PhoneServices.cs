@@ -1,7 +1,9 @@
 // Stand-in for the phone's platform services behind the app's DependencyService interfaces: toasts,
-// sounds, closing the app, the location service and file downloads. Toasts and sounds are shown
-// (recorded) instead of drawn or played.
+// sounds, closing the app, the location service and file downloads, and behind the Xamarin.Essentials
+// stand-in: the position, the clipboard and the app's settings. Toasts and sounds are shown (recorded)
+// instead of drawn or played.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -20,6 +22,30 @@ namespace Phone
     {
         /// <summary>The phone's location switch.</summary>
         public static bool LocationOn = true;
+
+        /// <summary>The phone's clipboard.</summary>
+        public static string Clipboard;
+    }
+
+    /// <summary>The phone's position is its setting RALRIBEX_LOCATION ("latitude,longitude").</summary>
+    public class Essentials : Xamarin.Essentials.IPlatform
+    {
+        public Task<Xamarin.Essentials.Location> GetLocationAsync()
+        {
+            var position = (Environment.GetEnvironmentVariable("RALRIBEX_LOCATION") ?? "51.5007,-0.1246").Split(',');
+            var location = new Xamarin.Essentials.Location(double.Parse(position[0], CultureInfo.InvariantCulture), double.Parse(position[1], CultureInfo.InvariantCulture));
+            Phone.Show("LOCATION", location.Latitude + " " + location.Longitude);
+            return Task.FromResult(location);
+        }
+
+        public Task SetClipboardTextAsync(string text)
+        {
+            PhoneServices.Clipboard = text;
+            Phone.Show("CLIPBOARD", text);
+            return Task.CompletedTask;
+        }
+
+        public void ShowSettingsUI() => Phone.Show("SETTINGS", "app");
     }
 
     public class ToastMessage : IToastMessage

@@ -81,6 +81,9 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => Field<View>(page, "AdminWalletPanel").IsVisible));
             Assert.Equal("USDT Amount : 1000.00", Ui(() => Field<Label>(page, "lblUSDTAmount").Text));
             Assert.EndsWith("/WalletIDScanCode.png", Ui(() => Vm(page).WalletIDScanCodeURL));
+            Click(Field<Button>(page, "BtnCopyAdminWalletId"));
+            Assert.Equal(Ui(() => Field<Label>(page, "lblAdminWalletID").Text), global::Phone.PhoneServices.Clipboard);
+            Assert.Contains("copied.", PhoneHost.ShownOf("TOAST"));
             Assert.Empty(PhoneHost.Errors);
         }
 
@@ -105,6 +108,8 @@ namespace RalriBex.Tests
             Assert.Equal("USDT Amount : 300.00", Ui(() => Field<Label>(page, "lblUSDTAmount").Text));
             Assert.EndsWith("/SolanaWalletQR.png", Ui(() => Vm(page).WalletIDScanCodeURL));
             Assert.True(Ui(() => Field<Label>(page, "lblAdminSolWalletID").IsVisible));
+            Click(Field<Button>(page, "BtnCopyAdminWalletId"));
+            Assert.Equal(Ui(() => Field<Label>(page, "lblAdminSolWalletID").Text), global::Phone.PhoneServices.Clipboard);
         }
 
         static CashierHomePage OpenWithdraw(AppHarness app)

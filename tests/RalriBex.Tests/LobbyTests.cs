@@ -276,7 +276,7 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void A_table_needing_the_location_asks_for_the_permission_and_for_the_location_service()
+        public void A_table_needing_the_location_asks_for_the_permission_and_the_location_service_then_opens()
         {
             using var app = new AppHarness();
             app.Login();
@@ -302,6 +302,9 @@ namespace RalriBex.Tests
                 Assert.True(WaitUntil(() => TopPopup is GPSPopup popup && Field<View>(popup, "Locationbody").IsVisible));
                 Touch(Field<TouchEffect.TouchView>(TopPopup, "ImgOK"));
                 Assert.True(WaitUntil(() => global::Phone.PhoneServices.LocationOn && !PopupNavigation.Instance.PopupStack.Any()));
+                TapTable(lobby, "Cairo");
+                Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t106"));
+                Assert.Equal(PhoneHost.ShownOf("LOCATION").Single(), Ui(() => ModCommon.MYLATITUDE + " " + ModCommon.MYLONGITUDE));
             }
             finally
             {
