@@ -22,7 +22,7 @@ namespace Xamarin.Essentials
 
     public enum GeolocationAccuracy
     {
-        Best = 5
+        Best
     }
 
     public class GeolocationRequest
