@@ -462,10 +462,11 @@ namespace RalriBex.Views.GameTables
             return true;
         }
 
-        /// <summary>The table leaves the active list, and the lobby shows again if it was showing.</summary>
+        /// <summary>The table leaves the active list and the watcher list, and the lobby shows again if it was showing.</summary>
         void CloseTable()
         {
             ModCommon.ActiveGameList.Remove(TableId);
+            MessagingCenter.Send((App)Application.Current, "RemoveTourneyWatcherTables", TableId);
             if (CurrentTable == this)
                 CurrentTable = null;
             var navigation = Application.Current.MainPage.Navigation;

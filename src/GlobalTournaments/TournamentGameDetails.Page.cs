@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using RalriBex.Models;
 using RalriBex.UtilityClasses;
+using RalriBex.ViewModels.Lobby;
 using RalriBex.ViewModels.Tournament;
 using RalriBex.Views.ActionButton;
 using RalriBex.Views.CocossharpGameTable.POPUPPAGES;
@@ -152,6 +153,24 @@ namespace RalriBex.Views.GlobalTournaments
             }
         }
 
+        /// <summary>A tapped table of the tournament opens to watch and joins the watcher list of the Active Tables page.</summary>
+        void OnTableTapped(object sender, ItemTappedEventArgs e)
+        {
+            try
+            {
+                TournamentInfo info = Details.Tournament;
+                info.tableid = Convert.ToInt32(((TourneyTable)e.Item).TableID);
+                MessagingCenter.Send((App)Application.Current, "AddTourneyWatcherTables", info);
+                ModCommon.ImplemultiTable.NotifyMultiGameTableControl(new GameLobbyViewModel.ActiveTableTabModel { Tournamentid = info.Tournamentid, tableid = info.tableid, DisplayTournamentName = info.TourName, IsWatcher = true });
+                if (!ModCommon.IsGameTableOpen)
+                    MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", true);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameDetails-OnTableTapped " + ex.Message);
+            }
+        }
+
         async void OnBackTapped(object sender, EventArgs args)
         {
             try
@@ -224,6 +243,7 @@ namespace RalriBex.Views.GlobalTournaments
 
             PlayersList = List(new DataTemplate(new PlayerRowTemplate(this).LoadDataTemplate));
             TablesList = List(new DataTemplate(CreateTableCell));
+            TablesList.ItemTapped += OnTableTapped;
             PrizesList = List(new DataTemplate(() =>
             {
                 var place = TextLabel(14);

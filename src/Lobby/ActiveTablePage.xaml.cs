@@ -53,6 +53,7 @@ namespace RalriBex.Views.Lobby
             MessagingCenter.Subscribe<App, string>(Application.Current, "RemoveTourneyWatcherTables", (sender, TableId) =>
             {
                 vm.CloseWatcherFromTable(TableId);
+                SetTab(ActiveTab);
             });
             MessagingCenter.Subscribe<App>(Application.Current, "ActiveTableListAndCount", (sender) =>
             {
@@ -197,6 +198,7 @@ namespace RalriBex.Views.Lobby
                 vm.IsBusy = false;
 
                 vm.RemoveWatcherTourney(ObjData);
+                SetTab(ActiveTab);
 
             }
             catch (Exception ex)
@@ -259,14 +261,12 @@ namespace RalriBex.Views.Lobby
 
                 if (e.Item == null)
                     return;
-                // TableData is stored before the IsTapped check, so a tap dropped while busy still
-                // replaces what OnTableTap will read when its posted action runs.
-                TableData = e.Item;
                 // IsTapped drops taps that arrive while a table is opening; it is reset only in
                 // OnTableTap's posted action or in the catch, and again in OnAppearing.
                 if (!IsTapped)
                 {
                     IsTapped = true;
+                    TableData = e.Item;
                     await ModCommon.ShowGamePageLoading();
 
                     // Not awaited; OnTableTap only posts work to the main thread and returns, so

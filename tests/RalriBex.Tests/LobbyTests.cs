@@ -349,36 +349,47 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void The_active_tables_page_opens_and_closes_tables_and_follows_the_watched_tournament_tables()
+        public void The_active_tables_page_opens_the_tapped_table_and_follows_the_watched_tournament_tables()
         {
             using var app = new AppHarness();
             app.Login();
-            var page = Show<ActiveTablePage>(3);
-            var vm = Field<GameLobbyViewModel>(page, "vm");
-            var list = Field<FlowListView>(page, "ActiveTableList");
-            Assert.True(WaitUntil(() => list.FlowItemsSource != null && list.FlowItemsSource.Count == 2 && vm.WatcherItems.Count == 1));
-            using var spy = new GameTableSpy();
+            var modal = Ui(() => Application.Current.MainPage.Navigation).ModalStack;
+            System.Func<string, bool> shown = id => WaitUntil(() => modal.LastOrDefault() is Views.GameTables.GameTable t && t.TableId == id);
+            var tourneys = Field<ListView>(Show<NewTourneyLobby>(2), "TourneyList1");
+            Assert.True(WaitUntil(() => Names(tourneys.ItemsSource).Contains("PLO5 Bounty")));
+            Ui(() => tourneys.NotifyRowTapped(Names(tourneys.ItemsSource).IndexOf("PLO5 Bounty"), null));
+            Assert.True(WaitUntil(() => modal.LastOrDefault() is TournamentGameDetails d && d.Details != null));
+            Ui(() => Field<ListView>(modal.Last(), "TablesList").NotifyRowTapped(0, null));
+            Assert.True(shown("504-3"));
+            PhoneHost.Back();
+            PhoneHost.Back();
 
-            Ui(() => list.SendFlowItemTapped(list.FlowItemsSource[0]));
-            Assert.True(spy.Opened(row => ((GameLobbyViewModel.ActiveTableTabModel)row).tableid == 103) && spy.Shown);
+            var page = Show<ActiveTablePage>(3);
+            var list = Field<FlowListView>(page, "ActiveTableList");
+            var label = Field<Label>(page, "lblActiveTable");
+            System.Func<List<BoxView>> closers = () => Ui(() => list.TemplatedItems.Cast<ViewCell>().SelectMany(c => c.View.Descendants().OfType<BoxView>())
+                .Where(b => b.IsVisible && b.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => TappedHandlers(t).Contains("OnCloseTable"))).ToList());
+            System.Func<string[], bool> listed = keys => WaitUntil(() => list.FlowItemsSource != null && list.FlowItemsSource.Cast<GameLobbyViewModel.ActiveTableTabModel>().Select(t => t.TableKey).SequenceEqual(keys));
+            Assert.True(listed(new[] { "103", "501-7" }));
+            Assert.Empty(closers());
+            // A second card tapped while the first opens opens nothing.
+            using var spy = new GameTableSpy();
+            Ui(() => { list.SendFlowItemTapped(list.FlowItemsSource[0]); list.SendFlowItemTapped(list.FlowItemsSource[1]); });
+            Assert.True(spy.Opened(row => ((GameLobbyViewModel.ActiveTableTabModel)row).tableid == 103) && shown("103"));
+            Assert.False(ModCommon.ActiveGameList.ContainsKey("501-7"));
+            PhoneHost.Back();
 
             Tap(Field<Label>(page, "lblWatcherTab"));
-            Assert.Same(vm.WatcherItems, Ui(() => list.FlowItemsSource));
-            Tap(Ui(() => ((ViewCell)list.TemplatedItems[0]).View.Descendants().OfType<BoxView>().First(b => b.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => TappedHandlers(t).Contains("OnCloseTable")))));
-            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t101"));
-            Assert.True(WaitUntil(() => vm.WatcherItems.Count == 0 && !vm.IsBusy));
-
-            Ui(() => MessagingCenter.Send((App)Application.Current, "AddTourneyWatcherTables", new TournamentInfo { Tournamentid = 502, tableid = 3, TourName = "Omaha Sit & Go" }));
-            Assert.Equal("Omaha Sit & Go", Ui(() => vm.WatcherItems.Single().DisplayTournamentName));
-            Assert.Equal(1, Ui(() => list.TemplatedItems.Count));
-            Ui(() => MessagingCenter.Send((App)Application.Current, "RemoveTourneyWatcherTables", "502-3"));
-            Assert.Empty(Ui(() => vm.WatcherItems));
-
-            Tap(Field<Label>(page, "lblActiveTab"));
-            var tourneyTable = Ui(() => ((ViewCell)list.TemplatedItems[0]).View.Descendants().OfType<BoxView>().First(b => b.BindingContext is GameLobbyViewModel.ActiveTableTabModel m && m.IsTourney && b.GestureRecognizers.Any()));
-            Tap(tourneyTable);
-            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t501-7"));
-            Assert.True(WaitUntil(() => vm.Items.Count == 1));
+            Assert.True(listed(new[] { "101", "504-3" }));
+            Ui(() => list.SendFlowItemTapped(list.FlowItemsSource[1]));
+            Assert.True(shown("504-3"));
+            Touch(Field<Views.ActionButton.SubmitImage>(modal.Last(), "ImgExit"));
+            Assert.True(WaitUntil(() => TopPopup is Views.CocossharpGameTable.POPUPPAGES.TableExitPopup));
+            Touch(Field<Views.ActionButton.SubmitImage>(TopPopup, "ImgExit"));
+            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t504-3") && listed(new[] { "101" }));
+            Tap(closers().Single());
+            Assert.True(app.Server.WaitFor(r => r == "EXITTABLE\t101") && listed(new string[0]));
+            Assert.True(Ui(() => label.IsVisible));
         }
 
         [Fact]

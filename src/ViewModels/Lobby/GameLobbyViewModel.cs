@@ -30,6 +30,9 @@ namespace RalriBex.ViewModels.Lobby
         ObservableCollection<ActiveTableTabModel> items = new ObservableCollection<ActiveTableTabModel>();
         ObservableCollection<ActiveTableTabModel> watcherItems = new ObservableCollection<ActiveTableTabModel>();
 
+        /// <summary>The tournament tables watched from a tournament's details: they stay in the watcher list over its reloads.</summary>
+        readonly List<ActiveTableTabModel> watchedTourneyTables = new List<ActiveTableTabModel>();
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>The cash lobby is asked to reload its tables (pull to refresh).</summary>
@@ -119,7 +122,8 @@ namespace RalriBex.ViewModels.Lobby
             if (tables == null)
                 return;
             Items = new ObservableCollection<ActiveTableTabModel>(tables.ActiveTables ?? new List<ActiveTableTabModel>());
-            WatcherItems = new ObservableCollection<ActiveTableTabModel>(tables.WatcherTables ?? new List<ActiveTableTabModel>());
+            var watched = tables.WatcherTables ?? new List<ActiveTableTabModel>();
+            WatcherItems = new ObservableCollection<ActiveTableTabModel>(watched.Concat(watchedTourneyTables.Where(t => !watched.Any(w => w.TableKey == t.TableKey))));
         }
 
         public async Task GetActiveTablesCount()
@@ -142,7 +146,7 @@ namespace RalriBex.ViewModels.Lobby
             string key = info.Tournamentid + "-" + info.tableid;
             if (WatcherItems.Any(w => w.TableKey == key))
                 return;
-            WatcherItems.Add(new ActiveTableTabModel
+            var table = new ActiveTableTabModel
             {
                 Tournamentid = info.Tournamentid,
                 tableid = info.tableid,
@@ -150,12 +154,15 @@ namespace RalriBex.ViewModels.Lobby
                 LevelTime = info.LevelTime,
                 ShowStartDateTime = info.StartTime,
                 IsWatcher = true
-            });
+            };
+            watchedTourneyTables.Add(table);
+            WatcherItems.Add(table);
         }
 
         /// <summary>The watched table with this id ("tableid", or "Tournamentid-tableid") leaves the watcher list.</summary>
         public void CloseWatcherFromTable(string tableId)
         {
+            watchedTourneyTables.RemoveAll(w => w.TableKey == tableId);
             foreach (var watcher in WatcherItems.Where(w => w.TableKey == tableId).ToList())
                 WatcherItems.Remove(watcher);
         }
@@ -163,6 +170,7 @@ namespace RalriBex.ViewModels.Lobby
         /// <summary>A table closed from the list leaves it.</summary>
         public void RemoveWatcherTourney(ActiveTableTabModel table)
         {
+            watchedTourneyTables.Remove(table);
             WatcherItems.Remove(table);
             Items.Remove(table);
         }
