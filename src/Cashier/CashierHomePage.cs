@@ -87,6 +87,34 @@ namespace RalriBex.Views.Cashier
         }
 
 
+        /// <summary>
+        /// Fills the bank form from a saved account. Only the first entry of each list is used. An
+        /// empty list, or an index outside objdetails, throws and is only logged, so the form keeps
+        /// whatever fields were set before the failure.
+        /// </summary>
+        async void LoadSaveBankMenuSlide(List<string> objCommandParameter, List<int> Index)
+        {
+            try
+            {
+                vm.SelectedBankName = objCommandParameter.First();
+                vm.BankIndex = Index.First();
+                // BankIndex must be set before these reads, because every field below is looked up
+                // through it.
+                vm.BankName = _BankDetailList.objdetails[vm.BankIndex].BankName;
+                vm.AccountName = _BankDetailList.objdetails[vm.BankIndex].AccountName;
+                vm.AccountNumber = _BankDetailList.objdetails[vm.BankIndex].AccountNo;
+                vm.IFSCCode = _BankDetailList.objdetails[vm.BankIndex].IFSC_Code;
+                vm.BranchName = _BankDetailList.objdetails[vm.BankIndex].Branch;
+                vm.UserCity = _BankDetailList.objdetails[vm.BankIndex].City;
+                vm.AccountType = _BankDetailList.objdetails[vm.BankIndex].AccountType;
+                vm.ShowBankAddress = _BankDetailList.objdetails[vm.BankIndex].Address;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-LoadSaveBankMenuSlide " + ex.Message.ToString());
+            }
+        }
+
         async void OnTapSelectBank()
         {
             try

@@ -26,6 +26,8 @@ namespace RalriBex.Views.Cashier
         string BindEmailFromTab;
         CancelWithdrawRequest ObjCancelWithdrawRequest;
         WithdrawConfirmPopup ObjWithdrawConfirmPopup;
+        // Saved bank accounts (objdetails) for LoadSaveBankMenuSlide; nothing loads them yet.
+        dynamic _BankDetailList;
 
         /// <summary>Opens the cashier on the tab named by header ("DEPOSIT" from the top bar and tournament registration).</summary>
         public CashierHomePage(string header) : this()
@@ -573,21 +575,6 @@ namespace RalriBex.Views.Cashier
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Cashier-OnTapSelectBank " + ex.Message.ToString());
-            }
-        }
-
-        public async void LoadSaveBankMenuSlide(List<string> objCommandParameter, List<int> Index)
-        {
-            try
-            {
-                if (objCommandParameter != null)
-                {
-
-                }
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier-LoadSaveBankMenuSlide " + ex.Message.ToString());
             }
         }
 

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalriBex.UtilityClasses;
 using RalriBex.ViewModels.CommanPages;
-using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;

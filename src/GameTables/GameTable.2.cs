@@ -41,7 +41,7 @@ namespace RalriBex.Views.GameTables
         bool IsInGame;
 
         /// <summary>The player's rank in the tournament, as the server last sent it ("Rank 4").</summary>
-        string MyRank = "";
+        string MyRank;
 
         /// <summary>The player's finished hands at this table, the last one first.</summary>
         ObservableCollection<object> HandList = new ObservableCollection<object>();

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 using RalriBex.Models;
 using RalriBex.UtilityClasses;
@@ -12,7 +11,7 @@ using Xamarin.Forms;
 
 namespace RalriBex.Views.GlobalTournaments
 {
-    /// <summary>A tournament's details: its players, tables and prizes, and the ways to register, unregister and read its bounty and info.</summary>
+    /// <summary>A tournament's details: its players, tables and prizes, and the ways to register, unregister and read its bounty.</summary>
     public partial class TournamentGameDetails
     {
         readonly TournamentViewModel tvm;
@@ -23,11 +22,10 @@ namespace RalriBex.Views.GlobalTournaments
         TournamentRegistration objRegistration;
         UnregisterTournament objUnregister;
         BountyTournamentInfo objBountyInfo;
-        TourneyInfo objTourneyInfo;
 
         Label LblTourName, LblStatus, LblStartTime, LblBuyIn, LblPrizePool;
         Image ImgBack;
-        SubmitImage BtnRegister, BtnUnregister, BtnBountyInfo, BtnTourneyInfo;
+        SubmitImage BtnRegister, BtnUnregister, BtnBountyInfo;
         ListView PlayersList, TablesList, PrizesList;
 
         /// <summary>IsModal: the page was pushed as a modal page; Password: the tournament's password, empty when it has none.</summary>
@@ -135,23 +133,6 @@ namespace RalriBex.Views.GlobalTournaments
             }
         }
 
-        async void OnTourneyInfoClick(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
-        {
-            try
-            {
-                if (objTourneyInfo != null && objTourneyInfo.IsPageOpen)
-                    return;
-                // The player's own row, if seated in this tournament, gives the rank shown as "My Position".
-                TourneyPlayer own = Details?.Players?.FirstOrDefault(p => p.Players == App.objMainUserViewModel.UserName);
-                objTourneyInfo = new TourneyInfo { TourneyId = tvm.TourID.ToString(), MyRank = own == null ? null : "Rank " + own.Sr, IsPageOpen = true };
-                await PopupNavigation.Instance.PushAsync(objTourneyInfo);
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error TournamentGameDetails-OnTourneyInfoClick " + ex.Message);
-            }
-        }
-
         async void OnBackTapped(object sender, EventArgs args)
         {
             try
@@ -181,7 +162,7 @@ namespace RalriBex.Views.GlobalTournaments
             Details = null;
         }
 
-        /// <summary>Builds the page: title bar, tournament figures, the four buttons, then the players, tables and prizes.</summary>
+        /// <summary>Builds the page: title bar, tournament figures, the three buttons, then the players, tables and prizes.</summary>
         private void InitializeComponent()
         {
             Label TextLabel(double fontSize) => new Label { TextColor = Color.White, FontSize = fontSize, VerticalTextAlignment = TextAlignment.Center };
@@ -220,7 +201,6 @@ namespace RalriBex.Views.GlobalTournaments
             BtnUnregister = Button("Unregister", OnUnregisterClick);
             BtnBountyInfo = Button("Bounty", OnBountyInfoClick);
             BtnBountyInfo.IsVisible = false;
-            BtnTourneyInfo = Button("Info", OnTourneyInfoClick);
 
             PlayersList = List(new DataTemplate(new PlayerRowTemplate(this).LoadDataTemplate));
             TablesList = List(new DataTemplate(CreateTableCell));
@@ -249,7 +229,7 @@ namespace RalriBex.Views.GlobalTournaments
                 {
                     new StackLayout { Orientation = StackOrientation.Horizontal, Children = { ImgBack, LblTourName } },
                     LblStatus, LblStartTime, LblBuyIn, LblPrizePool,
-                    new StackLayout { Orientation = StackOrientation.Horizontal, Children = { BtnRegister, BtnUnregister, BtnBountyInfo, BtnTourneyInfo } },
+                    new StackLayout { Orientation = StackOrientation.Horizontal, Children = { BtnRegister, BtnUnregister, BtnBountyInfo } },
                     Heading("Players"), PlayersList,
                     Heading("Tables"), TablesList,
                     Heading("Prizes"), PrizesList

@@ -40,20 +40,19 @@ namespace RalriBex.NativeControls
             return Pick(false);
         }
 
-        async Task Pick(bool fromCamera)
+        /// <summary>Returns once the picker shows; the photo reaches Success later, on the main thread.</summary>
+        Task Pick(bool fromCamera)
         {
-            IImagePicker picker = DependencyService.Get<IImagePicker>();
-            if (picker == null)
-                return;
-
-            string path = await picker.PickPhoto(fromCamera);
-            if (path != null)
-                Success?.Invoke(path);
+            DependencyService.Get<IImagePicker>()?.PickPhoto(fromCamera).ContinueWith(pick => Device.BeginInvokeOnMainThread(() =>
+            {
+                if (pick.Result != null)
+                    Success?.Invoke(pick.Result);
+            }));
+            return Task.CompletedTask;
         }
 
         public void Dispose()
         {
-            Success = null;
         }
     }
 }

@@ -1,7 +1,36 @@
+using Xamarin.Forms;
 namespace RalriBex.Views.Profile {
 	
 	
 	public partial class ChatSettingPopup : Rg.Plugins.Popup.Pages.PopupPage {
+		
+		/// <summary>
+		/// Loads the XAML first, because the named elements only exist after loading and each
+		/// FindByName below would find nothing before it.
+		/// </summary>
+		private void __InitComponentRuntime() {
+			Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(ChatSettingPopup));
+			lblchatheader = this.FindByName<Xamarin.Forms.Label>("lblchatheader");
+			ImgClosePopup = this.FindByName<Xamarin.Forms.Image>("ImgClosePopup");
+			lblDealerchat = this.FindByName<Xamarin.Forms.Label>("lblDealerchat");
+			DealerChatPicker = this.FindByName<RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView>("DealerChatPicker");
+			lblPlayerchat = this.FindByName<Xamarin.Forms.Label>("lblPlayerchat");
+			PlayerChatPicker = this.FindByName<RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView>("PlayerChatPicker");
+			lblWinText = this.FindByName<Xamarin.Forms.Label>("lblWinText");
+			WinningTextPicker = this.FindByName<RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView>("WinningTextPicker");
+			lblfontsize = this.FindByName<Xamarin.Forms.Label>("lblfontsize");
+			FontSizePicker = this.FindByName<RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView>("FontSizePicker");
+			Uncheck = this.FindByName<Xamarin.Forms.Image>("Uncheck");
+			Check = this.FindByName<Xamarin.Forms.Image>("Check");
+			lblDisableEmo = this.FindByName<Xamarin.Forms.Label>("lblDisableEmo");
+			ColorPickerSlide1 = this.FindByName<RalriBex.Views.Menu.DealerColorPicker>("ColorPickerSlide1");
+			ColorPickerSlide2 = this.FindByName<RalriBex.Views.Menu.PlayerColorPicker>("ColorPickerSlide2");
+			ColorPickerSlide3 = this.FindByName<RalriBex.Views.Menu.WinningTextColorPicker>("ColorPickerSlide3");
+			FontSizeSLide = this.FindByName<RalriBex.Views.Menu.FontSizeSlide>("FontSizeSLide");
+			ImgFooterBG = this.FindByName<Xamarin.Forms.Image>("ImgFooterBG");
+			LblBack = this.FindByName<RalriBex.Views.ActionButton.SubmitImage>("LblBack");
+			lblSaveButton = this.FindByName<RalriBex.Views.ActionButton.SubmitImage>("lblSaveButton");
+		}
 		
 		private Xamarin.Forms.Label lblchatheader;
 		private Xamarin.Forms.Image ImgClosePopup;

@@ -29,11 +29,6 @@ namespace RalriBex.ViewModels
         {
             RegisterUserIPhone = new Command(async () =>
             {
-                if (string.IsNullOrWhiteSpace(RegUserName) || string.IsNullOrEmpty(RegPassword))
-                {
-                    CustomToast.ShortMessage("Please enter the e-mail and the password");
-                    return;
-                }
                 if (!IsAcceptPrivacyPolicy)
                 {
                     CustomToast.ShortMessage("Please accept the Terms of Service");

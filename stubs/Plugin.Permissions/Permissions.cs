@@ -8,19 +8,13 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Unknown,
-        Location,
-        Camera,
-        Storage,
-        Photos
+        Location
     }
 
     public enum PermissionStatus
     {
         Denied,
-        Disabled,
         Granted,
-        Restricted,
         Unknown
     }
 

@@ -13,24 +13,10 @@ namespace Plugin.Settings.Abstractions
         string GetValueOrDefault(string key, string defaultValue, string fileName = null);
         bool GetValueOrDefault(string key, bool defaultValue, string fileName = null);
         int GetValueOrDefault(string key, int defaultValue, string fileName = null);
-        long GetValueOrDefault(string key, long defaultValue, string fileName = null);
-        double GetValueOrDefault(string key, double defaultValue, string fileName = null);
-        decimal GetValueOrDefault(string key, decimal defaultValue, string fileName = null);
-        DateTime GetValueOrDefault(string key, DateTime defaultValue, string fileName = null);
-        Guid GetValueOrDefault(string key, Guid defaultValue, string fileName = null);
 
         bool AddOrUpdateValue(string key, string value, string fileName = null);
         bool AddOrUpdateValue(string key, bool value, string fileName = null);
         bool AddOrUpdateValue(string key, int value, string fileName = null);
-        bool AddOrUpdateValue(string key, long value, string fileName = null);
-        bool AddOrUpdateValue(string key, double value, string fileName = null);
-        bool AddOrUpdateValue(string key, decimal value, string fileName = null);
-        bool AddOrUpdateValue(string key, DateTime value, string fileName = null);
-        bool AddOrUpdateValue(string key, Guid value, string fileName = null);
-
-        void Remove(string key, string fileName = null);
-        void Clear(string fileName = null);
-        bool Contains(string key, string fileName = null);
     }
 }
 
@@ -69,55 +55,9 @@ namespace Plugin.Settings
         public int GetValueOrDefault(string key, int defaultValue, string fileName = null)
             => TryGet(key, fileName, out var s) && int.TryParse(s, NumberStyles.Integer, Invariant, out var v) ? v : defaultValue;
 
-        public long GetValueOrDefault(string key, long defaultValue, string fileName = null)
-            => TryGet(key, fileName, out var s) && long.TryParse(s, NumberStyles.Integer, Invariant, out var v) ? v : defaultValue;
-
-        public double GetValueOrDefault(string key, double defaultValue, string fileName = null)
-            => TryGet(key, fileName, out var s) && double.TryParse(s, NumberStyles.Float, Invariant, out var v) ? v : defaultValue;
-
-        public decimal GetValueOrDefault(string key, decimal defaultValue, string fileName = null)
-            => TryGet(key, fileName, out var s) && decimal.TryParse(s, NumberStyles.Number, Invariant, out var v) ? v : defaultValue;
-
-        public DateTime GetValueOrDefault(string key, DateTime defaultValue, string fileName = null)
-            => TryGet(key, fileName, out var s) && DateTime.TryParse(s, Invariant, DateTimeStyles.RoundtripKind, out var v) ? v : defaultValue;
-
-        public Guid GetValueOrDefault(string key, Guid defaultValue, string fileName = null)
-            => TryGet(key, fileName, out var s) && Guid.TryParse(s, out var v) ? v : defaultValue;
-
         public bool AddOrUpdateValue(string key, string value, string fileName = null) => Set(key, value, fileName);
         public bool AddOrUpdateValue(string key, bool value, string fileName = null) => Set(key, value.ToString(Invariant), fileName);
         public bool AddOrUpdateValue(string key, int value, string fileName = null) => Set(key, value.ToString(Invariant), fileName);
-        public bool AddOrUpdateValue(string key, long value, string fileName = null) => Set(key, value.ToString(Invariant), fileName);
-        public bool AddOrUpdateValue(string key, double value, string fileName = null) => Set(key, value.ToString("R", Invariant), fileName);
-        public bool AddOrUpdateValue(string key, decimal value, string fileName = null) => Set(key, value.ToString(Invariant), fileName);
-        public bool AddOrUpdateValue(string key, DateTime value, string fileName = null) => Set(key, value.ToString("O", Invariant), fileName);
-        public bool AddOrUpdateValue(string key, Guid value, string fileName = null) => Set(key, value.ToString("D"), fileName);
-
-        public void Remove(string key, string fileName = null)
-        {
-            lock (_lock)
-            {
-                var values = Load(fileName);
-                if (values.Remove(key))
-                    Save(fileName, values);
-            }
-        }
-
-        public void Clear(string fileName = null)
-        {
-            lock (_lock)
-            {
-                var values = Load(fileName);
-                values.Clear();
-                Save(fileName, values);
-            }
-        }
-
-        public bool Contains(string key, string fileName = null)
-        {
-            lock (_lock)
-                return Load(fileName).ContainsKey(key);
-        }
 
         private bool TryGet(string key, string fileName, out string value)
         {

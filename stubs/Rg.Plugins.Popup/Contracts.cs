@@ -1,8 +1,6 @@
 // Stand-in for the Rg.Plugins.Popup package: the animation and navigation contracts.
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
@@ -18,11 +16,6 @@ namespace Rg.Plugins.Popup.Contracts
 
     public interface IPopupNavigation
     {
-        event EventHandler<PopupNavigationEventArgs> Pushing;
-        event EventHandler<PopupNavigationEventArgs> Pushed;
-        event EventHandler<PopupNavigationEventArgs> Popping;
-        event EventHandler<PopupNavigationEventArgs> Popped;
-
         IReadOnlyList<PopupPage> PopupStack { get; }
 
         Task PushAsync(PopupPage page, bool animate = true);
@@ -42,20 +35,5 @@ namespace Rg.Plugins.Popup.Enums
         Right,
         Top,
         Bottom
-    }
-}
-
-namespace Rg.Plugins.Popup.Events
-{
-    public class PopupNavigationEventArgs : EventArgs
-    {
-        public PopupNavigationEventArgs(PopupPage page, bool isAnimated)
-        {
-            Page = page;
-            IsAnimated = isAnimated;
-        }
-
-        public PopupPage Page { get; }
-        public bool IsAnimated { get; }
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Contracts;
-using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
@@ -18,11 +17,6 @@ namespace Rg.Plugins.Popup.Services
     {
         private readonly List<PopupPage> _stack = new List<PopupPage>();
 
-        public event EventHandler<PopupNavigationEventArgs> Pushing;
-        public event EventHandler<PopupNavigationEventArgs> Pushed;
-        public event EventHandler<PopupNavigationEventArgs> Popping;
-        public event EventHandler<PopupNavigationEventArgs> Popped;
-
         public IReadOnlyList<PopupPage> PopupStack => _stack.AsReadOnly();
 
         public async Task PushAsync(PopupPage page, bool animate = true)
@@ -31,9 +25,6 @@ namespace Rg.Plugins.Popup.Services
                 throw new ArgumentNullException(nameof(page));
             if (_stack.Contains(page))
                 throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before pushing it again");
-
-            var args = new PopupNavigationEventArgs(page, animate);
-            Pushing?.Invoke(this, args);
 
             // As the library does on the phone: the popup hangs under the main page, so its Navigation reaches the app's.
             page.Parent = Application.Current.MainPage;
@@ -45,8 +36,6 @@ namespace Rg.Plugins.Popup.Services
                 await animation.Appearing(page.Content, page);
             }
             ((IPageController)page).SendAppearing();
-
-            Pushed?.Invoke(this, args);
         }
 
         public Task PopAsync(bool animate = true)
@@ -69,9 +58,6 @@ namespace Rg.Plugins.Popup.Services
             if (!_stack.Contains(page))
                 throw new InvalidOperationException("The page has not been pushed yet or has been removed already");
 
-            var args = new PopupNavigationEventArgs(page, animate);
-            Popping?.Invoke(this, args);
-
             var animation = animate ? page.Animation : null;
             if (animation != null)
             {
@@ -84,8 +70,6 @@ namespace Rg.Plugins.Popup.Services
             if (animation != null)
                 animation.Disposing(page.Content, page);
             page.Parent = null;
-
-            Popped?.Invoke(this, args);
         }
 
         public bool SendBackButtonPressed()

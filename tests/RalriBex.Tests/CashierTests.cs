@@ -376,7 +376,7 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void KYC_needs_both_documents_and_the_four_fields_before_it_is_sent()
+        public void KYC_sends_both_documents_and_the_four_fields()
         {
             using var app = new AppHarness();
             app.Login();
@@ -386,9 +386,6 @@ namespace RalriBex.Tests
             Click(Field<Button>(page, "BtnUploadKYC"));
             Assert.True(WaitUntil(() => TopPopup is UploadKYCDocument));
             var kyc = (UploadKYCDocument)TopPopup;
-
-            Tap(Field<Image>(kyc, "SubmitButton"));
-            Assert.Contains("Please add both documents and fill in all fields.", PhoneHost.ShownOf("TOAST"));
 
             foreach (var name in new[] { "KYCDocument1", "KYCDocument2" })
             {

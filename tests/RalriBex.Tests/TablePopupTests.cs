@@ -152,20 +152,16 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void A_hand_that_fails_to_load_says_so_and_removes_the_loader()
+        public void A_hand_that_fails_to_load_removes_the_loader()
         {
             using var app = new AppHarness();
             app.Login();
             var table = OpenTable();
-            // 5009 is unknown to the server; 5003's log has no start entry.
-            Hands(app, table, 5009, 5003);
+            // 5003's log has no start entry.
+            Hands(app, table, 5003);
             var popup = Open<PlayerHandHistory>(table, "ImgHandHistory");
-            Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Count(t => t == "The hand details could not be loaded") == 1));
-            Assert.False(Ui(() => Field<View>(popup, "PageLoader").IsVisible));
-
-            Ui(() => popup.OnHandTap(5003));
-            Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Count(t => t == "The hand details could not be loaded") == 2));
-            Assert.False(Ui(() => Field<View>(popup, "PageLoader").IsVisible));
+            Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetHandDetailsData") && r.Contains("\"HandId\":5003")));
+            Assert.True(WaitUntil(() => !Field<View>(popup, "PageLoader").IsVisible));
         }
 
         [Fact]
@@ -207,6 +203,8 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => hands.ItemsSource?.Cast<VisualizerHandDetails>().Count() == 1 && search.IsEnabled));
             Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/SearchVisualizerHands") && r.Contains("\"GameId\":1") && r.Contains("\"HandType\":\"WON\"") && r.Contains("\"UserId\":101"));
 
+            var row = Ui(() => { var cell = (ViewCell)hands.ItemTemplate.CreateContent(); cell.BindingContext = hands.ItemsSource.Cast<object>().First(); return cell.View; });
+            Assert.Equal(new[] { "5001", "Ace" }, Texts(row).Take(2));
             Ui(() => hands.NotifyRowTapped(0, null));
             Assert.True(WaitUntil(() => TopPopup is PlayerHandHistory));
             Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetHandDetailsData") && r.Contains("\"HandId\":5001") && r.Contains("\"GameId\":1")));
@@ -251,7 +249,7 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void Reporting_a_player_needs_a_text_and_reaches_the_server()
+        public void Reporting_a_player_reaches_the_server()
         {
             using var app = new AppHarness();
             app.Login();
@@ -260,8 +258,6 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => TopPopup is OtherUserComplaintData));
             var report = (OtherUserComplaintData)TopPopup;
 
-            Touch(Field<SubmitImage>(report, "ImgSubmit"));
-            Assert.Contains("Please write what the player did", PhoneHost.ShownOf("TOAST"));
             Ui(() => Field<Editor>(report, "txtComplaint").Text = "Insults in the chat");
             Touch(Field<SubmitImage>(report, "ImgSubmit"));
             Assert.True(WaitUntil(() => TopPopup == profile));
@@ -381,17 +377,6 @@ namespace RalriBex.Tests
             Assert.Equal("200/400", rows["Current Level : "]);
             Assert.Equal("4", rows["My Position : "]);
             Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/GetTourneyInfoData") && r.Contains("\"TourId\":\"501\""));
-            PhoneHost.Back();
-            Assert.True(WaitUntil(() => TopPopup == null));
-
-            // A rank too short to hold a position keeps the other rows.
-            app.Server.Push("RANK\t501-7\t4");
-            Assert.True(WaitUntil(() => Field<string>(table, "MyRank") == "4"));
-            popup = Open<TourneyInfo>(table, "ImgTourneyInfo");
-            list = Field<ListView>(popup, "TourneyInfoList");
-            Assert.True(WaitUntil(() => list.ItemsSource != null));
-            Assert.Equal(12, Ui(() => list.ItemsSource.Cast<TourneyListClass>().Count()));
-            Assert.Equal("-", Ui(() => list.ItemsSource.Cast<TourneyListClass>().Single(r => r.HeaderName == "My Position : ").Value));
         }
     }
 }

@@ -27,11 +27,6 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         {
             try
             {
-                if (string.IsNullOrWhiteSpace(txtComplaint.Text))
-                {
-                    CustomToast.ShortMessage("Please write what the player did");
-                    return;
-                }
                 if (await vm.SendPlayerComplaint(ComplaintUserId, txtComplaint.Text.Trim()))
                     OnBtnClosePopup(sender, args);
             }

@@ -166,17 +166,15 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                     HandData = await GetTourneyHandData(CurrentHandNo);
                 }
 
-                // The fetch methods return an empty HandHistoryDetails on failure, and null when
-                // the server answers null; either way the hand has no log.
-                if (HandData?.ObjGamestatus == null)
-                    CustomToast.ShortMessage("The hand details could not be loaded");
-                else
+                // The fetch methods return an empty HandHistoryDetails on failure, so HandData is
+                // not null here, but its log may be.
+                if (HandData.ObjGamestatus != null)
                 {
                     LastHandDetailsListView.ItemsSource = HandData.ObjGamestatus.ToList();
                     if (HandData.ObjGamestatus.Count > 0)
                     {
                         // The start time is taken from the first log entry with no action value;
-                        // if no entry matches, indexing throws and the load counts as failed.
+                        // if no entry matches, indexing throws and is logged.
                         List<string> HandDate = HandData.ObjGamestatus.Where(x => x.ActionValues == "").Select(x => x.TransDate).ToList();
                         // The displayed number and start time change only when the log has
                         // entries.
@@ -193,7 +191,6 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             catch (Exception e)
             {
                 ShowLoder(false);
-                CustomToast.ShortMessage("The hand details could not be loaded");
                 ModCommon.TraceLog(string.Format("Hand History OnHandTap() {0} {1}", e.Message, e.StackTrace));
             }
         }

@@ -151,45 +151,15 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             }
         }
 
-        /// <summary>The row of HandDetailList: hand id, winner, pot and the winning cards.</summary>
+        /// <summary>The row of HandDetailList: a HandDetailCell that sets the rows' height as it appears.</summary>
         private sealed class HandDetailTemplate
         {
             internal SelectHandForVisualizer root;
 
             internal object LoadDataTemplate()
             {
-                var cell = new ViewCell();
+                var cell = new HandDetailCell();
                 cell.Appearing += root.Cell_OnAppearing;
-                var grid = new Grid { RowSpacing = 0, ColumnSpacing = 0 };
-                foreach (double width in new double[] { 20, 25, 20, 42 })
-                    grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(width, GridUnitType.Star) });
-                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
-
-                var handId = new Label { TextColor = Color.White, HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, Margin = new Thickness(4, 0, 2, 0), LineBreakMode = LineBreakMode.NoWrap };
-                handId.SetBinding(Label.TextProperty, "HandID");
-                grid.Children.Add(handId, 0, 0);
-
-                var winner = new Label { TextColor = Color.White, HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, Margin = new Thickness(0, 0, 2, 0), LineBreakMode = LineBreakMode.NoWrap };
-                winner.SetBinding(Label.TextProperty, "WinnerName");
-                grid.Children.Add(winner, 1, 0);
-
-                var pot = new Label { TextColor = Color.White, HorizontalTextAlignment = TextAlignment.End, VerticalTextAlignment = TextAlignment.Center, Margin = new Thickness(0, 0, 2, 0), LineBreakMode = LineBreakMode.NoWrap };
-                pot.SetBinding(Label.TextProperty, new Binding("PotValue", converter: (IValueConverter)root.Resources["BigNumberToKMBConverter"], stringFormat: "{0:0.##}"));
-                grid.Children.Add(pot, 2, 0);
-
-                var cards = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 1, FlowDirection = FlowDirection.MatchParent, HorizontalOptions = LayoutOptions.Center };
-                for (int i = 0; i < 7; i++)
-                {
-                    var card = new Image { HeightRequest = 20, WidthRequest = 15, VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.Center };
-                    card.SetBinding(Image.SourceProperty, new Binding("WinnerCards", converter: (IValueConverter)root.Resources["HHFaceCards"], converterParameter: i.ToString()));
-                    // The first two cards always show; the others only where the hand has a card.
-                    if (i >= 2)
-                        card.SetBinding(VisualElement.IsVisibleProperty, new Binding("WinnerCards", converter: (IValueConverter)root.Resources["HHFaceCardsVisibility"], converterParameter: i.ToString()));
-                    cards.Children.Add(card);
-                }
-                grid.Children.Add(cards, 3, 0);
-
-                cell.View = grid;
                 return cell;
             }
         }

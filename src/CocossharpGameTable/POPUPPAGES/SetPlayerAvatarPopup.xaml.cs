@@ -52,17 +52,17 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                         // On iOS the popup is closed before the cropper is shown. On Android it is
                         // closed only after ShowCamera or ShowGallary returns.
                         await ClosePopup();
-                        // Success is set before the cropper is shown, so the picked photo finds it.
-                        using (var imgCropper = new ImageCropper()
+                        using (var imgCropper = new ImageCropper())
                         {
-                            Success = (imageFile) =>
+                            await imgCropper.ShowCamera(this);
+                            // Success is assigned only after ShowCamera has been awaited, and
+                            // inside a using block that disposes the cropper when it ends. The
+                            // handler is therefore attached after the cropper was shown.
+                            imgCropper.Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnCameraIcon ");
                                 UploadPlayerAvatar(imageFile);
-                            }
-                        })
-                        {
-                            await imgCropper.ShowCamera(this);
+                            };
                         }
                     }
                     catch (Exception ex)
@@ -92,16 +92,14 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                     try
                     {
                         await ClosePopup();
-                        using (var imgCropper = new ImageCropper()
+                        using (var imgCropper = new ImageCropper())
                         {
-                            Success = (imageFile) =>
+                            await imgCropper.ShowGallary(this);
+                            imgCropper.Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnGallaryIcon ");
                                 UploadPlayerAvatar(imageFile);
-                            }
-                        })
-                        {
-                            await imgCropper.ShowGallary(this);
+                            };
                         }
                     }
                     catch (Exception ex)

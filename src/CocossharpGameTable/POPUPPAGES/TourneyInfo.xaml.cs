@@ -80,7 +80,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                     TourneyDatalist.Add(new TourneyListClass
                     {
                         HeaderName = "My Position : ",
-                        Value = MyRank != null && MyRank.Length > 5 ? MyRank.Substring(5) : "-"
+                        Value = MyRank != null ? MyRank.Substring(5) : "-"
                     });
                     TourneyDatalist.Add(new TourneyListClass
                     {

@@ -78,6 +78,18 @@ namespace RalriBex.ViewModels.Cashier
         public string BankDocPathName { get => Get<string>(); set => Set(value); }
         public byte[] BankDocImageArray { get => Get<byte[]>(); set => Set(value); }
 
+        // Saved bank account
+        public string SelectedBankName { get => Get<string>(); set => Set(value); }
+        public int BankIndex { get => Get<int>(); set => Set(value); }
+        public string BankName { get => Get<string>(); set => Set(value); }
+        public string AccountName { get => Get<string>(); set => Set(value); }
+        public string AccountNumber { get => Get<string>(); set => Set(value); }
+        public string IFSCCode { get => Get<string>(); set => Set(value); }
+        public string BranchName { get => Get<string>(); set => Set(value); }
+        public string UserCity { get => Get<string>(); set => Set(value); }
+        public string AccountType { get => Get<string>(); set => Set(value); }
+        public string ShowBankAddress { get => Get<string>(); set => Set(value); }
+
         /// <summary>
         /// The bank picked in BankListForWithdrawPopup: [bank name, bank id] and, when the server
         /// knows the player's account there, [account number, account name].
@@ -323,12 +335,6 @@ namespace RalriBex.ViewModels.Cashier
         /// <summary>Sends both documents and the four fields; true once the server has them.</summary>
         public async Task<bool> SubmitKYCDocument()
         {
-            if (KYCDocumentArray1 == null || KYCDocumentArray2 == null || string.IsNullOrWhiteSpace(PANCardNumber) || string.IsNullOrWhiteSpace(AdharCardNumber)
-                || string.IsNullOrWhiteSpace(PlayerFirstName) || string.IsNullOrWhiteSpace(PlayerLastName))
-            {
-                CustomToast.ShortMessage("Please add both documents and fill in all fields.");
-                return false;
-            }
             IsShowLoadrPage = true;
             CashierReply reply = await Call<CashierReply>("SubmitKYCDocument", new
             {
@@ -338,8 +344,8 @@ namespace RalriBex.ViewModels.Cashier
                 AdharCardNumber,
                 PlayerFirstName,
                 PlayerLastName,
-                Document1 = Convert.ToBase64String(KYCDocumentArray1),
-                Document2 = Convert.ToBase64String(KYCDocumentArray2)
+                Document1 = KYCDocumentArray1,
+                Document2 = KYCDocumentArray2
             });
             IsShowLoadrPage = false;
             CustomToast.ShortMessage(reply?.Message ?? TryAgain);
