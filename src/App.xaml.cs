@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Plugin.Multilingual;
 using RalriBex.UtilityClasses;
@@ -33,13 +34,17 @@ namespace RalriBex
             MainPage = new Views.LOGIN.LoginPage(new Views.Lobby.MainTabPage());
         }
 
-        /// <summary>A tap on the top bar or the side menu runs the page's handler named by the tap's parameter.</summary>
+        /// <summary>A tap on the top bar runs the page's handler named by the tap's parameter, else the home lobby's.</summary>
         internal static void OnTopBarTapped(object sender, EventArgs args)
         {
             Element page = (Element)sender;
             while (!(page is Page))
                 page = page.Parent;
-            MethodInfo handler = page.GetType().GetMethod((string)((TappedEventArgs)args).Parameter, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            string name = (string)((TappedEventArgs)args).Parameter;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (page.GetType().GetMethod(name, flags) == null && page.Parent is Views.Lobby.MainTabPage main)
+                page = main.Children.OfType<Views.Home.HomeLobby>().First();
+            MethodInfo handler = page.GetType().GetMethod(name, flags);
             handler?.Invoke(page, handler.GetParameters().Length == 0 ? null : new[] { sender, args });
         }
     }

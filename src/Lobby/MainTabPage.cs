@@ -1,6 +1,7 @@
 using System;
 using RalriBex.UtilityClasses;
 using RalriBex.ViewModels.CommanPages;
+using RalriBex.ViewModels.Lobby;
 using RalriBex.Views.CommanPages;
 using RalriBex.Views.Home;
 using Rg.Plugins.Popup.Services;
@@ -19,6 +20,12 @@ namespace RalriBex.Views.Lobby
             var app = (App)Application.Current;
             // A new main page (at start, after a logout) takes over the app-level messages of the one before.
             ModCommon.UnsubscribeMessage();
+            // Its lobby pages start on all games and all tables, and so do the lists.
+            LobbyFilters.GameType = LobbyFilters.TourneyGameType = "AT";
+            LobbyFilters.SetGameType();
+            LobbyFilters.b_HideFullTbl = LobbyFilters.b_HideEmptyTbl = false;
+            LobbyFilters.ResetFilters();
+            LobbyFilters.ResetTourneyFilters();
             Children.Add(new HomeLobby { Title = "Home" });
             Children.Add(new NewGameLobby { Title = "Cash Games" });
             Children.Add(new NewTourneyLobby { Title = "Tournaments" });

@@ -9,10 +9,7 @@ namespace RalriBex.Views.Menu
 {
     public delegate void GlobalMenunDelegate(bool IsClick);
 
-    /// <summary>
-    /// The side menu of real-money users: each entry runs the same handler of the page as its top
-    /// bar does (cashier, profile, notifications, rewards), and logout asks first.
-    /// </summary>
+    /// <summary>The side menu of real-money users: logout, which asks first (the top bar reaches the rest).</summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MenuOption : ContentView
     {
@@ -21,12 +18,6 @@ namespace RalriBex.Views.Menu
         public MenuOption()
         {
             InitializeComponent();
-        }
-
-        void OnItemClick(object sender, EventArgs args)
-        {
-            OnMenuClicked?.Invoke(false);
-            App.OnTopBarTapped(sender, args);
         }
 
         async void OnLogoutClick(object sender, EventArgs args)

@@ -16,6 +16,7 @@ namespace RalriBex.Models
         public string ColorCode { get; set; }
         /// <summary>1 Texas Hold'em, 2 Omaha, 3 Omaha Hi-Lo, 4 5-card, 5 6-card, 6 7-card Omaha.</summary>
         public int GameID { get; set; }
+        public string GameName { get; set; }
         public bool IsBadBeatJackpot { get; set; }
         public bool IsPassword { get; set; }
         public string Password { get; set; }
@@ -29,8 +30,13 @@ namespace RalriBex.Models
         public double Blinds { get; set; }
         /// <summary>The buy-in range, "min/max".</summary>
         public string MinMax { get; set; }
-        /// <summary>The maximum buy-in.</summary>
+        /// <summary>The minimum and maximum buy-in.</summary>
+        public double Min_Limit { get; set; }
         public double Max_Limit { get; set; }
+        /// <summary>The rake in percent, its cap, and the betting limit ("No Limit", "Pot Limit").</summary>
+        public double Rake { get; set; }
+        public double RakeCap { get; set; }
+        public string ShowGameLimit { get; set; }
         public int Maxplayers { get; set; }
         /// <summary>The players seated.</summary>
         public int AvlPlayers { get; set; }

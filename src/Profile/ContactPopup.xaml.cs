@@ -16,6 +16,7 @@ namespace RalriBex.Views.Profile
         {
             InitializeComponent();
             lblVersionNumber.Text = "V " + ModCommon.CurrentVersion;
+            lblPokerEmail.Text = ModCommon.IsPlayMoneyUser ? "info@pokerroom.example" : "care@pokerroom.example";
             ModCommon.TraceLog("Height= " + App.DisplayScreenHeight.ToString() + " Width= " + App.DisplayScreenWidth.ToString() + " Density= " + App.DSF.ToString() + " ScaleX= " + App.DisplayScaleX.ToString() + " ScaleY= " + App.DisplayScaleY.ToString() + " BarHeight= " + App.BarHeight.ToString());
         }
 

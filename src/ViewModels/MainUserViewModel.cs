@@ -19,7 +19,7 @@ namespace RalriBex.ViewModels
     {
         TaskCompletionSource<string> loginReply;
         double playerChip, playerTourneyChips, vipChips;
-        string userName, profileImage;
+        string userName, userEmail, profileImage;
         bool backBtnVisible;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -31,7 +31,7 @@ namespace RalriBex.ViewModels
         public AsyncSocketClient objAsyncSocketClient { get; } = new AsyncSocketClient();
 
         public int UserId { get; set; }
-        public string UserEmail { get; set; }
+        public string UserEmail { get => userEmail; set => Set(ref userEmail, value); }
         public int SkinID { get; set; }
         public bool IsEmailVerified { get; set; }
         public bool IsPlayMoneyUser { get; set; }

@@ -359,7 +359,8 @@ namespace GameServer
             {
                 if (Text(rule.GetProperty("name")) != name || !BodyMatches(rule, filter))
                     continue;
-                return rule.TryGetProperty("reply", out var reply) ? reply.GetRawText() : "null";
+                // An address given relative to this server ("/app/…") is answered as this server's own address.
+                return rule.TryGetProperty("reply", out var reply) ? reply.GetRawText().Replace("\"/", "\"" + BaseUrl + "/") : "null";
             }
             return null;
         }

@@ -68,6 +68,24 @@ namespace RalriBex.Tests
                 PhoneHost.Back();
         }
 
+        /// <summary>A tap on the page's top bar entry that runs the named handler.</summary>
+        public static void TopBar(Page page, string handler) => Ui(() =>
+        {
+            var view = page.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => (string)t.CommandParameter == handler));
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+        });
+
+        /// <summary>Logs out as a player does: the side menu's Logout on the page shown, then Yes.</summary>
+        public void Logout()
+        {
+            var page = Ui(() => ((TabbedPage)Application.Current.MainPage).CurrentPage);
+            TopBar(page, "Menuoption");
+            Tap(Ui(() => Field<View>(page, "MenuOption").Descendants().OfType<Label>().Single()));
+            WaitUntil(() => TopPopup is RalriBex.Views.Profile.SwitchAccountPopup);
+            Touch(Field<TouchEffect.TouchView>(TopPopup, "ImgYes"));
+            WaitUntil(() => Application.Current.MainPage is RalriBex.Views.LOGIN.LoginPage);
+        }
+
         public void Dispose()
         {
             Ui(() => App.objMainUserViewModel?.CloseSocketConnection());

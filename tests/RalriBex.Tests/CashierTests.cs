@@ -371,7 +371,7 @@ namespace RalriBex.Tests
 
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("E-mail changed.")));
             Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/ChangeEmailAddress") && r.Contains("\"OldEmailId\":\"player@ralribex.test\",\"NewEmailId\":\"ace@ralribex.test\""));
-            Assert.Equal("ace@ralribex.test", Ui(() => App.objMainUserViewModel.UserEmail));
+            Assert.Equal("ace@ralribex.test", Ui(() => Field<Label>(page, "lblDashEmail").Text));
             Assert.Equal("Current e-mail : ace@ralribex.test", Ui(() => Field<Label>(page, "lblOldEmailId").Text));
         }
 

@@ -43,7 +43,7 @@ namespace RalriBex.Tests
         }
 
         /// <summary>A tap on a card of the active-tables page: 0 is the cash table Paris (103), 1 the Sunday Million's table (501-7).</summary>
-        static GameTable OpenFromActiveTables(int index)
+        internal static GameTable OpenFromActiveTables(int index)
         {
             Ui(() => Main.CurrentPage = Main.Children[3]);
             var list = Field<FlowListView>(Ui(() => Main.CurrentPage), "ActiveTableList");

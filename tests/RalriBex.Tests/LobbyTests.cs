@@ -20,30 +20,9 @@ using PhoneHost = Phone.Phone;
 
 namespace RalriBex.Tests
 {
-    public class LobbyTests : System.IDisposable
+    public class LobbyTests
     {
-        public LobbyTests() => Dispose();
-
-        /// <summary>The lobby filters and open tables are app-wide state; each test starts and ends as a fresh app.</summary>
-        public void Dispose()
-        {
-            LobbyFilters.GameType = LobbyFilters.TourneyGameType = "AT";
-            LobbyFilters.SetGameType();
-            LobbyFilters.b_HideFullTbl = LobbyFilters.b_HideEmptyTbl = false;
-            LobbyFilters.ResetFilters();
-            LobbyFilters.ResetTourneyFilters();
-            ModCommon.ActiveGameList.Clear();
-            ModCommon.IsGameTableOpen = false;
-        }
-
         static MainTabPage Main => Ui(() => (MainTabPage)Application.Current.MainPage);
-
-        /// <summary>A tap on the page's top bar entry that runs the named handler.</summary>
-        static void TopBar(Page page, string handler) => Ui(() =>
-        {
-            var view = page.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => (string)t.CommandParameter == handler));
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        });
 
         /// <summary>The first view of the element with a tap gesture running the named handler.</summary>
         static View Tappable(Element owner, string handler) => Ui(() =>
@@ -76,7 +55,7 @@ namespace RalriBex.Tests
 
             TopBar(home, "OnGiftTap");
             Assert.True(WaitUntil(() => TopPopup is GiftPopup gift && Field<Label>(gift, "lblNotifiHeader").Text == "Weekly Rewards"));
-            Assert.Equal("http://127.0.0.1:5080/app/rewards-weekly.asp", Ui(() => ((UrlWebViewSource)Field<WebView>(TopPopup, "WV_AppGift").Source).Url));
+            Assert.Equal(app.Server.BaseUrl + "/app/rewards-weekly.asp", Ui(() => ((UrlWebViewSource)Field<WebView>(TopPopup, "WV_AppGift").Source).Url));
             Assert.Equal(3, SettingsImplementationChanges.GiftVersionCode);
             PhoneHost.Back();
             TopBar(home, "OnBellTap");
@@ -382,7 +361,7 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void Each_lobby_page_opens_and_closes_its_side_menu_from_the_top_bar_and_the_background()
+        public void Each_lobby_page_opens_and_closes_its_side_menu_and_its_top_bar_opens_the_cashier_and_the_profile()
         {
             using var app = new AppHarness();
             app.Login();
@@ -399,26 +378,24 @@ namespace RalriBex.Tests
                 Assert.False(Ui(() => menu.IsVisible), page.GetType().Name);
             }
 
-            var home = Show<HomeLobby>(0);
-            TopBar(home, "Menuoption");
-            Tap(Tappable(Field<View>(home, "MenuOption"), "OnItemClick"));
+            TopBar(Show<NewGameLobby>(1), "OnOpenCashierTapped");
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is Views.Cashier.CashierHomePage));
-            Assert.False(Ui(() => Field<View>(home, "MenuOption").IsVisible));
             Ui(() => Application.Current.MainPage.Navigation.PopModalAsync());
-            TopBar(home, "OnNickname_Tapped");
+            TopBar(Show<NewTourneyLobby>(2), "OnNickname_Tapped");
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is ProfilePage));
         }
 
         [Fact]
-        public void An_admin_message_shows_as_one_toast_after_logging_in_again()
+        public void After_logging_out_and_in_again_the_cash_lobby_lists_every_table_and_an_admin_message_shows_once()
         {
             using var app = new AppHarness();
             app.Login();
-            var popup = Ui(() => new SwitchAccountPopup("LOGOUT"));
-            Ui(() => PopupNavigation.Instance.PushAsync(popup));
-            Touch(Field<TouchEffect.TouchView>(popup, "ImgYes"));
-            Assert.True(WaitUntil(() => Application.Current.MainPage is Views.LOGIN.LoginPage));
+            var lobby = CashLobby();
+            Tap(Field<Image>(lobby, "BtnTexasGames"));
+            Assert.True(Listed(lobby, "Sydney", "Tokyo"));
+            app.Logout();
             app.Login();
+            CashLobby();
 
             app.Server.Push("ADMINMSG\tThe club closes at midnight");
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("The club closes at midnight")));

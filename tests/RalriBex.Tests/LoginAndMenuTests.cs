@@ -3,7 +3,6 @@ using RalriBex.Views.CommanPages;
 using RalriBex.Views.IPhone;
 using RalriBex.Views.LOGIN;
 using RalriBex.Views.Lobby;
-using RalriBex.Views.Profile;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
@@ -60,10 +59,8 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var popup = Ui(() => new SwitchAccountPopup("LOGOUT"));
-            Ui(() => PopupNavigation.Instance.PushAsync(popup));
 
-            Touch(Field<TouchEffect.TouchView>(popup, "ImgYes"));
+            app.Logout();
 
             Assert.True(WaitUntil(() => Application.Current.MainPage is LoginPage));
             Assert.True(app.Server.WaitFor(r => r.StartsWith("LOGOUT\tplayer@ralribex.test")));

@@ -324,7 +324,8 @@ namespace RalriBex.Tests
         public void A_refused_password_change_or_e_mail_says_why_and_an_accepted_one_closes()
         {
             using var app = new AppHarness();
-            var settings = OpenSettings(OpenProfile(app));
+            var profile = OpenProfile(app);
+            var settings = OpenSettings(profile);
             var password = (Changepassword)OpenSetting(settings, "Password");
 
             Ui(() => { Field<Entry>(password, "txtOldPassword").Text = "guess"; Field<Entry>(password, "txtNewPassword").Text = "new-secret"; });
@@ -345,7 +346,7 @@ namespace RalriBex.Tests
             Touch(Field<SubmitImage>(mail, "lblSaveButton"));
             Assert.True(Toasted("E-mail bound to your account"));
             Assert.True(WaitUntil(() => TopPopup == settings));
-            Assert.Equal("ace@ralribex.test", Ui(() => App.objMainUserViewModel.UserEmail));
+            Assert.Equal("ace@ralribex.test", Ui(() => Field<Label>(profile, "lblUserEmail").Text));
         }
 
         [Fact]
@@ -356,6 +357,7 @@ namespace RalriBex.Tests
             Tap(Field<Label>(profile, "lblOpenContact"));
             Assert.True(WaitUntil(() => TopPopup is ContactPopup));
             Assert.Equal("V " + ModCommon.CurrentVersion, Ui(() => Field<Label>(TopPopup, "lblVersionNumber").Text));
+            Assert.Equal("care@pokerroom.example", Ui(() => Field<Label>(TopPopup, "lblPokerEmail").Text));
             Tap(Field<Image>(TopPopup, "ImgEmail"));
             Assert.Contains("mailto:care@pokerroom.example", PhoneHost.ShownOf("URI"));
             PhoneHost.Back();

@@ -82,12 +82,16 @@ namespace RalriBex.Tests
             var popup = Open<GameTableInfoPopup>(table, "ImgTableInfo");
 
             var texts = Texts(popup);
-            Assert.Contains("Table ID", texts);
-            Assert.Contains("Tokyo", texts);
-            Assert.Contains("200", texts);
+            foreach (var value in new[] { "Table ID", "102", "Tokyo", "40", "200", "5%", "6", "No Limit", "Texas Hold'em" })
+                Assert.Contains(value, texts);
 
             Touch(Field<SubmitImage>(popup, "ImgConfirm"));
             Assert.True(WaitUntil(() => TopPopup == null));
+            PhoneHost.Back();
+            Assert.True(WaitUntil(GameTableTests.NoModal));
+            texts = Texts(Open<GameTableInfoPopup>(GameTableTests.OpenFromActiveTables(0), "ImgTableInfo"));
+            Assert.Contains("Paris", texts);
+            Assert.Contains("Omaha", texts);
         }
 
         [Fact]

@@ -132,7 +132,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             lblLimit = AddCaption(7, "lblLimit");
             AddValue(7, "ShowGameLimit");
             lblGameType = AddCaption(8, "lblGameType");
-            AddValue(8, "ShowGameType");
+            AddValue(8, "GameName");
 
             popupGrid.Children.Add(infoGrid, 0, 3, 1, 2);
 

@@ -203,9 +203,11 @@ namespace RalriBex.ViewModels.Lobby
             public string TableKey => IsTable ? tableid.ToString() : Tournamentid + "-" + tableid;
             public ImageSource ImageUrl => AnimationCLS.Image_RowBg;
             public string DisplayTableName { get; set; }
+            public string TableName => DisplayTableName;
             public double Blinds { get; set; }
             public string TotalPlayers { get; set; }
             public int GameID { get; set; }
+            public string GameName { get; set; }
             public ImageSource ShowGameType => (ImageSource)new GameIDToGameTypeIconConverter().Convert(GameID, typeof(ImageSource), null, System.Globalization.CultureInfo.InvariantCulture);
             public string DisplayTournamentName { get; set; }
             public int LevelTime { get; set; }
