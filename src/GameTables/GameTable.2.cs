@@ -67,7 +67,7 @@ namespace RalriBex.Views.GameTables
             SetTableTheme();
             BindingContext = this;
             CreateTableLayout();
-            lblTableName.Text = RowValue(tableData, "TableName") ?? RowValue(tableData, "DisplayTableName") ?? RowValue(tableData, "DisplayTournamentName");
+            lblTableName.Text = tableData is RingGameTable ? ((dynamic)tableData).TableName : ((dynamic)tableData).DisplayTableName ?? ((dynamic)tableData).DisplayTournamentName;
 
             ObjChatBox = new ChatBox();
             ObjChatBox.ChatCommand += SendTableCommand;
@@ -158,8 +158,8 @@ namespace RalriBex.Views.GameTables
                 var handHistory = new PlayerHandHistory
                 {
                     objHandHistoryList = HandList,
-                    HandGameId = RowValue(TableData, "GameID"),
-                    Blinds = RowValue(TableData, "Blinds"),
+                    HandGameId = ((dynamic)TableData).GameID.ToString(),
+                    Blinds = ((dynamic)TableData).Blinds.ToString(),
                     IsTourney = TourneyId != null,
                     TourneyId = TourneyId,
                     IsPageOpen = true
@@ -418,8 +418,8 @@ namespace RalriBex.Views.GameTables
         {
             try
             {
-                string tableId = RowValue(tableData, "tableid");
-                string tourId = RowValue(tableData, "Tournamentid");
+                string tableId = ((dynamic)tableData).tableid.ToString();
+                string tourId = tableData is RingGameTable ? null : ((dynamic)tableData).Tournamentid.ToString();
                 if (!string.IsNullOrEmpty(tourId) && tourId != "0")
                     tableId = tourId + "-" + tableId;
                 if (!ModCommon.ActiveGameList.ContainsKey(tableId))
@@ -482,12 +482,6 @@ namespace RalriBex.Views.GameTables
         {
             TableImage = ImageSource.FromFile(SettingsImplementationChanges.TABLENAME + ".png");
             TableDealCard = ImageSource.FromFile(SettingsImplementationChanges.BACKCARDNAME + ".png");
-        }
-
-        /// <summary>A value of the row as text, or null when the row has no such property.</summary>
-        static string RowValue(object row, string name)
-        {
-            return row.GetType().GetProperty(name)?.GetValue(row)?.ToString();
         }
 
         public void Dispose()

@@ -18,7 +18,30 @@ namespace RalriBex.ViewModels.Cashier
     public class CashierViewModel : INotifyPropertyChanged
     {
         const string TryAgain = "Something went wrong, Please try again!!";
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        string tabTitle;
+        bool isEnablePage = true, isShowLoadrPage;
+        string adminWalletID, adminSolWalletID, userWalletID, userSOLWalletID, depositNoteMsg, ethAmount, walletIDScanCodeURL, refrenceId, paymentGatewayType;
+        bool isSelectedETHWallet, isSelectedSOLWallet, isEnableWalletAddTbox = true, isVerifiedWallet, isVisibleAmountpnl, isVisibleAdminWAddpnl;
+        double usdtAmount;
+        CryptoPrice objCryptoPrice = new CryptoPrice();
+        double availableCredit, gasValuePrice;
+        string withdrawAmount, withdrawMsg, withdrawOTP, password;
+        bool isGetContinousGasPrise, isEnabledWithdrawtextbox = true, isAllowWithdraw = true, isShowWithdrawMsg, isShowOtpPanel, isPendingReqTransExists, isShowPendingWithdrawReqBtn;
+        PlayerPendingTransactions objPendingWithdrawTrans;
+        ObservableCollection<AllBanks> withdrawSavedBankList;
+        object selectedBank;
+        string savedBankName = "Select Bank", savedAccountNumber = "***************", withdrawAcctNo, bankAccountName, withdrawIFSCCode, bankDocPathName;
+        bool isEnabledWithdrawAcctNo = true;
+        ImageSource bankDocImg = "AddFiles.png";
+        byte[] bankDocImageArray;
+        string selectedBankName, bankName, accountName, accountNumber, ifscCode, branchName, userCity, accountType, showBankAddress;
+        int bankIndex;
+        List<string> manageWithdrawBankDetails;
+        string opponentPlayerName, transferComments;
+        double opponentPlayerChips;
+        string oldEmailId, newEmailId;
+        string panCardNumber, adharCardNumber, playerFirstName, playerLastName, kycNote = "Add a clear photo of your PAN card and of your Aadhar card, and your name as the documents show it.";
+        byte[] kycDocumentArray1, kycDocumentArray2;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -26,69 +49,69 @@ namespace RalriBex.ViewModels.Cashier
         public event Action<WithdrawConditionsData> ShowWithdrawConfirmPopup;
 
         #region Properties
-        public string TabTitle { get => Get<string>(); set => Set(value); }
-        public bool IsEnablePage { get => Get(true); set => Set(value); }
-        public bool IsShowLoadrPage { get => Get<bool>(); set => Set(value); }
+        public string TabTitle { get => tabTitle; set => Set(ref tabTitle, value); }
+        public bool IsEnablePage { get => isEnablePage; set => Set(ref isEnablePage, value); }
+        public bool IsShowLoadrPage { get => isShowLoadrPage; set => Set(ref isShowLoadrPage, value); }
 
         // Deposit
-        public string AdminWalletID { get => Get<string>(); set => Set(value); }
-        public string AdminSolWalletID { get => Get<string>(); set => Set(value); }
-        public string UserWalletID { get => Get<string>(); set => Set(value); }
-        public string UserSOLWalletID { get => Get<string>(); set => Set(value); }
-        public bool IsSelectedETHWallet { get => Get<bool>(); set => Set(value); }
-        public bool IsSelectedSOLWallet { get => Get<bool>(); set => Set(value); }
-        public bool IsEnableWalletAddTbox { get => Get(true); set => Set(value); }
-        public bool IsVerifiedWallet { get => Get<bool>(); set => Set(value); }
-        public bool IsVisibleAmountpnl { get => Get<bool>(); set => Set(value); }
-        public bool IsVisibleAdminWAddpnl { get => Get<bool>(); set => Set(value); }
-        public string DepositNoteMsg { get => Get<string>(); set => Set(value); }
-        public string EthAmount { get => Get<string>(); set => Set(value); }
-        public double USDTAmount { get => Get<double>(); set => Set(value); }
-        public CryptoPrice ObjCryptoPrice { get => Get(new CryptoPrice()); set => Set(value); }
-        public string WalletIDScanCodeURL { get => Get<string>(); set => Set(value); }
-        public string RefrenceId { get => Get<string>(); set => Set(value); }
-        public string PaymentGatewayType { get => Get<string>(); set => Set(value); }
+        public string AdminWalletID { get => adminWalletID; set => Set(ref adminWalletID, value); }
+        public string AdminSolWalletID { get => adminSolWalletID; set => Set(ref adminSolWalletID, value); }
+        public string UserWalletID { get => userWalletID; set => Set(ref userWalletID, value); }
+        public string UserSOLWalletID { get => userSOLWalletID; set => Set(ref userSOLWalletID, value); }
+        public bool IsSelectedETHWallet { get => isSelectedETHWallet; set => Set(ref isSelectedETHWallet, value); }
+        public bool IsSelectedSOLWallet { get => isSelectedSOLWallet; set => Set(ref isSelectedSOLWallet, value); }
+        public bool IsEnableWalletAddTbox { get => isEnableWalletAddTbox; set => Set(ref isEnableWalletAddTbox, value); }
+        public bool IsVerifiedWallet { get => isVerifiedWallet; set => Set(ref isVerifiedWallet, value); }
+        public bool IsVisibleAmountpnl { get => isVisibleAmountpnl; set => Set(ref isVisibleAmountpnl, value); }
+        public bool IsVisibleAdminWAddpnl { get => isVisibleAdminWAddpnl; set => Set(ref isVisibleAdminWAddpnl, value); }
+        public string DepositNoteMsg { get => depositNoteMsg; set => Set(ref depositNoteMsg, value); }
+        public string EthAmount { get => ethAmount; set => Set(ref ethAmount, value); }
+        public double USDTAmount { get => usdtAmount; set => Set(ref usdtAmount, value); }
+        public CryptoPrice ObjCryptoPrice { get => objCryptoPrice; set => Set(ref objCryptoPrice, value); }
+        public string WalletIDScanCodeURL { get => walletIDScanCodeURL; set => Set(ref walletIDScanCodeURL, value); }
+        public string RefrenceId { get => refrenceId; set => Set(ref refrenceId, value); }
+        public string PaymentGatewayType { get => paymentGatewayType; set => Set(ref paymentGatewayType, value); }
 
         // Withdraw
-        public double AvailableCredit { get => Get<double>(); set => Set(value); }
-        public string WithdrawAmount { get => Get<string>(); set => Set(value); }
-        public double GasValuePrice { get => Get<double>(); set => Set(value); }
-        public bool ISGetContinousGasPrise { get => Get<bool>(); set => Set(value); }
-        public bool IsEnabledWithdrawtextbox { get => Get(true); set => Set(value); }
-        public bool IsAllowWithdraw { get => Get(true); set => Set(value); }
-        public string WithdrawMsg { get => Get<string>(); set => Set(value); }
-        public bool IsShowWithdrawMsg { get => Get<bool>(); set => Set(value); }
-        public bool IsShowOtpPanel { get => Get<bool>(); set => Set(value); }
-        public string WithdrawOTP { get => Get<string>(); set => Set(value); }
-        public string Password { get => Get<string>(); set => Set(value); }
-        public bool IsPendingReqTransExists { get => Get<bool>(); set => Set(value); }
-        public bool IsShowPendingWithdrawReqBtn { get => Get<bool>(); set => Set(value); }
-        public PlayerPendingTransactions ObjPendingWithdrawTrans { get => Get<PlayerPendingTransactions>(); set => Set(value); }
+        public double AvailableCredit { get => availableCredit; set => Set(ref availableCredit, value); }
+        public string WithdrawAmount { get => withdrawAmount; set => Set(ref withdrawAmount, value); }
+        public double GasValuePrice { get => gasValuePrice; set => Set(ref gasValuePrice, value); }
+        public bool ISGetContinousGasPrise { get => isGetContinousGasPrise; set => Set(ref isGetContinousGasPrise, value); }
+        public bool IsEnabledWithdrawtextbox { get => isEnabledWithdrawtextbox; set => Set(ref isEnabledWithdrawtextbox, value); }
+        public bool IsAllowWithdraw { get => isAllowWithdraw; set => Set(ref isAllowWithdraw, value); }
+        public string WithdrawMsg { get => withdrawMsg; set => Set(ref withdrawMsg, value); }
+        public bool IsShowWithdrawMsg { get => isShowWithdrawMsg; set => Set(ref isShowWithdrawMsg, value); }
+        public bool IsShowOtpPanel { get => isShowOtpPanel; set => Set(ref isShowOtpPanel, value); }
+        public string WithdrawOTP { get => withdrawOTP; set => Set(ref withdrawOTP, value); }
+        public string Password { get => password; set => Set(ref password, value); }
+        public bool IsPendingReqTransExists { get => isPendingReqTransExists; set => Set(ref isPendingReqTransExists, value); }
+        public bool IsShowPendingWithdrawReqBtn { get => isShowPendingWithdrawReqBtn; set => Set(ref isShowPendingWithdrawReqBtn, value); }
+        public PlayerPendingTransactions ObjPendingWithdrawTrans { get => objPendingWithdrawTrans; set => Set(ref objPendingWithdrawTrans, value); }
 
         // Withdrawal bank account and its proof document
-        public ObservableCollection<AllBanks> WithdrawSavedBankList { get => Get<ObservableCollection<AllBanks>>(); set => Set(value); }
-        public object SelectedBank { get => Get<object>(); set => Set(value); }
-        public string SavedBankName { get => Get("Select Bank"); set => Set(value); }
-        public string SavedAccountNumber { get => Get("***************"); set => Set(value); }
-        public string WithdrawAcctNo { get => Get<string>(); set => Set(value); }
-        public bool IsEnabledWithdrawAcctNo { get => Get(true); set => Set(value); }
-        public string BankAccountName { get => Get<string>(); set => Set(value); }
-        public string WithdrawIFSCCode { get => Get<string>(); set => Set(value); }
-        public ImageSource BankDocImg { get => Get<ImageSource>("AddFiles.png"); set => Set(value); }
-        public string BankDocPathName { get => Get<string>(); set => Set(value); }
-        public byte[] BankDocImageArray { get => Get<byte[]>(); set => Set(value); }
+        public ObservableCollection<AllBanks> WithdrawSavedBankList { get => withdrawSavedBankList; set => Set(ref withdrawSavedBankList, value); }
+        public object SelectedBank { get => selectedBank; set => Set(ref selectedBank, value); }
+        public string SavedBankName { get => savedBankName; set => Set(ref savedBankName, value); }
+        public string SavedAccountNumber { get => savedAccountNumber; set => Set(ref savedAccountNumber, value); }
+        public string WithdrawAcctNo { get => withdrawAcctNo; set => Set(ref withdrawAcctNo, value); }
+        public bool IsEnabledWithdrawAcctNo { get => isEnabledWithdrawAcctNo; set => Set(ref isEnabledWithdrawAcctNo, value); }
+        public string BankAccountName { get => bankAccountName; set => Set(ref bankAccountName, value); }
+        public string WithdrawIFSCCode { get => withdrawIFSCCode; set => Set(ref withdrawIFSCCode, value); }
+        public ImageSource BankDocImg { get => bankDocImg; set => Set(ref bankDocImg, value); }
+        public string BankDocPathName { get => bankDocPathName; set => Set(ref bankDocPathName, value); }
+        public byte[] BankDocImageArray { get => bankDocImageArray; set => Set(ref bankDocImageArray, value); }
 
         // Saved bank account
-        public string SelectedBankName { get => Get<string>(); set => Set(value); }
-        public int BankIndex { get => Get<int>(); set => Set(value); }
-        public string BankName { get => Get<string>(); set => Set(value); }
-        public string AccountName { get => Get<string>(); set => Set(value); }
-        public string AccountNumber { get => Get<string>(); set => Set(value); }
-        public string IFSCCode { get => Get<string>(); set => Set(value); }
-        public string BranchName { get => Get<string>(); set => Set(value); }
-        public string UserCity { get => Get<string>(); set => Set(value); }
-        public string AccountType { get => Get<string>(); set => Set(value); }
-        public string ShowBankAddress { get => Get<string>(); set => Set(value); }
+        public string SelectedBankName { get => selectedBankName; set => Set(ref selectedBankName, value); }
+        public int BankIndex { get => bankIndex; set => Set(ref bankIndex, value); }
+        public string BankName { get => bankName; set => Set(ref bankName, value); }
+        public string AccountName { get => accountName; set => Set(ref accountName, value); }
+        public string AccountNumber { get => accountNumber; set => Set(ref accountNumber, value); }
+        public string IFSCCode { get => ifscCode; set => Set(ref ifscCode, value); }
+        public string BranchName { get => branchName; set => Set(ref branchName, value); }
+        public string UserCity { get => userCity; set => Set(ref userCity, value); }
+        public string AccountType { get => accountType; set => Set(ref accountType, value); }
+        public string ShowBankAddress { get => showBankAddress; set => Set(ref showBankAddress, value); }
 
         /// <summary>
         /// The bank picked in BankListForWithdrawPopup: [bank name, bank id] and, when the server
@@ -96,10 +119,10 @@ namespace RalriBex.ViewModels.Cashier
         /// </summary>
         public List<string> ManageWithdrawBankDetails
         {
-            get => Get<List<string>>();
+            get => manageWithdrawBankDetails;
             set
             {
-                Set(value);
+                Set(ref manageWithdrawBankDetails, value);
                 SavedBankName = value[0];
                 if (value.Count > 3)
                 {
@@ -116,22 +139,22 @@ namespace RalriBex.ViewModels.Cashier
         }
 
         // Player-to-player transfer
-        public string OpponentPlayerName { get => Get<string>(); set => Set(value); }
-        public double OpponentPlayerChips { get => Get<double>(); set => Set(value); }
-        public string TransferComments { get => Get<string>(); set => Set(value); }
+        public string OpponentPlayerName { get => opponentPlayerName; set => Set(ref opponentPlayerName, value); }
+        public double OpponentPlayerChips { get => opponentPlayerChips; set => Set(ref opponentPlayerChips, value); }
+        public string TransferComments { get => transferComments; set => Set(ref transferComments, value); }
 
         // E-mail
-        public string OldEmailId { get => Get<string>(); set => Set(value); }
-        public string NewEmailId { get => Get<string>(); set => Set(value); }
+        public string OldEmailId { get => oldEmailId; set => Set(ref oldEmailId, value); }
+        public string NewEmailId { get => newEmailId; set => Set(ref newEmailId, value); }
 
         // KYC
-        public string PANCardNumber { get => Get<string>(); set => Set(value); }
-        public string AdharCardNumber { get => Get<string>(); set => Set(value); }
-        public string PlayerFirstName { get => Get<string>(); set => Set(value); }
-        public string PlayerLastName { get => Get<string>(); set => Set(value); }
-        public byte[] KYCDocumentArray1 { get => Get<byte[]>(); set => Set(value); }
-        public byte[] KYCDocumentArray2 { get => Get<byte[]>(); set => Set(value); }
-        public string KYCNote { get => Get("Add a clear photo of your PAN card and of your Aadhar card, and your name as the documents show it."); set => Set(value); }
+        public string PANCardNumber { get => panCardNumber; set => Set(ref panCardNumber, value); }
+        public string AdharCardNumber { get => adharCardNumber; set => Set(ref adharCardNumber, value); }
+        public string PlayerFirstName { get => playerFirstName; set => Set(ref playerFirstName, value); }
+        public string PlayerLastName { get => playerLastName; set => Set(ref playerLastName, value); }
+        public byte[] KYCDocumentArray1 { get => kycDocumentArray1; set => Set(ref kycDocumentArray1, value); }
+        public byte[] KYCDocumentArray2 { get => kycDocumentArray2; set => Set(ref kycDocumentArray2, value); }
+        public string KYCNote { get => kycNote; set => Set(ref kycNote, value); }
         #endregion
 
         #region Deposit
@@ -369,15 +392,9 @@ namespace RalriBex.ViewModels.Cashier
             }
         }
 
-        T Get<T>(T defaultValue = default(T), [CallerMemberName] string name = null)
+        void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
         {
-            object value;
-            return values.TryGetValue(name, out value) ? (T)value : defaultValue;
-        }
-
-        void Set<T>(T value, [CallerMemberName] string name = null)
-        {
-            values[name] = value;
+            field = value;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
 

@@ -13,28 +13,18 @@ using RalriBex.WebCall;
 
 namespace RalriBex.ViewModels.Profile
 {
-    /// <summary>Raises PropertyChanged for the properties set through Set.</summary>
-    public abstract class NotifyBase : INotifyPropertyChanged
-    {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
-        {
-            field = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
-        }
-    }
-
     /// <summary>
     /// The profile and settings pages: the settings menu, the chat, general, sound, theme and language
     /// values being edited (each page loads them from SettingsImplementationChanges and saves them back),
     /// feedback, avatar, password, e-mail and career sessions from the server.
     /// </summary>
-    public class ProfilePageViewModel : NotifyBase
+    public class ProfilePageViewModel : INotifyPropertyChanged
     {
         string selectedDealerColor, selectedPlayerColor, selectedWinningTextColor, selectedFontColor;
         string chatFontSizeText, chatFontSize, feedbackType, feedbackMessage;
         bool disableEmo;
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         static int UserId => App.objMainUserViewModel.UserId;
 
@@ -157,9 +147,11 @@ namespace RalriBex.ViewModels.Profile
         }
 
         /// <summary>A sound row: ImageOpacity1 shows the "on" radio, ImageOpacity2 the "muted" one.</summary>
-        public class AllSoundType : NotifyBase
+        public class AllSoundType : INotifyPropertyChanged
         {
             double imageOpacity1, imageOpacity2;
+
+            public event PropertyChangedEventHandler PropertyChanged;
 
             public AllSoundType(string soundId, string soundName, bool muted)
             {
@@ -171,8 +163,8 @@ namespace RalriBex.ViewModels.Profile
 
             public string SoundID { get; }
             public string SoundName { get; }
-            public double ImageOpacity1 { get => imageOpacity1; set => Set(ref imageOpacity1, value); }
-            public double ImageOpacity2 { get => imageOpacity2; set => Set(ref imageOpacity2, value); }
+            public double ImageOpacity1 { get => imageOpacity1; set { imageOpacity1 = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ImageOpacity1))); } }
+            public double ImageOpacity2 { get => imageOpacity2; set { imageOpacity2 = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ImageOpacity2))); } }
         }
 
         #endregion
@@ -227,11 +219,13 @@ namespace RalriBex.ViewModels.Profile
         }
 
         /// <summary>A theme cell: ImageOpacity2 = 1 shows the selection mark.</summary>
-        public abstract class ThemeItem : NotifyBase
+        public abstract class ThemeItem : INotifyPropertyChanged
         {
             int imageOpacity2;
 
-            public int ImageOpacity2 { get => imageOpacity2; set => Set(ref imageOpacity2, value); }
+            public event PropertyChangedEventHandler PropertyChanged;
+
+            public int ImageOpacity2 { get => imageOpacity2; set { imageOpacity2 = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ImageOpacity2))); } }
         }
 
         public class TableTheme : ThemeItem
@@ -348,5 +342,11 @@ namespace RalriBex.ViewModels.Profile
         }
 
         #endregion
+
+        void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
+        {
+            field = value;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
     }
 }
