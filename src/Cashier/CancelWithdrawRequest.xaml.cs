@@ -108,10 +108,10 @@ namespace RalriBex.Views.Cashier
                     IPAddress = ModCommon.MyIPAddress
                 };
                 var response = await WebServiceCall.GetDataFromAPI("CancelPendingRequest", obj);
-                // Any non-null JSON counts as success. A body of "null" deserializes to null and
-                // shows the retry message.
-                var responseResult = JsonConvert.DeserializeObject<object>(response);
-                if (responseResult != null)
+                // Only a reply whose Status says "Success" counts as cancelled; a refusal or a
+                // body of "null" shows the retry message.
+                var responseResult = JsonConvert.DeserializeObject<CashierReply>(response);
+                if (responseResult?.Status == "Success")
                 {
                     CustomToast.ShortMessage("Withdrawal Request cancelled.");
                     // The withdraw tab reloads before this popup closes, so the cancelled request

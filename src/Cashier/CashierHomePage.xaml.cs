@@ -26,6 +26,8 @@ namespace RalriBex.Views.Cashier
         string BindEmailFromTab;
         CancelWithdrawRequest ObjCancelWithdrawRequest;
         WithdrawConfirmPopup ObjWithdrawConfirmPopup;
+        // The latest gas-price timer of the withdraw ETH choice; an older one stops at its next tick.
+        int GasPriceTimer;
 
         /// <summary>Opens the cashier on the tab named by header ("DEPOSIT" from the top bar and tournament registration).</summary>
         public CashierHomePage(string header) : this()
@@ -502,9 +504,8 @@ namespace RalriBex.Views.Cashier
                         CustomToast.LongMessage("YOUR PLAYER CHIPS ARE LESS THAN WITHDRAW AMOUNT");
                         return;
                     }
-                    // SOL checks only the test service URL, not TestOTP, before submitting
-                    // directly.
-                    if (ModCommon.BaseURL.Contains(WebServices.HTTP_MAIN_TESTSERVICEURL))
+                    // As for ETH, only the test service URL with a TestOTP of "1234" submits directly.
+                    if (ModCommon.BaseURL.Contains(WebServices.HTTP_MAIN_TESTSERVICEURL) && ModCommon.TestOTP == "1234")
                     {
                         await vm.GetSubmitCashoutSOL();
                     }
@@ -750,8 +751,7 @@ namespace RalriBex.Views.Cashier
                     vm.IsSelectedETHWallet = true;
                     vm.IsSelectedSOLWallet = false;
                     vm.DepositNoteMsg = "ETH Deposits are only accepted from the Ethereum Network.";
-                    // The ETH note row uses Auto sizing, where 55 has no effect; SOL sets the row
-                    // height to 0.
+                    // The note row uses Auto sizing for both networks, where 55 has no effect.
                     this.DepositNotemsgHeight.Height = new GridLength(55, GridUnitType.Auto);
                     lblETHAmount.Text = "ETH Amount";
                     await vm.GetEthirumPrice();
@@ -767,7 +767,7 @@ namespace RalriBex.Views.Cashier
                     }
                     vm.IsSelectedETHWallet = false;
                     vm.IsSelectedSOLWallet = true;
-                    this.DepositNotemsgHeight.Height = 0;
+                    this.DepositNotemsgHeight.Height = new GridLength(55, GridUnitType.Auto);
                     vm.DepositNoteMsg = "SOL Deposits are only accepted from the Solana Network.";
                     lblETHAmount.Text = "SOL Amount";
                     await vm.GetSolanaPrice();
@@ -829,11 +829,12 @@ namespace RalriBex.Views.Cashier
                     await vm.GetGasValuePrice();
                     // Every 65 seconds the gas price is refetched. Returning false stops the
                     // timer, which happens once ISGetContinousGasPrise is cleared by SetTabs,
-                    // OnDisappearing or the missing-address case. The refetch inside the timer is
-                    // not awaited.
+                    // OnDisappearing, the SOL choice or the missing-address case, or a later ETH
+                    // choice has started its own timer. The refetch inside the timer is not awaited.
+                    int timer = ++GasPriceTimer;
                     Device.StartTimer(TimeSpan.FromSeconds(65), () =>
                     {
-                        if (vm.ISGetContinousGasPrise)
+                        if (vm.ISGetContinousGasPrise && timer == GasPriceTimer)
                         {
                             vm.GetGasValuePrice();
                             return true;
@@ -847,6 +848,7 @@ namespace RalriBex.Views.Cashier
                 }
                 else if (StrName == "SOL")
                 {
+                    vm.ISGetContinousGasPrise = false;
                     if (App.objMainUserViewModel.UserSOLWalletID != "NOT FOUND")
                     {
                         this.vm.UserSOLWalletID = App.objMainUserViewModel.UserSOLWalletID;

@@ -75,8 +75,8 @@ namespace RalriBex.Views.CommanPages
                     // the browser opens.
                     try
                     {
-                        // SendLogout is not awaited here, so the logout may still be in flight
-                        // when the socket is closed below.
+                        // SendLogout writes the line before it returns, so the logout is sent
+                        // before the socket is closed below.
                         App.objMainUserViewModel.SendLogout();
                         ModCommon.UnsubscribeMessage();
                     }

@@ -144,8 +144,9 @@ namespace RalriBex.Views.GlobalTournaments
                     tvm.TourFeeTotal = Convert.ToDouble(tournamentInfo.BuyIn.Split('-')[0]) + Convert.ToDouble(tournamentInfo.BuyIn.Split('-')[1]); 
                 }
                 
-                // For a freeroll, every affordable option is marked selected (Btn2 at 1) and cash
-                // is marked unselected. CheckRegistrationType then settles which one is used.
+                // For a freeroll, every affordable option is enabled and the first of them, in
+                // the order CheckRegistrationType reads them, is marked selected (Btn2 at 1); cash
+                // is marked unselected.
                 if (tvm.IsFreeRoll == "Y")
                 {
                     // An option is enabled only when the tournament allows it and the player's
@@ -164,8 +165,11 @@ namespace RalriBex.Views.GlobalTournaments
                     {
                         VIPPointsBtn1.IsEnabled = true;
                         VIPPointsBtn2.IsEnabled = true;
-                        VIPPointsBtn1.Opacity = 0;
-                        VIPPointsBtn2.Opacity = 1;
+                        if (TourneyChipsBtn2.Opacity != 1)
+                        {
+                            VIPPointsBtn1.Opacity = 0;
+                            VIPPointsBtn2.Opacity = 1;
+                        }
                         LblVIPPoints.IsEnabled = true;
                         LblVIPPoints.TextColor = Color.White;
                     }
@@ -175,8 +179,11 @@ namespace RalriBex.Views.GlobalTournaments
                     {
                         UseTicketsBtn1.IsEnabled = true;
                         UseTicketsBtn2.IsEnabled = true;
-                        UseTicketsBtn1.Opacity = 0;
-                        UseTicketsBtn2.Opacity = 1;
+                        if (TourneyChipsBtn2.Opacity != 1 && VIPPointsBtn2.Opacity != 1)
+                        {
+                            UseTicketsBtn1.Opacity = 0;
+                            UseTicketsBtn2.Opacity = 1;
+                        }
                         LblUseTickets.IsEnabled = true;
                         LblUseTickets.TextColor = Color.White;
                         PicketBtn.IsVisible = true;
@@ -313,9 +320,7 @@ namespace RalriBex.Views.GlobalTournaments
         public void CheckRegistrationType()
         {
             // The chosen payment mode is read from which Btn2 has opacity 1, checked in the order
-            // R, TC, VP, TK. The first match wins, so if several are at 1 (the freeroll setup can
-            // leave both chips and VIP at 1), cash, then chips, then VIP takes priority. If none
-            // is at 1, TournamentType keeps its earlier value.
+            // R, TC, VP, TK. If none is at 1, TournamentType keeps its earlier value.
             if (PayCashBtn2.Opacity == 1)
             {
                 TournamentType = "R";

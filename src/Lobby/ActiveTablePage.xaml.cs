@@ -25,9 +25,9 @@ namespace RalriBex.Views.Lobby
         {
             BindingContext = vm;
             InitializeComponent();
-            // Subscriptions use Application.Current as the source and are never unsubscribed in
-            // this class, so every constructed page keeps reacting to these messages for the life
-            // of the app.
+            // Subscriptions use Application.Current as the source. MainTabPage drops those of an
+            // earlier page (ModCommon.UnsubscribeMessage()) before it builds this one, so only the
+            // latest page reacts to these messages.
             vm.UpdateActiveTableLobby += () =>
             {
                 BindDataToListView();
@@ -451,8 +451,8 @@ namespace RalriBex.Views.Lobby
         }
 
         /// <summary>
-        /// Only the SafeHandle field is released; event and MessagingCenter subscriptions stay
-        /// registered.
+        /// Only the SafeHandle field is released; the MessagingCenter subscriptions are dropped
+        /// by ModCommon.UnsubscribeMessage().
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {

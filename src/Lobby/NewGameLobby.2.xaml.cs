@@ -50,8 +50,7 @@ namespace RalriBex.Views.Lobby
             try
             {
                 // When there is no table object or no table collection, both views are emptied and
-                // the no-data icon is shown. A collection that is present but empty still hides
-                // the icon.
+                // the no-data icon is shown. An empty collection shows the icon too.
                 if (ObjLobbyTables != null)
                 {
                     if (ObjLobbyTables.RingGameTables != null)
@@ -68,9 +67,7 @@ namespace RalriBex.Views.Lobby
                             GameTableList2.FlowItemsSource = ObjLobbyTables.RingGameTables;
                             GameTableList.ItemsSource = null;
                         }
-                        // Reached only when the collection is not null, even if it holds no
-                        // tables.
-                        vm.IsShowNoDataFoundIcon = false;
+                        vm.IsShowNoDataFoundIcon = ObjLobbyTables.RingGameTables.Count == 0;
                     }
                     else
                     {

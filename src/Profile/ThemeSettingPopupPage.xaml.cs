@@ -263,11 +263,10 @@ namespace RalriBex.Views.Profile
         {
             try
             {
-                // The chain sets the view model and the stored table to the same default.
-                // SaveThemeSetting then writes all three stored values from the view model, so
-                // face and back choices tapped but not yet saved are stored too.
+                // The chain sets the view model and the stored table to the same default. Only
+                // that is stored: face and back choices tapped but not yet saved stay unsaved.
                 vm.SelectedTable = SettingsImplementationChanges.TABLENAME = "GameTable2";
-                SaveThemeSetting();
+                MessagingCenter.Send<App>((App)Application.Current, "ChangeTableTheme");
                 await vm.ShowTableList();
                 TableItemList.FlowItemsSource = vm.TableList;
                 CustomToast.ShortMessage("Table settings Reset successfully!!!");
@@ -283,7 +282,8 @@ namespace RalriBex.Views.Profile
             try
             {
                 vm.SelectedFaceCard = SettingsImplementationChanges.CARDDECK = "facecards1";
-                SaveThemeSetting();
+                ModCommon.SetFaceCard();
+                MessagingCenter.Send<App>((App)Application.Current, "ChangeTableTheme");
                 await vm.ShowFaceCardList();
                 FaceCardItemList.FlowItemsSource = vm.CardList;
                 CustomToast.ShortMessage("Facecard settings Reset successfully!!!");
@@ -299,7 +299,7 @@ namespace RalriBex.Views.Profile
             try
             {
                 vm.SelectedBackCard = SettingsImplementationChanges.BACKCARDNAME = "backcard1";
-                SaveThemeSetting();
+                MessagingCenter.Send<App>((App)Application.Current, "ChangeTableTheme");
                 await vm.ShowBackCardList();
                 BackCardItemList.FlowItemsSource = vm.BackCardList;
                 CustomToast.ShortMessage("Backcard settings Reset successfully!!!");

@@ -94,6 +94,7 @@ namespace RalriBex.Tests
 
             Tap(Field<View>(page, "DepositSOLRadio"));
             Assert.True(WaitUntil(() => Field<Label>(page, "lblETHAmount").Text == "SOL Amount"));
+            Assert.True(Ui(() => Field<RowDefinition>(page, "DepositNotemsgHeight").Height.IsAuto));
             Ui(() => Field<Entry>(page, "EntrySOLWalletID").Text = "9xQeWvG816bUx9EPjHmaT23yvVM2ZWbrrpZb9PusVFin");
             Click(Field<Button>(page, "BtnProceedDeposit"));
             Assert.True(WaitUntil(() => Field<View>(page, "AmountPanel").IsVisible));
@@ -177,22 +178,25 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void On_the_test_server_SOL_and_ETH_with_the_test_OTP_are_placed_without_an_OTP()
+        public void On_the_test_server_SOL_and_ETH_with_the_test_OTP_only_are_placed_without_an_OTP()
         {
             using var app = new AppHarness();
             Environment.SetEnvironmentVariable("RALRIBEX_TESTSERVICEURL", app.Server.BaseUrl);
-            Environment.SetEnvironmentVariable("RALRIBEX_TESTOTP", "1234");
             try
             {
                 var page = OpenWithdraw(app);
-                Touch(Field<SubmitImage>(AskToWithdraw(page, "100"), "BtnYes"));
-                Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetSubmitCashoutETH")));
-
                 Tap(Field<View>(page, "WithdrawSOLRadio"));
                 Assert.True(WaitUntil(() => Field<Label>(page, "lblWithdrawSOLWallet").IsVisible));
                 Touch(Field<SubmitImage>(AskToWithdraw(page, "100"), "BtnYes"));
+                Assert.True(WaitUntil(() => Field<View>(page, "OtpPanel").IsVisible));
+
+                Environment.SetEnvironmentVariable("RALRIBEX_TESTOTP", "1234");
+                Touch(Field<SubmitImage>(AskToWithdraw(page, "100"), "BtnYes"));
                 Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetSubmitCashoutSOL") && r.Contains("9xQeWvG816bUx9EPjHmaT23yvVM2ZWbrrpZb9PusVFin")));
-                Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("POST /api/GetWithdrawOtpCode"));
+                Tap(Field<View>(page, "WithdrawETHRadio"));
+                Touch(Field<SubmitImage>(AskToWithdraw(page, "100"), "BtnYes"));
+                Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetSubmitCashoutETH")));
+                Assert.Single(app.Server.Received, r => r.StartsWith("POST /api/GetWithdrawOtpCode"));
             }
             finally
             {
@@ -211,15 +215,22 @@ namespace RalriBex.Tests
             Touch(Field<SubmitImage>(page, "BtnPendingRequest"));
             Assert.True(WaitUntil(() => TopPopup is CancelWithdrawRequest));
             var list = Ui(() => Field<ListView>(TopPopup, "PendingTransList"));
-            var row = Ui(() => (Grid)((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[0]).View);
-            Assert.Equal("Pending", Ui(() => row.Children.OfType<Label>().ElementAt(2).Text));
-            var cancelIcon = Ui(() => row.Children.OfType<Image>().Single());
+            Grid Row(int index) => (Grid)((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).View;
+            Assert.Equal("Pending", Ui(() => Row(0).Children.OfType<Label>().ElementAt(2).Text));
+            var cancelIcon = Ui(() => Row(0).Children.OfType<Image>().Single());
 
             Tap(cancelIcon);
             Assert.True(WaitUntil(() => TopPopup is ConfirmationPage));
             Touch(Field<SubmitImage>(TopPopup, "ImgNo"));
             Assert.True(WaitUntil(() => TopPopup is CancelWithdrawRequest));
             Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("POST /api/CancelPendingRequest"));
+
+            // A refusal from the server is not taken for a cancel.
+            Tap(Ui(() => Row(1).Children.OfType<Image>().Single()));
+            Assert.True(WaitUntil(() => TopPopup is ConfirmationPage));
+            Touch(Field<SubmitImage>(TopPopup, "ImgYes"));
+            Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("Something went wrong, Please try again!!") && TopPopup is CancelWithdrawRequest));
+            Assert.DoesNotContain("Withdrawal Request cancelled.", PhoneHost.ShownOf("TOAST"));
 
             Tap(cancelIcon);
             Assert.True(WaitUntil(() => TopPopup is ConfirmationPage));

@@ -230,14 +230,19 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() == table));
             app.Server.Push("REBUYBREAK\t501-7\t{\"HeaderText\":\"Add on\",\"TotalTime\":\"30\",\"AddOnChips\":\"3000\",\"AddOnAmount\":\"100\"}");
             Assert.True(WaitUntil(() => Field<Label>(panel, "lblMessage").Text.EndsWith("for 100?")));
+            // The offer shown again counts down one second a second.
+            string shown = null;
+            Assert.True(WaitUntil(() => (shown = panel.TimerCount) != "30 sec"));
+            Assert.Equal("00:29 sec", shown);
             Touch(Field<SubmitImage>(panel, "ImgAddOn"));
             Assert.True(app.Server.WaitFor(r => r == "ADDON\t501-7"));
             Assert.DoesNotContain(app.Server.Received, r => r.StartsWith("ADDON") && r != "ADDON\t501-7");
 
+            app.Server.Push(rebuy.Replace("\"30\"", "\"75\""));
+            Assert.True(WaitUntil(() => panel.TimerCount == "01:14 sec"));
             app.Server.Push(rebuy.Replace("\"30\"", "\"2\""));
-            Assert.True(WaitUntil(() => panel.IsVisible));
             Assert.True(WaitUntil(() => !panel.IsVisible));
-            Assert.Equal("00 sec", Ui(() => panel.TimerCount));
+            Assert.Equal("00:00 sec", Ui(() => panel.TimerCount));
         }
 
         [Fact]
@@ -248,7 +253,7 @@ namespace RalriBex.Tests
             var table = OpenTourneyTable();
             var deal = Field<TourneyDealDetailsView>(table, "ObjTourneyDealDetailsView");
             var list = Field<ListView>(deal, "TourneyDealPlayerList");
-            const string offer = "ICMDEAL\t501-7\t1]rival@ralribex.test-700|2]player@ralribex.test-500\t30\t5\t1";
+            const string offer = "ICMDEAL\t501-7\t1]rival-x@ralribex.test-700|2]player@ralribex.test-500\t30\t5\t1";
 
             app.Server.Push(offer);
             Assert.True(WaitUntil(() => deal.IsVisible && list.ItemsSource != null && list.ItemsSource.Cast<DealDataClass>().Count() == 2));
@@ -256,6 +261,7 @@ namespace RalriBex.Tests
             Assert.Equal("player@ralribex.test", Ui(() => own.Text));
             Assert.Equal(Color.FromHex("#FFFF00"), Ui(() => own.TextColor));
             Assert.Equal(Color.FromHex("#FFFFFF"), Ui(() => ((Label)((Grid)CellView(list, 0)).Children[2]).TextColor));
+            Assert.Equal(new[] { "rival-x@ralribex.test", "700" }, Ui(() => ((Grid)CellView(list, 0)).Children.Skip(1).Take(2).Select(c => ((Label)c).Text)));
             Assert.Equal("Ready to deal : 1", Ui(() => Field<Label>(deal, "lblReadyToDeal").Text));
             Assert.Equal("25 sec", Ui(() => deal.TimerCount));
             Touch(Field<SubmitImage>(deal, "ImgAccept"));

@@ -175,6 +175,10 @@ namespace RalriBex.Tests
             Tap(Field<Grid>(lobby, "MainGrid"));
             Assert.True(Listed(lobby, "Sydney", "Tokyo", "Paris", "Oslo", "Cairo", "Quito"));
             Assert.False(Ui(() => panel.IsVisible));
+            Tap(Field<Image>(lobby, "Btn5CardsGames"));
+            Assert.True(WaitUntil(() => Field<Image>(lobby, "lblGameLobbyNoDataFound").IsVisible) && Listed(lobby));
+            Tap(Field<Image>(lobby, "BtnAllGames"));
+            Assert.True(WaitUntil(() => !Field<Image>(lobby, "lblGameLobbyNoDataFound").IsVisible));
             Tap(Field<Image>(lobby, "BtnFilterGames"));
             Tap(Field<Label>(panel, "lblReset"));
             Assert.True(Listed(lobby, "Sydney", "Tokyo", "Paris", "Lima", "Oslo", "Cairo", "Quito"));

@@ -255,6 +255,8 @@ namespace RalriBex.Tests
             Assert.Equal(1, themed);
 
             theme = (ThemeSettingPopupPage)OpenSetting((SettingPopup)TopPopup, "Theme");
+            faces = Field<FlowListView>(theme, "FaceCardItemList");
+            Ui(() => faces.SendFlowItemTapped(faces.FlowItemsSource[2]));
             Tap(Ui(() => Descendants(theme).OfType<Image>().Where(i => (i.Source as FileImageSource)?.File == "IconReset").First()));
             Assert.True(Toasted("Table settings Reset successfully!!!"));
             Assert.Equal(new[] { "GameTable2", "facecards2" }, Ui(() => new[] { SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK }));

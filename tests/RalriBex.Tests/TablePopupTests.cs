@@ -223,18 +223,18 @@ namespace RalriBex.Tests
             Assert.Contains("27.5 %", Texts(popup));
 
             Tap(Field<Image>(popup, "Tick3"));
-            Ui(() => Field<Entry>(popup, "ColorNote").Text = "Nit");
+            Ui(() => Field<Entry>(popup, "ColorNote").Text = "Nit, plays only aces and kings; bluffs river");
             Tap(Field<CSTCheckBox>(popup, "chkMutePlayer"));
             Assert.Equal("AvatarBlue", Ui(() => File(Field<Image>(popup, "BG_PlayerAvatar").Source)));
             Tap(Field<Image>(popup, "ImgClosePopup"));
             Assert.True(WaitUntil(() => TopPopup == null));
             Assert.Equal(Color.FromHex("#00abe1"), Ui(() => Seat(table, "Bluff").TextColor));
             CrossSettings.Reload();
-            Assert.Contains("\"205\":{\"PlayerColorCode\":\"#00abe1\",\"PlayerTagText\":\"Nit\",\"IsMutePlayer\":true}", SettingsImplementationChanges.PlayerNoteData);
+            Assert.Contains("\"205\":{\"PlayerColorCode\":\"#00abe1\",\"PlayerTagText\":\"Nit, plays only aces and kings\",\"IsMutePlayer\":true}", SettingsImplementationChanges.PlayerNoteData);
 
             popup = OpenSeat<ShowOtherProfileData>(table, "Bluff");
             Assert.Equal(1, Ui(() => Field<Image>(popup, "Tick3").Opacity));
-            Assert.Equal("Nit", Ui(() => Field<Entry>(popup, "ColorNote").Text));
+            Assert.Equal("Nit, plays only aces and kings", Ui(() => Field<Entry>(popup, "ColorNote").Text));
             Assert.True(Ui(() => Field<CSTCheckBox>(popup, "chkMutePlayer").IsChecked));
             Tap(Field<Image>(popup, "ImgClosePopup"));
             Assert.True(WaitUntil(() => TopPopup == null));
@@ -313,7 +313,7 @@ namespace RalriBex.Tests
             }
 
             var avatars = Field<DLToolkit.Forms.Controls.FlowListView>(OpenAvatars(), "DefaultAvatarList");
-            Ui(() => avatars.SendFlowItemTapped(avatars.FlowItemsSource[2]));
+            Ui(() => { avatars.SendFlowItemTapped(avatars.FlowItemsSource[2]); avatars.SendFlowItemTapped(avatars.FlowItemsSource[2]); });
             Assert.True(WaitUntil(() => TopPopup == popup && File(avatar.Source) == "Avatar3.png"));
             Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/SavePlayerAvatar") && r.Contains("\"AvatarName\":\"Avatar3\""));
 

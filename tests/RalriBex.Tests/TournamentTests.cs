@@ -112,10 +112,12 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void A_freeroll_registers_without_payment()
+        public void A_freeroll_registers_without_payment_and_shows_one_way_chosen()
         {
             using var app = new AppHarness();
-            Touch(Field<SubmitImage>(Register(FromLobby(app, 503)), "BtnOk"));
+            var popup = Register(FromLobby(app, 503));
+            Assert.Equal(new[] { 1d, 0d }, Ui(() => new[] { Field<Image>(popup, "TourneyChipsBtn2").Opacity, Field<Image>(popup, "VIPPointsBtn2").Opacity }));
+            Touch(Field<SubmitImage>(popup, "BtnOk"));
 
             Assert.True(app.Server.WaitFor(r => r == Line(503, "FREEROLLTICKET", "O")));
             Assert.True(app.Server.WaitFor(r => r == "CREDITINFO"));

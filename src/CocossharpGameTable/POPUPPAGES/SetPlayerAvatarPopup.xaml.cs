@@ -217,10 +217,10 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         {
             try
             {
-                // Pops whatever popup is on top of the stack, which is not always this one. The
-                // guard keeps the pop from running when the stack is empty.
-                if (PopupNavigation.Instance.PopupStack.Count > 0)
-                    await PopupNavigation.Instance.PopAsync();
+                // Removes this popup only, and only while it is on the stack, so a second close
+                // (a double tap) leaves the popups beneath it open.
+                if (PopupNavigation.Instance.PopupStack.Contains(this))
+                    await PopupNavigation.Instance.RemovePageAsync(this);
             }
             catch (Exception ex)
             {

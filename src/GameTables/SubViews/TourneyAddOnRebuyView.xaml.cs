@@ -107,9 +107,9 @@ namespace RalriBex.Views.GameTables.SubViews
                         // UpdateTime runs off the UI thread and sets the bound TimerCount from
                         // there.
                         _timer.Interval = 1000;
-                        // The handler is added on every load. If the same timer is reused without
-                        // ClosePopup having run, each extra subscription makes UpdateTime fire
-                        // again per tick, so the countdown drops several seconds each second.
+                        // Removing before adding keeps a single UpdateTime subscription when an
+                        // offer is loaded again on the running timer (after Deposit and back).
+                        _timer.Elapsed -= UpdateTime;
                         _timer.Elapsed += UpdateTime;
                         _timer.Start();
                     }
@@ -130,13 +130,11 @@ namespace RalriBex.Views.GameTables.SubViews
             try
             {
                 // The first tick already subtracts one second, so a TotalTime of 10 first shows
-                // "09 sec". The "{0} sec" text set on load is what appears before that.
+                // "00:09 sec". The "{0} sec" text set on load is what appears before that.
                 tint = tint.Subtract(TimeSpan.FromSeconds(1));
                 if (this.ObjTourneyRebuyData.HeaderText == "Rebuy")
                 {
-                    // The rebuy text shows seconds only. With 90 seconds left the label reads "30
-                    // sec", though the countdown keeps running until the minutes also reach zero.
-                    this.TimerCount = tint.ToString("ss") + " sec";
+                    this.TimerCount = tint.ToString(@"mm\:ss") + " sec";
                 }
                 else
                 {

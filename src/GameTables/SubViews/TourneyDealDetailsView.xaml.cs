@@ -54,11 +54,12 @@ namespace RalriBex.Views.GameTables.SubViews
 						{
 							for (int i = 0; i < arrUsersWithPercentage.Length; i++)
 							{
-								// Each entry splits on ']' and '-', giving serial number, player,
-								// payout. A player name or payout containing '-' or ']' shifts the
-								// fields, and fewer than three parts throws and ends the whole
-								// list load.
-								string[] arrUser = arrUsersWithPercentage[i].Split(']', '-');
+								// Each entry is serial number ']' player '-' payout; the player runs from the
+								// first ']' to the last '-', so an e-mail holding '-' stays whole. An entry
+								// lacking either throws and ends the whole list load.
+								string entry = arrUsersWithPercentage[i];
+								int close = entry.IndexOf(']'), dash = entry.LastIndexOf('-');
+								string[] arrUser = { entry.Substring(0, close), entry.Substring(close + 1, dash - close - 1), entry.Substring(dash + 1) };
                                 // Rows whose name equals the signed-in user's email are drawn
                                 // yellow; all others white.
                                 string CheckCurrentUser = arrUser[1].Trim() == App.objMainUserViewModel.UserEmail ? "#FFFF00" : "#FFFFFF";
