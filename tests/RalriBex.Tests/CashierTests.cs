@@ -58,9 +58,12 @@ namespace RalriBex.Tests
             var page = OpenCashier();
             Assert.True(WaitUntil(() => Field<View>(page, "DepositMoney").IsVisible));
 
-            Ui(() => Field<Entry>(page, "EntryWalletID").Text = "0x1234");
-            Click(Field<Button>(page, "BtnProceedDeposit"));
-            Assert.Contains("Please enter valid wallet address.", PhoneHost.ShownOf("TOAST"));
+            foreach (string wallet in new[] { "0x1234", "52908400098527886E0F7030069857D2E4169EE7", "0x52908400098527886E0F7030069857D2E4169EG7" })
+            {
+                Ui(() => Field<Entry>(page, "EntryWalletID").Text = wallet);
+                Click(Field<Button>(page, "BtnProceedDeposit"));
+            }
+            Assert.Equal(3, PhoneHost.ShownOf("TOAST").Count(t => t == "Please enter valid wallet address."));
 
             Ui(() => Field<Entry>(page, "EntryWalletID").Text = "0x52908400098527886E0F7030069857D2E4169EE7");
             Click(Field<Button>(page, "BtnProceedDeposit"));
@@ -97,6 +100,12 @@ namespace RalriBex.Tests
 
             Tap(Field<View>(page, "DepositSOLRadio"));
             Assert.True(WaitUntil(() => Field<Label>(page, "lblETHAmount").Text == "SOL Amount"));
+            foreach (string wallet in new[] { "0xQeWvG816bUx9EPjHmaT23yvVM2ZWbrrpZb9PusVFin", "9xQeWvG816bUx9EPjHmaT23yvVM" })
+            {
+                Ui(() => Field<Entry>(page, "EntrySOLWalletID").Text = wallet);
+                Click(Field<Button>(page, "BtnProceedDeposit"));
+            }
+            Assert.Equal(2, PhoneHost.ShownOf("TOAST").Count(t => t == "Please enter valid wallet address."));
             Ui(() => Field<Entry>(page, "EntrySOLWalletID").Text = "9xQeWvG816bUx9EPjHmaT23yvVM2ZWbrrpZb9PusVFin");
             Click(Field<Button>(page, "BtnProceedDeposit"));
             Assert.True(WaitUntil(() => Field<View>(page, "AmountPanel").IsVisible));
@@ -290,7 +299,7 @@ namespace RalriBex.Tests
             Tap(Field<Label>(page, "lblWithdrawNotes"));
             Assert.True(WaitUntil(() => TopPopup is CashierDepositNotePopup));
             Assert.True(Ui(() => Field<View>(TopPopup, "WithdrawNoteGrid").IsVisible && !Field<View>(TopPopup, "NoteGrid").IsVisible));
-            Ui(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync());
+            PhoneHost.Back();
 
             Tap(Field<Label>(page, "lblDepositNotes"));
             Assert.True(WaitUntil(() => TopPopup is CashierDepositNotePopup));
@@ -416,19 +425,6 @@ namespace RalriBex.Tests
             Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/SubmitKYCDocument")
                 && r.Contains("\"PANCardNumber\":\"ABCDE1234F\",\"AdharCardNumber\":\"123412341234\",\"PlayerFirstName\":\"Ace\",\"PlayerLastName\":\"Player\",\"Document1\":\"AQID\""));
             Assert.Contains("KYC documents received.", PhoneHost.ShownOf("TOAST"));
-        }
-
-        [Fact]
-        public void Wallet_addresses_are_checked_by_their_networks_format()
-        {
-            var vm = new CashierViewModel();
-
-            Assert.True(vm.IsEthereumAddressValid("0x52908400098527886E0F7030069857D2E4169EE7"));
-            Assert.False(vm.IsEthereumAddressValid("52908400098527886E0F7030069857D2E4169EE7"));
-            Assert.False(vm.IsEthereumAddressValid("0x52908400098527886E0F7030069857D2E4169EG7"));
-            Assert.True(vm.IsSolanaAddressValid("9xQeWvG816bUx9EPjHmaT23yvVM2ZWbrrpZb9PusVFin"));
-            Assert.False(vm.IsSolanaAddressValid("0xQeWvG816bUx9EPjHmaT23yvVM2ZWbrrpZb9PusVFin"));
-            Assert.False(vm.IsSolanaAddressValid("9xQeWvG816bUx9EPjHmaT23yvVM"));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using RalriBex.Models;
 using RalriBex.NativeControls;
@@ -90,41 +89,6 @@ namespace RalriBex.Tests
             Assert.Equal(new[] { "102" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
             Assert.Single(app.Server.Received, r => r.StartsWith("EXITTABLE"));
             Assert.Empty(PhoneHost.Errors);
-        }
-
-        [Fact]
-        public void A_row_handed_on_while_a_table_shows_switches_the_shown_table()
-        {
-            using var app = new AppHarness();
-            app.Login();
-            var cash = OpenFromLobby();
-
-            // A running tournament's table is handed on as the lobby hands a row on.
-            Ui(() => ModCommon.ImplemultiTable.NotifyMultiGameTableControl(new GameLobbyViewModel.ActiveTableTabModel { tableid = 41, Tournamentid = 601, DisplayTableName = "Sunday Major - Table 41" }));
-
-            Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable shown && shown != cash));
-            Assert.Single(Ui(() => Application.Current.MainPage.Navigation.ModalStack));
-            Assert.Equal(new[] { "102", "601-41" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
-        }
-
-        [Fact]
-        public void A_theme_change_re_themes_the_open_tables()
-        {
-            using var app = new AppHarness();
-            app.Login();
-            var table = OpenFromLobby();
-            var grid = Field<Grid>(table, "MainGridLayout");
-            Assert.True(WaitUntil(() => grid.Children.Count == 10));
-
-            Ui(() =>
-            {
-                SettingsImplementationChanges.TABLENAME = "GameTable3";
-                SettingsImplementationChanges.BACKCARDNAME = "backcard2";
-                MessagingCenter.Send((App)Application.Current, "ChangeTableTheme");
-            });
-
-            Assert.Equal("GameTable3.png", Ui(() => ((FileImageSource)table.TableImage).File));
-            Assert.Equal("backcard2.png", Ui(() => ((FileImageSource)((Image)grid.Children[0]).Source).File));
         }
 
         [Fact]

@@ -166,32 +166,6 @@ namespace RalriBex.Tests
             Assert.False(Ui(() => Field<View>(lobby, "InfoLegendIcons").IsVisible));
         }
 
-        /// <summary>Records what the lobby hands to the game table: the row and the "ShowTableGameTable" message.</summary>
-        sealed class GameTableSpy : System.IDisposable
-        {
-            public object Row;
-            public bool Shown;
-
-            public GameTableSpy()
-            {
-                ModCommon.ImplemultiTable.UpdateMultiTable += Update;
-                MessagingCenter.Subscribe<App, bool>(this, "ShowTableGameTable", (sender, show) => Shown = show);
-            }
-
-            void Update(dynamic row) => Row = row;
-
-            /// <summary>The row reached the game table and the loading popup closed; Shown tells whether the table page was asked for (only while none shows).</summary>
-            public bool Opened(System.Func<object, bool> row) => WaitUntil(() => Row != null && row(Row) && !PopupNavigation.Instance.PopupStack.Any());
-
-            public void Reset() => Ui(() => { Row = null; Shown = false; });
-
-            public void Dispose()
-            {
-                ModCommon.ImplemultiTable.UpdateMultiTable -= Update;
-                MessagingCenter.Unsubscribe<App, bool>(this, "ShowTableGameTable");
-            }
-        }
-
         static void TapTable(NewGameLobby lobby, string name) => Ui(() =>
         {
             var list = Field<ListView>(lobby, "GameTableList");
@@ -203,21 +177,18 @@ namespace RalriBex.Tests
         {
             using var app = new AppHarness();
             app.Login();
-            var lobby = CashLobby();
-            using var spy = new GameTableSpy();
-
-            TapTable(lobby, "Tokyo");
-            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 102) && spy.Shown);
+            foreach (var (name, id) in new[] { ("Tokyo", "102"), ("Paris", "103"), ("Lima", "104"), ("Quito", "107") })
+            {
+                Assert.Equal(id, GameTableTests.OpenFromLobby(name).TableId);
+                PhoneHost.Back();
+                Assert.True(WaitUntil(GameTableTests.NoModal));
+            }
             Assert.Contains(typeof(LoadingPagePopup).FullName, PhoneHost.ShownOf("POPUP"));
 
-            spy.Reset();
-            Ui(() => { foreach (var id in new[] { "102", "201", "202", "203" }) ModCommon.ActiveGameList.TryAdd(id, null); });
-            TapTable(lobby, "Sydney");
+            TapTable(Show<NewGameLobby>(1), "Sydney");
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("You can play 4 tables at a time!!!")));
-            Assert.Null(spy.Row);
-            TapTable(lobby, "Tokyo");
-            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 102));
-            Ui(() => { foreach (var id in ModCommon.ActiveGameList.Where(t => t.Value == null).Select(t => t.Key).ToList()) ModCommon.ActiveGameList.Remove(id); });
+            Assert.DoesNotContain("JOINTABLE\t101", app.Server.Received);
+            Assert.Equal("102", GameTableTests.OpenFromLobby("Tokyo").TableId);
         }
 
         [Fact]
@@ -226,7 +197,6 @@ namespace RalriBex.Tests
             using var app = new AppHarness();
             app.Login();
             var lobby = CashLobby();
-            using var spy = new GameTableSpy();
 
             TapTable(lobby, "Oslo");
             Assert.True(WaitUntil(() => TopPopup is PasswordProtectedPanel));
@@ -238,20 +208,21 @@ namespace RalriBex.Tests
             Touch(Field<TouchEffect.TouchView>(panel, "ImgOK"));
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("Invalid Password !!!") && entry.Text == ""));
             Assert.Same(panel, TopPopup);
-            Assert.Null(spy.Row);
+            Assert.Empty(Ui(() => ModCommon.ActiveGameList));
 
             Ui(() => entry.Text = "open123");
             Touch(Field<TouchEffect.TouchView>(panel, "ImgOK"));
-            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 105) && spy.Shown);
+            Assert.Equal("105", GameTableTests.ShownTable().TableId);
+            PhoneHost.Back();
+            Assert.True(WaitUntil(GameTableTests.NoModal));
 
-            spy.Reset();
             TapTable(lobby, "Oslo");
             Assert.True(WaitUntil(() => TopPopup is PasswordProtectedPanel));
             Touch(Field<TouchEffect.TouchView>(TopPopup, "ImgCancel"));
             Assert.True(WaitUntil(() => !PopupNavigation.Instance.PopupStack.Any()));
-            Assert.Null(spy.Row);
+            Assert.True(Ui(GameTableTests.NoModal));
             TapTable(lobby, "Tokyo");
-            Assert.True(spy.Opened(row => ((RingGameTable)row).tableid == 102));
+            Assert.Equal("102", GameTableTests.ShownTable().TableId);
         }
 
         [Fact]
@@ -300,31 +271,32 @@ namespace RalriBex.Tests
             var lobby = Show<NewTourneyLobby>(2);
             var list = Field<ListView>(lobby, "TourneyList1");
             System.Func<string[], bool> listed = names => WaitUntil(() => Names(list.ItemsSource).SequenceEqual(names));
-            Assert.True(listed(new[] { "Sunday Million", "Omaha Sit & Go", "Daily Freeroll", "PLO5 Bounty" }));
+            var all = new[] { "Sunday Million", "Omaha Sit & Go", "Daily Freeroll", "PLO5 Bounty", "High Roller", "Progressive Qualifier" };
+            Assert.True(listed(all));
             Assert.Contains("Sunday Million", Ui(() => ((ViewCell)list.TemplatedItems[0]).View.Descendants().OfType<Label>().Select(l => l.Text).ToList()));
 
             Tap(Field<Image>(lobby, "BtnTexas"));
-            Assert.True(listed(new[] { "Sunday Million", "Daily Freeroll" }));
+            Assert.True(listed(new[] { "Sunday Million", "Daily Freeroll", "High Roller" }));
             Assert.Equal(1, Ui(() => Field<Image>(lobby, "BtnTexas_Over").Opacity));
             Tap(Field<Image>(lobby, "BtnOmaha"));
-            Assert.True(listed(new[] { "Omaha Sit & Go", "PLO5 Bounty" }));
+            Assert.True(listed(new[] { "Omaha Sit & Go", "PLO5 Bounty", "Progressive Qualifier" }));
             Tap(Field<Image>(lobby, "BtnAllGames_Over"));
-            Assert.True(listed(new[] { "Sunday Million", "Omaha Sit & Go", "Daily Freeroll", "PLO5 Bounty" }));
+            Assert.True(listed(all));
 
             var panel = Field<View>(lobby, "TourneyFilterOption");
             Tap(Field<Image>(lobby, "BtnFilter"));
             Assert.True(Ui(() => panel.IsVisible));
             Tap(Field<BoxView>(panel, "BoxSitAndGo"));
             Tap(Field<Grid>(lobby, "MainGrid"));
-            Assert.True(listed(new[] { "Sunday Million", "Daily Freeroll" }));
+            Assert.True(listed(new[] { "Sunday Million", "Daily Freeroll", "High Roller", "Progressive Qualifier" }));
             Tap(Field<Image>(lobby, "BtnFilter"));
             Tap(Field<Label>(panel, "lblReset"));
-            Assert.True(listed(new[] { "Sunday Million", "Omaha Sit & Go", "Daily Freeroll", "PLO5 Bounty" }));
+            Assert.True(listed(all));
             Assert.False(Ui(() => panel.IsVisible));
 
             var cards = Field<FlowListView>(lobby, "TourneyList2");
             Ui(() => ((MR.Gestures.RelativeLayout)lobby.Content).SendRotated(new MR.Gestures.RotateEventArgs()));
-            Assert.True(Ui(() => cards.IsVisible && !list.IsVisible && cards.FlowItemsSource.Count == 4));
+            Assert.True(Ui(() => cards.IsVisible && !list.IsVisible && cards.FlowItemsSource.Count == 6));
             Assert.Contains("Sunday Million", Ui(() => ((ViewCell)cards.TemplatedItems[0]).View.Descendants().OfType<Label>().Select(l => l.Text).ToList()));
             Ui(() => cards.SendFlowItemTapped(cards.FlowItemsSource[0]));
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is TournamentGameDetails));
@@ -355,9 +327,8 @@ namespace RalriBex.Tests
             Assert.True(listed(new[] { "103", "501-7" }));
             Assert.Empty(closers());
             // A second card tapped while the first opens opens nothing.
-            using var spy = new GameTableSpy();
             Ui(() => { list.SendFlowItemTapped(list.FlowItemsSource[0]); list.SendFlowItemTapped(list.FlowItemsSource[1]); });
-            Assert.True(spy.Opened(row => ((GameLobbyViewModel.ActiveTableTabModel)row).tableid == 103) && shown("103"));
+            Assert.True(shown("103"));
             Assert.False(ModCommon.ActiveGameList.ContainsKey("501-7"));
             PhoneHost.Back();
 
@@ -394,7 +365,7 @@ namespace RalriBex.Tests
 
             TopBar(Show<NewGameLobby>(1), "OnOpenCashierTapped");
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is Views.Cashier.CashierHomePage));
-            Ui(() => Application.Current.MainPage.Navigation.PopModalAsync());
+            PhoneHost.Back();
             TopBar(Show<NewTourneyLobby>(2), "OnNickname_Tapped");
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is ProfilePage));
         }

@@ -46,7 +46,7 @@ namespace RalriBex.Tests
 
             Tap(Field<Label>(register, "AcceptPrivacy"));
             Assert.True(WaitUntil(() => TopPopup is ProfileWebView));
-            Ui(() => PopupNavigation.Instance.PopAsync());
+            PhoneHost.Back();
 
             Tap(Field<Image>(register, "AcceptBtn"));
             Tap(button);

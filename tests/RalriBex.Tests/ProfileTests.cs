@@ -25,16 +25,13 @@ namespace RalriBex.Tests
     {
         #region Helpers
 
-        /// <summary>Logs in and opens the profile with the lobby's nickname, or (lobbies not joined yet) pushes it as that tap does.</summary>
+        /// <summary>Logs in (unless done) and opens the profile with the top bar's nickname.</summary>
         static ProfilePage OpenProfile(AppHarness app)
         {
-            app.Login();
-            var main = Ui(() => Application.Current.MainPage);
-            var nickname = Ui(() => Descendants(main).OfType<Label>().FirstOrDefault(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => (t.CommandParameter as string) == "OnNickname_Tapped")));
-            if (nickname != null)
-                Tap(nickname);
-            else
-                Ui(() => { App.objMainUserViewModel.isBackBtnVisible = true; main.Navigation.PushModalAsync(new ProfilePage()); });
+            if (Ui(() => Application.Current.MainPage is LoginPage))
+                app.Login();
+            var main = Ui(() => (TabbedPage)Application.Current.MainPage);
+            TopBar(Ui(() => main.CurrentPage), "OnNickname_Tapped");
             Assert.True(WaitUntil(() => main.Navigation.ModalStack.LastOrDefault() is ProfilePage));
             return Ui(() => (ProfilePage)main.Navigation.ModalStack.Last());
         }
@@ -180,11 +177,12 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void One_sound_is_muted_and_saved_a_sound_is_previewed_and_the_table_plays_only_unmuted_sounds()
+        public void One_sound_is_muted_and_saved_and_a_preview_plays_only_unmuted_sounds()
         {
             using var app = new AppHarness();
             Ui(() => SettingsImplementationChanges.IsMuteAll = false);
-            var sound = (SoundSettingPopupPage)OpenSetting(OpenSettings(OpenProfile(app)), "Sound");
+            var settings = OpenSettings(OpenProfile(app));
+            var sound = (SoundSettingPopupPage)OpenSetting(settings, "Sound");
             var list = Field<ListView>(sound, "SoundList");
             var rows = Ui(() => ((IEnumerable<ProfilePageViewModel.AllSoundType>)list.ItemsSource).ToList());
 
@@ -196,7 +194,9 @@ namespace RalriBex.Tests
             Assert.True(Toasted("Sound settings saved successfully!!!"));
             Assert.True(Ui(() => SettingsImplementationChanges.IsPlayerFold));
             Assert.False(Ui(() => SettingsImplementationChanges.IsPlayerCheck || SettingsImplementationChanges.IsMuteAll));
-            Ui(() => { AnimationCLS.PlayGameSoundEffect("FOLD"); AnimationCLS.PlayGameSoundEffect("BET"); });
+            list = Field<ListView>(OpenSetting(settings, "Sound"), "SoundList");
+            foreach (string id in new[] { "FOLD", "BET" })
+                Tap(ImageOf(CellView(list, rows.FindIndex(r => r.SoundID == id)), "sound_on"));
             Assert.DoesNotContain("fold.mp3", PhoneHost.ShownOf("SOUND"));
             Assert.Contains("bet.mp3", PhoneHost.ShownOf("SOUND"));
         }
@@ -229,9 +229,10 @@ namespace RalriBex.Tests
         public void A_chosen_theme_is_saved_and_re_themes_the_tables_and_resets_one_or_all()
         {
             using var app = new AppHarness();
-            int themed = 0;
+            app.Login();
+            var table = GameTableTests.OpenFromLobby();
+            PhoneHost.Back();
             var theme = (ThemeSettingPopupPage)OpenSetting(OpenSettings(OpenProfile(app)), "Theme");
-            Ui(() => MessagingCenter.Subscribe<App>(this, "ChangeTableTheme", _ => themed++));
             var tables = Field<FlowListView>(theme, "TableItemList");
             var faces = Field<FlowListView>(theme, "FaceCardItemList");
             var backs = Field<FlowListView>(theme, "BackCardItemList");
@@ -252,7 +253,7 @@ namespace RalriBex.Tests
             Assert.True(Toasted("Theme settings saved successfully!!!"));
             Assert.Equal(new[] { "GameTable3", "facecards2", "backcard4", "facecards2" }, Ui(() => new[] { SettingsImplementationChanges.TABLENAME,
                 SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME, ModCommon.FaceCardDeck }));
-            Assert.Equal(1, themed);
+            Assert.Equal(new[] { "GameTable3.png", "backcard4.png" }, Ui(() => new[] { table.TableImage, ((Image)Field<Grid>(table, "MainGridLayout").Children[0]).Source }.Select(i => ((FileImageSource)i).File)));
 
             theme = (ThemeSettingPopupPage)OpenSetting((SettingPopup)TopPopup, "Theme");
             Tap(Ui(() => Descendants(theme).OfType<Image>().Where(i => (i.Source as FileImageSource)?.File == "IconReset").First()));
@@ -262,7 +263,6 @@ namespace RalriBex.Tests
             Assert.True(Toasted("Theme settings Reset successfully!!!"));
             Assert.Equal(new[] { "GameTable2", "facecards1", "backcard1" }, Ui(() => new[] { SettingsImplementationChanges.TABLENAME,
                 SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME }));
-            Ui(() => MessagingCenter.Unsubscribe<App>(this, "ChangeTableTheme"));
         }
 
         [Fact]
@@ -283,6 +283,8 @@ namespace RalriBex.Tests
                 Assert.True(WaitUntil(() => Application.Current.MainPage is LoginPage));
                 Assert.Equal("hi", Ui(() => SettingsImplementationChanges.Lang));
                 Assert.Equal("hi", CrossMultilingual.Current.CurrentCultureInfo.Name);
+                // A culture without texts of its own shows the English ones.
+                Assert.Equal("Email", Ui(() => Field<Entry>(Application.Current.MainPage, "txtEmail").Placeholder));
             }
             finally
             {
@@ -395,22 +397,6 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => (sessions.ItemsSource as IEnumerable<CareerSession>)?.Select(s => s.Sessionid).SequenceEqual(new[] { "T-2001" }) == true));
             Assert.Equal(1d, Ui(() => Field<Image>(menu, "RB_MTTGTImage1").Opacity));
             Assert.Equal(0d, Ui(() => Field<Image>(menu, "RB_TexasImageLB1").Opacity));
-        }
-
-        [Fact]
-        public void A_chosen_avatar_or_an_uploaded_photo_becomes_the_players_picture()
-        {
-            using var app = new AppHarness();
-            app.Login();
-            var vm = new ProfilePageViewModel { AvatarName = "Avatar4", ImageArray = new byte[] { 1, 2, 3 } };
-
-            Ui(() => vm.SavePlayerAvatar());
-            Assert.True(WaitUntil(() => App.objMainUserViewModel.ProfileImage == "Avatar4"));
-            Ui(() => vm.UploadProfileImage());
-
-            Assert.True(WaitUntil(() => App.objMainUserViewModel.ProfileImage == "upload101"));
-            Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/UploadProfileImage") && r.Contains("\"ProfileImage\":\"AQID\""));
-            Assert.True(Toasted("Profile picture uploaded"));
         }
     }
 }

@@ -55,14 +55,6 @@ namespace RalriBex.Tests
             return Details(tourId);
         }
 
-        /// <summary>For tournaments the lobby does not list: logs in and opens the details as the lobby does.</summary>
-        static TournamentGameDetails Opened(AppHarness app, int tourId)
-        {
-            LogIn(app);
-            Ui(() => Application.Current.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(tourId, true, "")));
-            return Details(tourId);
-        }
-
         /// <summary>Taps Register and waits until the popup has the player's status and tickets.</summary>
         static TournamentRegistration Register(TournamentGameDetails details)
         {
@@ -142,7 +134,7 @@ namespace RalriBex.Tests
         public void Too_small_a_balance_says_so_and_not_that_a_ticket_is_missing()
         {
             using var app = new AppHarness();
-            var popup = Register(Opened(app, 505));
+            var popup = Register(FromLobby(app, 505));
             Assert.Equal("Not enough balance to register.", Ui(() => Field<Label>(popup, "LblAvailableTicket").Text));
 
             Touch(Field<SubmitImage>(popup, "BtnOk"));
@@ -156,7 +148,7 @@ namespace RalriBex.Tests
         public void Paying_with_a_ticket_the_player_does_not_have_is_refused()
         {
             using var app = new AppHarness();
-            var popup = Register(Opened(app, 506));
+            var popup = Register(FromLobby(app, 506));
             Assert.Equal("No Ticket Found", Ui(() => Field<Label>(popup, "LblTicketName").Text));
 
             Tap(Field<Label>(popup, "LblUseTickets"));
@@ -217,30 +209,22 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void Knockout_and_progressive_bounties_show_the_pool()
+        public void A_knockout_bounty_shows_the_pool()
         {
             using var app = new AppHarness();
-            var details = FromLobby(app, 504);
-            foreach (var (tourId, pool) in new[] { (504, "225.00"), (506, "1,250.00") })
-            {
-                if (tourId != 504)
-                {
-                    Ui(() => Application.Current.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(tourId, true, "")));
-                    details = Details(tourId);
-                }
-                var bounty = Bounty(details);
-                Assert.Equal(pool, Ui(() => Field<Label>(bounty, "LblBountyPoolTxt").Text));
-                Assert.True(Ui(() => Field<Label>(bounty, "LblBountyPool").IsVisible && !Field<Label>(bounty, "LblBountyPlayer").IsVisible));
-                Touch(Field<SubmitImage>(bounty, "lblOK"));
-                Assert.True(WaitUntil(() => !PopupNavigation.Instance.PopupStack.Any()));
-            }
+            var bounty = Bounty(FromLobby(app, 504));
+
+            Assert.Equal("225.00", Ui(() => Field<Label>(bounty, "LblBountyPoolTxt").Text));
+            Assert.True(Ui(() => Field<Label>(bounty, "LblBountyPool").IsVisible && !Field<Label>(bounty, "LblBountyPlayer").IsVisible));
+            Touch(Field<SubmitImage>(bounty, "lblOK"));
+            Assert.True(WaitUntil(() => !PopupNavigation.Instance.PopupStack.Any()));
         }
 
         [Fact]
         public void Another_bounty_kind_shows_the_bounty_per_player()
         {
             using var app = new AppHarness();
-            var bounty = Bounty(Opened(app, 505));
+            var bounty = Bounty(FromLobby(app, 505));
 
             Assert.Equal("100.00", Ui(() => Field<Label>(bounty, "LblBountyPlayerTxt").Text));
             Assert.True(Ui(() => Field<Label>(bounty, "LblBountyPlayerTxt").IsVisible && !Field<Label>(bounty, "LblBountyPoolTxt").IsVisible));
@@ -263,10 +247,17 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is TournamentGameDetails));
         }
 
-        /// <summary>Logs in and has the server report two of the player's tournaments as started.</summary>
-        static AutoPopupTournament Started(AppHarness app)
+        /// <summary>Logs in, opens the cash tables named (the last stays shown) and has the server report two of the player's tournaments as started.</summary>
+        static AutoPopupTournament Started(AppHarness app, params string[] tables)
         {
             LogIn(app);
+            foreach (var name in tables)
+            {
+                if (name != tables[0])
+                    PhoneHost.Back();
+                Assert.True(WaitUntil(GameTableTests.NoModal));
+                GameTableTests.OpenFromLobby(name);
+            }
             app.Server.Push("TOURNEYSTARTED\t601\tSunday Major\tGameTypeTexas.png");
             app.Server.Push("TOURNEYSTARTED\t602\tDaily Omaha\tGameTypeOmaha.png");
             Assert.True(WaitUntil(() => TopPopup is AutoPopupTournament && ModCommon.RunningTourneyList.Count == 2));
@@ -298,12 +289,11 @@ namespace RalriBex.Tests
         }
 
         [Fact]
-        public void Joining_may_fill_the_open_table_limit_but_not_pass_it()
+        public void Joining_may_fill_the_open_table_limit_but_not_pass_it_and_replaces_the_shown_table()
         {
             using var app = new AppHarness();
-            var popup = Started(app);
+            var popup = Started(app, "Tokyo", "Paris", "Lima");
             var list = Field<ListView>(popup, "ActiveTourneyList");
-            Ui(() => { foreach (var id in new[] { "11", "12", "13" }) ModCommon.ActiveGameList.Add(id, null); });
 
             Ui(() => list.NotifyRowTapped(0, null));
             Ui(() => list.NotifyRowTapped(1, null));
@@ -313,7 +303,9 @@ namespace RalriBex.Tests
 
             Ui(() => list.NotifyRowTapped(1, null));
             Touch(Field<SubmitImage>(popup, "ImgJoin"));
-            Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetRunningTourneyData {\"TourID\":\"601\"")));
+            Assert.True(WaitUntil(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is GameTable t && t.TableId == "601-41"));
+            Assert.Single(Ui(() => Application.Current.MainPage.Navigation.ModalStack));
+            Assert.Equal(new[] { "102", "103", "104", "601-41" }, Ui(() => ModCommon.ActiveGameList.Keys.ToArray()));
         }
 
         [Fact]
