@@ -132,14 +132,7 @@ namespace RalriBex.Views.GameTables.SubViews
                 // The first tick already subtracts one second, so a TotalTime of 10 first shows
                 // "00:09 sec". The "{0} sec" text set on load is what appears before that.
                 tint = tint.Subtract(TimeSpan.FromSeconds(1));
-                if (this.ObjTourneyRebuyData.HeaderText == "Rebuy")
-                {
-                    this.TimerCount = tint.ToString(@"mm\:ss") + " sec";
-                }
-                else
-                {
-                    this.TimerCount = tint.ToString(@"mm\:ss") + " sec";
-                }
+                this.TimerCount = tint.ToString(@"mm\:ss") + " sec";
                 // Hours are ignored here. A span of exactly 1:00:00 would close at once on its
                 // next tick, and a header that matches neither branch leaves tint at zero, so the
                 // first tick goes to -00:00:01 and never closes.
