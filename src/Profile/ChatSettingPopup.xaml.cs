@@ -107,6 +107,7 @@ namespace RalriBex.Views.Profile
                 else
                 {
                     ColorPickerSlide1.IsVisible = true;
+                    ColorPickerSlide1.DealerColorCommand -= LoadColorSlide1;
                     ColorPickerSlide1.DealerColorCommand += LoadColorSlide1;                    
                     // to hide other views other then dealer chat picker.
                     ColorPickerSlide2.IsVisible = false;
@@ -132,6 +133,7 @@ namespace RalriBex.Views.Profile
                 else
                 {
                     ColorPickerSlide2.IsVisible = true;
+                    ColorPickerSlide2.PlayerColorCommand -= LoadColorSlide2;
                     ColorPickerSlide2.PlayerColorCommand += LoadColorSlide2;
                     // to hide other views other then player chat picker.
                     ColorPickerSlide1.IsVisible = false;                    
@@ -157,6 +159,7 @@ namespace RalriBex.Views.Profile
                 else
                 {
                     ColorPickerSlide3.IsVisible = true;
+                    ColorPickerSlide3.WinningColorCommand -= LoadColorSlide3;
                     ColorPickerSlide3.WinningColorCommand += LoadColorSlide3;
                     // to hide other views other then winning text picker.
                     ColorPickerSlide1.IsVisible = false;

@@ -40,6 +40,7 @@ namespace RalriBex.Views.Profile
 			}
 			catch (Exception ex)
 			{
+				ModCommon.TraceLog("Error FeedbackRecordList-GetFeedBackList " + ex.Message.ToString());
 			}
 		}
 
