@@ -128,6 +128,8 @@ namespace RalriBex.Views.Cashier
             }
             catch (Exception ex)
             {
+                IsInProcess = false;
+                CustomToast.ShortMessage("Something went wrong, Please try again!!");
                 ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + ex.Message.ToString() + ex.StackTrace); ;
             }
         }

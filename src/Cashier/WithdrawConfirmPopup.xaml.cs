@@ -73,6 +73,9 @@ namespace RalriBex.Views.Cashier
                 // or a failed conversion leaves the popup open (the last via the catch).
                 if (Convert.ToDouble(ObjWithdrawData.ActualWithdraw) > 0)
                 {
+                    // Only the first Yes confirms; a second tap while the popup closes does nothing.
+                    if (!IsPageOpen) return;
+                    IsPageOpen = false;
                     // The popup is removed before PopupConfirm fires, so a handler that opens
                     // another page does so with this one already off the stack.
                     await ClosePopup();

@@ -17,7 +17,7 @@ namespace RalriBex.Views.CommanPages
     {
         public event PopupCloseDelegate PopupClose;
 
-        /// <summary>Set by whoever shows the popup; cleared when it disappears.</summary>
+        /// <summary>Set by whoever shows the popup; cleared on Yes and when it disappears.</summary>
         public bool IsPageOpen = false;
 
         public ConfirmationPage()
@@ -29,6 +29,9 @@ namespace RalriBex.Views.CommanPages
         {
             try
             {
+                // Only the first Yes answers; a second tap while the popup closes does nothing.
+                if (!IsPageOpen) return;
+                IsPageOpen = false;
                 await ClosePopup();
                 if (PopupClose != null)
                 {

@@ -155,8 +155,9 @@ namespace RalriBex.Tests
             Touch(Field<SubmitImage>(popup, "BtnNo"));
             Assert.True(WaitUntil(() => TopPopup == null && Field<View>(page, "BtnWithdrawMoney").IsEnabled));
 
-            popup = AskToWithdraw(page, "100");
-            Touch(Field<SubmitImage>(popup, "BtnYes"));
+            // A second tap on Yes while the popup closes asks for no second withdrawal.
+            var yes = Field<SubmitImage>(AskToWithdraw(page, "100"), "BtnYes");
+            Ui(() => { Touch(yes); Touch(yes); });
             Assert.True(WaitUntil(() => Field<View>(page, "OtpPanel").IsVisible));
             Assert.Contains("OTP sent to your e-mail.", PhoneHost.ShownOf("TOAST"));
 
@@ -164,6 +165,7 @@ namespace RalriBex.Tests
             Click(Field<Button>(page, "BtnSubmitWithdrawOtp"));
             Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/GetSubmitCashoutETH") && r.Contains("\"OTP\":\"4321\"") && r.Contains("\"Amount\":\"100\"")));
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("Withdrawal request placed.") && !Field<View>(page, "OtpPanel").IsVisible));
+            Assert.Single(app.Server.Received, r => r.StartsWith("POST /api/GetWithdrawOtpCode"));
         }
 
         [Fact]
@@ -246,13 +248,23 @@ namespace RalriBex.Tests
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("Something went wrong, Please try again!!") && TopPopup is CancelWithdrawRequest));
             Assert.DoesNotContain("Withdrawal Request cancelled.", PhoneHost.ShownOf("TOAST"));
 
-            Tap(cancelIcon);
+            // An answer that is no reply stops the loader and says so.
+            Tap(Ui(() => Row(2).Children.OfType<Image>().Single()));
             Assert.True(WaitUntil(() => TopPopup is ConfirmationPage));
             Touch(Field<SubmitImage>(TopPopup, "ImgYes"));
+            Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Count(t => t == "Something went wrong, Please try again!!") == 2
+                && TopPopup is CancelWithdrawRequest && !Field<ActivityIndicator>(TopPopup, "ActPageLoder").IsRunning));
+
+            // A second tap on Yes while the confirmation closes cancels once.
+            Tap(cancelIcon);
+            Assert.True(WaitUntil(() => TopPopup is ConfirmationPage));
+            var yes = Field<SubmitImage>(TopPopup, "ImgYes");
+            Ui(() => { Touch(yes); Touch(yes); });
             Assert.True(app.Server.WaitFor(r => r.StartsWith("POST /api/CancelPendingRequest") && r.Contains("\"RequestId\":7") && r.Contains("\"TransactionId\":\"TX-7\"")));
             Assert.True(WaitUntil(() => TopPopup == null));
             Assert.Contains("Withdrawal Request cancelled.", PhoneHost.ShownOf("TOAST"));
             Assert.True(app.Server.WaitFor(r => app.Server.Received.Count(x => x.StartsWith("POST /api/GetPendingWithdrawRequest")) == 2));
+            Assert.Single(app.Server.Received, r => r.StartsWith("POST /api/CancelPendingRequest") && r.Contains("\"RequestId\":7"));
         }
 
         [Fact]
