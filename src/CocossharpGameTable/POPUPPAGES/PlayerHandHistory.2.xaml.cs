@@ -258,7 +258,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 
         ~PlayerHandHistory()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

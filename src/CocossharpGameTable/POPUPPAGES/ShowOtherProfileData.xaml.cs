@@ -471,7 +471,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 
         ~ShowOtherProfileData()
         {
-            Dispose();
+            Dispose(false);
         }
         public void Dispose()
         {

@@ -163,7 +163,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
 
         ~ShowOwnProfileData()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

@@ -45,11 +45,10 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             try
             {
                 // The list is rebuilt on every appearance so reopening the popup never duplicates
-                // rows; it is cleared before the await, so the old rows vanish even if the call
-                // fails.
-                TourneyDatalist.Clear();
-
+                // rows; it is cleared after the await, so two loads that overlap leave one set of
+                // rows, and the old rows vanish even if the call fails.
                 GetTourneyData content = await GetTourneyInfoData();
+                TourneyDatalist.Clear();
                 if (content != null)
                 {
                     TourneyDatalist.Add(new TourneyListClass
@@ -183,12 +182,12 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
-        /// The finalizer calls the public Dispose, which runs Dispose(true) and so disposes the
-        /// handle from the finalizer thread as well.
+        /// The finalizer runs Dispose(false), so the managed handle is released only by the
+        /// explicit Dispose, never from the finalizer thread.
         /// </summary>
         ~TourneyInfo()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

@@ -104,8 +104,7 @@ namespace RalriBex.Views.GameTables.SubViews
                         tint = TimeSpan.ParseExact(timeformate, "hh\\:mm\\:ss", CultureInfo.InvariantCulture);
 
                         // System.Timers.Timer raises Elapsed on a thread-pool thread, so
-                        // UpdateTime runs off the UI thread and sets the bound TimerCount from
-                        // there.
+                        // UpdateTime hands each tick to the UI thread.
                         _timer.Interval = 1000;
                         // Removing before adding keeps a single UpdateTime subscription when an
                         // offer is loaded again on the running timer (after Deposit and back).
@@ -127,24 +126,28 @@ namespace RalriBex.Views.GameTables.SubViews
 
         private void UpdateTime(object sender, EventArgs e)
         {
-            try
+            // The tick comes on a thread-pool thread; the count and the bound TimerCount are
+            // changed on the UI thread, as the load and ClosePopup do.
+            Device.BeginInvokeOnMainThread(() =>
             {
-                // The first tick already subtracts one second, so a TotalTime of 10 first shows
-                // "00:09 sec". The "{0} sec" text set on load is what appears before that.
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
-                this.TimerCount = tint.ToString(@"mm\:ss") + " sec";
-                // Hours are ignored here. A span of exactly 1:00:00 would close at once on its
-                // next tick, and a header that matches neither branch leaves tint at zero, so the
-                // first tick goes to -00:00:01 and never closes.
-                if (tint.Minutes == 0 && tint.Seconds == 0)
+                try
                 {
-                    ClosePopup();
+                    // The first tick already subtracts one second, so a TotalTime of 10 first shows
+                    // "00:09 sec". The "{0} sec" text set on load is what appears before that.
+                    tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                    this.TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                    // Closes once the whole span, hours included, has run out; a header that
+                    // matches neither branch leaves tint at zero, so the first tick closes.
+                    if (tint <= TimeSpan.Zero)
+                    {
+                        ClosePopup();
+                    }
                 }
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error TourneyAddOnRebuyView-UpdateTime " + ex.Message.ToString());
-            }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error TourneyAddOnRebuyView-UpdateTime " + ex.Message.ToString());
+                }
+            });
         }
 
         void OnBtnRebuy1(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)

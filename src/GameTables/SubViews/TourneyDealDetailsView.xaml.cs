@@ -79,7 +79,8 @@ namespace RalriBex.Views.GameTables.SubViews
 
 				try
 				{
-					int DisplayTime = PopupTime - ElapsedTime;
+					// A deal received after its popup time starts at zero and closes on the first tick.
+					int DisplayTime = Math.Max(PopupTime - ElapsedTime, 0);
 					// ClosePopup nulls the timer, so a reopen after closing needs a new instance.
 					if (DealPopupOpenTimer == null)
 						DealPopupOpenTimer = new Timer();
@@ -87,9 +88,7 @@ namespace RalriBex.Views.GameTables.SubViews
 					TimeSpan ts = TimeSpan.FromSeconds(Convert.ToInt32(DisplayTime));
 					string timeString = ts.ToString(@"hh\:mm\:ss");
 					// Round-trips the countdown through "hh:mm:ss" text. ToString("hh") wraps at
-					// 24 hours, so any DisplayTime of a day or more loses its whole days; a
-					// negative DisplayTime (elapsed past popup time) has no leading '-' in this
-					// format and parses back as a positive span.
+					// 24 hours, so any DisplayTime of a day or more loses its whole days.
 					tint = TimeSpan.ParseExact(timeString, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
 					DealPopupOpenTimer.Interval = 1000;
 					// Removing before adding keeps a single UpdateTime subscription when
@@ -105,21 +104,23 @@ namespace RalriBex.Views.GameTables.SubViews
 		}
 		void UpdateTime(object sender, System.EventArgs e)
 		{
-			try
+			// Runs on a System.Timers thread pool thread, not the UI thread; the count and
+			// TimerCount are changed on the UI thread, as LoadTourneyDealInfo and ClosePopup do.
+			Device.BeginInvokeOnMainThread(() =>
 			{
-				// Runs on a System.Timers thread pool thread, not the UI thread; TimerCount is set
-				// from here directly.
-				tint = tint.Subtract(TimeSpan.FromSeconds(1));
-				TimerCount = tint.ToString(@"mm\:ss") + " sec";
-				// Only minutes and seconds are tested, so a span of exactly one hour, or any whole
-				// number of hours, also closes the popup. A start of 0 seconds steps to -1 s first
-				// and never reaches zero here.
-				if ((tint.Minutes == 0) && (tint.Seconds == 0))
+				try
 				{
-					ClosePopup();
+					tint = tint.Subtract(TimeSpan.FromSeconds(1));
+					TimerCount = tint.ToString(@"mm\:ss") + " sec";
+					// Closes once the whole span, hours included, has run out, so a start of 0
+					// seconds closes on the first tick.
+					if (tint <= TimeSpan.Zero)
+					{
+						ClosePopup();
+					}
 				}
-			}
-			catch (Exception ex) { ModCommon.TraceLog("Error LoadTourneyDealInfo-UpdateTime " + ex.Message.ToString()); }
+				catch (Exception ex) { ModCommon.TraceLog("Error LoadTourneyDealInfo-UpdateTime " + ex.Message.ToString()); }
+			});
 		}
 		void OnBtnAccept(Xamarin.Forms.VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
 		{
