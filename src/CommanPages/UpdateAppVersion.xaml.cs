@@ -100,7 +100,7 @@ namespace RalriBex.Views.CommanPages
                 {
                     var uri = new System.Uri(ModCommon.IOSDownloadLink);
                     openURL(uri.ToString());
-                    
+                    ShowActivityIndicator(false);
                 }
             }
             catch (System.Exception ex)

@@ -17,7 +17,7 @@ namespace RalriBex.Views.GlobalTournaments
     {
         readonly TournamentViewModel tvm;
         readonly bool IsModal;
-        readonly string TourPassword;
+        readonly bool IsPassword;
         public TournamentDetails Details;
 
         TournamentRegistration objRegistration;
@@ -29,12 +29,12 @@ namespace RalriBex.Views.GlobalTournaments
         SubmitImage BtnRegister, BtnUnregister, BtnBountyInfo;
         ListView PlayersList, TablesList, PrizesList;
 
-        /// <summary>IsModal: the page was pushed as a modal page; Password: the tournament's password, empty when it has none.</summary>
-        public TournamentGameDetails(object TourID, bool IsModal, object Password)
+        /// <summary>IsModal: the page was pushed as a modal page; IsPassword: the tournament is password protected.</summary>
+        public TournamentGameDetails(object TourID, bool IsModal, bool IsPassword)
         {
             tvm = new TournamentViewModel(Convert.ToInt32(TourID));
             this.IsModal = IsModal;
-            TourPassword = Convert.ToString(Password);
+            this.IsPassword = IsPassword;
             InitializeComponent();
         }
 
@@ -77,13 +77,13 @@ namespace RalriBex.Views.GlobalTournaments
                 if (Details == null)
                     return;
                 // A tournament with a password asks for it first, as a protected table does.
-                if (string.IsNullOrEmpty(TourPassword))
+                if (!IsPassword)
                 {
                     await OpenRegistration(true);
                 }
                 else
                 {
-                    var objPassword = new PasswordProtectedPanel(TourPassword);
+                    var objPassword = new PasswordProtectedPanel(Details.Tournament);
                     objPassword.ProtectedTableCommand += OpenRegistration;
                     await PopupNavigation.Instance.PushAsync(objPassword);
                 }

@@ -298,10 +298,10 @@ namespace RalriBex.Views.Home
                         // showing.
                         if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(TournamentGameDetails))
                         {
-                            // TourID and Password are read through dynamic, so any item type with
+                            // TourID and IsPassword are read through dynamic, so any item type with
                             // those members works; a missing member fails at run time and is only
                             // logged by the inner catch.
-                            await Navigation.PushModalAsync(new TournamentGameDetails(((dynamic)TournamentData).TourID, true, ((dynamic)TournamentData).Password));
+                            await Navigation.PushModalAsync(new TournamentGameDetails(((dynamic)TournamentData).TourID, true, ((dynamic)TournamentData).IsPassword));
                         }
                     }
                     catch (Exception ex)
@@ -485,12 +485,12 @@ namespace RalriBex.Views.Home
         private bool disposed = false; // To detect redundant calls
 
         /// <summary>
-        /// The finalizer calls Dispose(), which disposes the handle, a managed object, during
-        /// finalization too.
+        /// The finalizer takes the non-disposing path, so the handle, a managed object, is left
+        /// to its own finalizer.
         /// </summary>
         ~HomeLobby()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

@@ -436,12 +436,12 @@ namespace RalriBex.Views.Lobby
         #region  IDisposable members
 
         /// <summary>
-        /// The finalizer calls the public Dispose, which takes the disposing path and suppresses
-        /// finalization again; the disposed flag makes repeat calls no-ops.
+        /// The finalizer takes the non-disposing path, leaving the handle to its own finalizer;
+        /// the disposed flag makes repeat calls no-ops.
         /// </summary>
         ~ActiveTablePage()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

@@ -38,7 +38,7 @@ namespace RalriBex.Views.Lobby
                     GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Blinds)).ToList();
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) { ModCommon.TraceLog("Error Lobby-OnBlindAscDescTap " + ex.Message); }
         }
 
         /// <summary>
@@ -402,7 +402,7 @@ namespace RalriBex.Views.Lobby
 
         ~NewGameLobby()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

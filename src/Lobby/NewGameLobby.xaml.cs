@@ -77,7 +77,7 @@ namespace RalriBex.Views.Lobby
 
                     if (ObjLobbyData.IsPassword)
                     {
-                        PasswordProtectedPanel ObjPopup = new PasswordProtectedPanel(ObjLobbyData.Password);
+                        PasswordProtectedPanel ObjPopup = new PasswordProtectedPanel(ObjLobbyData);
                         ObjPopup.ProtectedTableCommand += GetProtectedCommand;
                         await PopupNavigation.Instance.PushAsync(ObjPopup);
                     } else
@@ -95,7 +95,7 @@ namespace RalriBex.Views.Lobby
             catch (Exception ex)
             {
                 IsTapped = false;
-                
+                vm.IsBusy = false;
                 await ModCommon.ClosePopupPage();
                 ModCommon.TraceLog("Error Lobby-Handle_ItemTapped [INNER]" + ex.Message.ToString());
             }
@@ -122,7 +122,7 @@ namespace RalriBex.Views.Lobby
                 else
                 {
                     IsTapped = false;
-                    
+                    vm.IsBusy = false;
                     await ModCommon.ClosePopupPage();
                 }
             }
@@ -522,7 +522,7 @@ namespace RalriBex.Views.Lobby
             }
             catch (Exception ex)
             {
-
+                ModCommon.TraceLog("Error Lobby-OnBuyInAscDescTap " + ex.Message);
             }
         }
 

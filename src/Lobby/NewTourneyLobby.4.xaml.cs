@@ -160,7 +160,7 @@ namespace RalriBex.Views.Lobby
             {
                 var tournament = e.Item as TourneyListItem;
                 if (tournament != null && (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(TournamentGameDetails)))
-                    await Navigation.PushModalAsync(new TournamentGameDetails(tournament.TourID, true, tournament.Password));
+                    await Navigation.PushModalAsync(new TournamentGameDetails(tournament.TourID, true, tournament.IsPassword));
             }
             catch (Exception ex)
             {
@@ -185,7 +185,7 @@ namespace RalriBex.Views.Lobby
 
         ~NewTourneyLobby()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()
@@ -368,10 +368,10 @@ namespace RalriBex.Views.Lobby
                 Spacing = 3,
                 HorizontalOptions = LayoutOptions.Start,
             };
-            // Only column 1 is assigned, so the signs row is limited to the left half of the card,
-            // and any icons that do not fit there are clipped or squeezed.
+            // The signs row spans both content columns, the card's full width.
             Grid.SetRow(SignsSL, 5);
             Grid.SetColumn(SignsSL, 1);
+            Grid.SetColumnSpan(SignsSL, 2);
 
             // SngIMG binds IsSTT directly with no converter, while the start-time row binds the
             // same value through "StartTimeVisibility".

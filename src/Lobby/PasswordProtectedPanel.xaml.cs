@@ -16,11 +16,11 @@ namespace RalriBex.Views.Lobby
         GameLobbyViewModel vm = new GameLobbyViewModel();
 
         public event ProtectedTableCommandDelegate ProtectedTableCommand;
-        string _Password;
+        object LobbyData;
         public PasswordProtectedPanel(object ObjLobbyData)
         {
 
-            _Password = (dynamic)ObjLobbyData;
+            LobbyData = ObjLobbyData;
             BindingContext = vm;
 
             InitializeComponent();
@@ -98,7 +98,7 @@ namespace RalriBex.Views.Lobby
         {
             try
             {
-                if (vm.Password == _Password)
+                if (await vm.CheckPassword(LobbyData))
                 {
                     if (PopupNavigation.Instance.PopupStack.Count > 0)
                         await PopupNavigation.Instance.PopAsync();

@@ -19,7 +19,6 @@ namespace RalriBex.Models
         public string GameName { get; set; }
         public bool IsBadBeatJackpot { get; set; }
         public bool IsPassword { get; set; }
-        public string Password { get; set; }
         public bool IsAnonymous { get; set; }
         public bool IsRITTable { get; set; }
         public bool IsFast { get; set; }

@@ -24,7 +24,6 @@ namespace RalriBex.Models
         public bool IsSTT { get; set; }
         public bool IsLateReg { get; set; }
         public bool IsPassword { get; set; }
-        public string Password { get; set; }
         public bool IsTourbo { get; set; }
         public bool IsFast { get; set; }
         public bool IsReEntry { get; set; }

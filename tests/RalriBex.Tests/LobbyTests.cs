@@ -210,12 +210,15 @@ namespace RalriBex.Tests
             Tap(Field<Image>(panel, "EyeOn"));
             Assert.True(Ui(() => !entry.IsPassword && entry.CursorPosition == 4));
             Touch(Field<TouchEffect.TouchView>(panel, "ImgOK"));
+            // The server checks the password entered; the lobby rows do not hold it.
+            Assert.True(app.Server.WaitFor(r => r == "POST /api/CheckPassword {\"tableid\":105,\"Password\":\"nope\"}"));
             Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("Invalid Password !!!") && entry.Text == ""));
             Assert.Same(panel, TopPopup);
             Assert.Empty(Ui(() => ModCommon.ActiveGameList));
 
             Ui(() => entry.Text = "open123");
             Touch(Field<TouchEffect.TouchView>(panel, "ImgOK"));
+            Assert.True(app.Server.WaitFor(r => r == "POST /api/CheckPassword {\"tableid\":105,\"Password\":\"open123\"}"));
             Assert.Equal("105", GameTableTests.ShownTable().TableId);
             PhoneHost.Back();
             Assert.True(WaitUntil(GameTableTests.NoModal));
@@ -256,12 +259,18 @@ namespace RalriBex.Tests
                 Assert.True(WaitUntil(() => TopPopup is GPSPopup popup && Field<View>(popup, "Locationbody").IsVisible));
                 Touch(Field<TouchEffect.TouchView>(TopPopup, "ImgOK"));
                 Assert.True(WaitUntil(() => global::Phone.PhoneServices.LocationOn && !PopupNavigation.Instance.PopupStack.Any()));
+                // A phone that fails to give its position leaves no loading indicator on the lobby.
+                System.Environment.SetEnvironmentVariable("RALRIBEX_LOCATION", "unknown");
+                TapTable(lobby, "Cairo");
+                Assert.False(Ui(() => Field<ActivityIndicator>(lobby, "ActPageLoder").IsRunning));
+                System.Environment.SetEnvironmentVariable("RALRIBEX_LOCATION", null);
                 TapTable(lobby, "Cairo");
                 Assert.True(app.Server.WaitFor(r => r == "JOINTABLE\t106"));
                 Assert.Equal(PhoneHost.ShownOf("LOCATION").Single(), Ui(() => ModCommon.MYLATITUDE + " " + ModCommon.MYLONGITUDE));
             }
             finally
             {
+                System.Environment.SetEnvironmentVariable("RALRIBEX_LOCATION", null);
                 CrossPermissions.Current = permissions;
                 global::Phone.PhoneServices.LocationOn = true;
             }

@@ -124,8 +124,13 @@ namespace RalriBex.Tests
             Touch(Field<SubmitImage>(details, "BtnRegister"));
             Assert.True(WaitUntil(() => TopPopup is PasswordProtectedPanel));
             var panel = TopPopup;
+            Ui(() => Field<Entry>(panel, "Password").Text = "nope");
+            Touch(Field<SubmitImage>(panel, "ImgOK"));
+            Assert.True(WaitUntil(() => PhoneHost.ShownOf("TOAST").Contains("Invalid Password !!!") && Field<Entry>(panel, "Password").Text == ""));
+            Assert.Same(panel, TopPopup);
             Ui(() => Field<Entry>(panel, "Password").Text = "bounty");
             Touch(Field<SubmitImage>(panel, "ImgOK"));
+            Assert.True(app.Server.WaitFor(r => r == "POST /api/CheckPassword {\"TourID\":504,\"Password\":\"bounty\"}"));
             Assert.True(WaitUntil(() => TopPopup is TournamentRegistration r && Field<TournamentViewModel>(r, "tvm").playerRegStatus != null));
 
             Touch(Field<SubmitImage>(TopPopup, "BtnOk"));

@@ -180,6 +180,13 @@ namespace RalriBex.ViewModels.Lobby
         /// <summary>The password typed in for a protected table.</summary>
         public string Password { get => password; set => Set(ref password, value); }
 
+        /// <summary>The server checks the password typed in for the protected table (its lobby row) or tournament (its TournamentInfo).</summary>
+        public async Task<bool> CheckPassword(object LobbyData)
+        {
+            string response = await WebServiceCall.GetDataFromAPI("CheckPassword", LobbyData is RingGameTable table ? new { table.tableid, Password } : (object)new { TourID = ((TournamentInfo)LobbyData).Tournamentid, Password });
+            return response != null && (string)Newtonsoft.Json.Linq.JObject.Parse(response)["Status"] == "Success";
+        }
+
         /// <summary>The rewards page shown from the gift icon; null when the server does not answer.</summary>
         public async Task<RewardDetails> GetRewardDetails()
         {
