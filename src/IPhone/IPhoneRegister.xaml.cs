@@ -100,7 +100,7 @@ namespace RalriBex.Views.IPhone
             {
                 // Read before toggling so the cursor can be put back at the end; throws and is
                 // logged if RegPassword is null, leaving the eye state unchanged.
-                int k = vm.RegPassword.Length;
+                int textLength = vm.RegPassword.Length;
                 // EyeOn at opacity 0 means the text is shown, so the tap hides it again.
                 if (EyeOn.Opacity == 0)
                 {
@@ -115,7 +115,7 @@ namespace RalriBex.Views.IPhone
                     txt_Password.IsPassword = false;
                 }
                 // Reset the cursor after switching IsPassword, at the end of the text.
-                txt_Password.CursorPosition = k;
+                txt_Password.CursorPosition = textLength;
             }
             catch (Exception exp)
             {
