@@ -36,8 +36,8 @@ namespace RalriBex.Views.Lobby
         private Image Info_Legend;
         private Grid TableColumnHeader;
         private ListView GameTableList;
-        private DLToolkit.Forms.Controls.FlowListView GameTableList2;
-        private BoxView FrameTest;
+        private DLToolkit.Forms.Controls.FlowListView GameTableGrid;
+        private BoxView BGFrame;
         private Image lblGameLobbyNoDataFound;
         private Menu.MainLobbyFilters FilterOption;
         private LanmeRen.Views.Lobby.infoLegendicons InfoLegendIcons;

@@ -59,12 +59,12 @@ namespace RalriBex.Views.Lobby
                         {
                             GameTableList.ItemsSource = null;
                             GameTableList.ItemsSource = ObjLobbyTables.RingGameTables;
-                            GameTableList2.FlowItemsSource = null;
+                            GameTableGrid.FlowItemsSource = null;
                         }
                         else
                         {
-                            GameTableList2.FlowItemsSource = null;
-                            GameTableList2.FlowItemsSource = ObjLobbyTables.RingGameTables;
+                            GameTableGrid.FlowItemsSource = null;
+                            GameTableGrid.FlowItemsSource = ObjLobbyTables.RingGameTables;
                             GameTableList.ItemsSource = null;
                         }
                         vm.IsShowNoDataFoundIcon = ObjLobbyTables.RingGameTables.Count == 0;
@@ -72,7 +72,7 @@ namespace RalriBex.Views.Lobby
                     else
                     {
                         GameTableList.ItemsSource = null;
-                        GameTableList2.FlowItemsSource = null;
+                        GameTableGrid.FlowItemsSource = null;
                         vm.IsShowNoDataFoundIcon = true;
 
                     }
@@ -81,7 +81,7 @@ namespace RalriBex.Views.Lobby
                 else
                 {
                     GameTableList.ItemsSource = null;
-                    GameTableList2.FlowItemsSource = null;
+                    GameTableGrid.FlowItemsSource = null;
                     vm.IsShowNoDataFoundIcon = true;
                 }
             }
@@ -120,14 +120,14 @@ namespace RalriBex.Views.Lobby
                     if (GameTableList.IsVisible)
                     {
                         GameTableList.IsVisible = false;
-                        GameTableList2.IsVisible = true;
+                        GameTableGrid.IsVisible = true;
                         // The column header belongs to the list layout, so it is hidden in the
                         // grid and shown again with the list.
                         TableColumnHeader.IsVisible = false;
                     }
-                    else if (GameTableList2.IsVisible)
+                    else if (GameTableGrid.IsVisible)
                     {
-                        GameTableList2.IsVisible = false;
+                        GameTableGrid.IsVisible = false;
                         GameTableList.IsVisible = true;
                         TableColumnHeader.IsVisible = true;
                     }

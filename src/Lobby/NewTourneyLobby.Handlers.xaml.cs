@@ -23,8 +23,8 @@ namespace RalriBex.Views.Lobby
         private Image BtnOmaha;
         private Image BtnOmaha_Over;
         private Image BtnFilter;
-        private ListView TourneyList1;
-        private FlowListView TourneyList2;
+        private ListView TourneyList;
+        private FlowListView TourneyCards;
         private ActivityIndicator ActPageLoder;
         private BoxView FrameTourn;
         private Image ImgNoDataFound;
@@ -82,7 +82,7 @@ namespace RalriBex.Views.Lobby
         /// <summary>The list is bound to Items; the cards are given them while they are the view shown.</summary>
         void SetDataToList()
         {
-            TourneyList2.FlowItemsSource = TourneyList2.IsVisible ? vm.Items : null;
+            TourneyCards.FlowItemsSource = TourneyCards.IsVisible ? vm.Items : null;
             ImgNoDataFound.IsVisible = vm.Items.Count == 0;
         }
 
@@ -149,8 +149,8 @@ namespace RalriBex.Views.Lobby
         {
             if (TourneyFilterOption.IsVisible)
                 return;
-            TourneyList1.IsVisible = !TourneyList1.IsVisible;
-            TourneyList2.IsVisible = !TourneyList1.IsVisible;
+            TourneyList.IsVisible = !TourneyList.IsVisible;
+            TourneyCards.IsVisible = !TourneyList.IsVisible;
             SetDataToList();
         }
 

@@ -35,8 +35,8 @@ namespace RalriBex.Views.Lobby
 			this.BackgroundColor = new Color(0, 0, 0, 1);
 			ControlTemplate = (ControlTemplate)Application.Current.Resources["NavigationBarTemplate"];
 
-			var gdr = new MR.Gestures.RelativeLayout();
-			gdr.Rotated += Cell_Rotated;
+			var rootLayout = new MR.Gestures.RelativeLayout();
+			rootLayout.Rotated += Cell_Rotated;
 
 			MainGrid = new Grid();
 			MainGrid.SetValue(Grid.RowSpacingProperty, 0.0);
@@ -236,26 +236,26 @@ namespace RalriBex.Views.Lobby
 
 			#region "Tourney List"
 		
-			TourneyList1 = new ListView(ListViewCachingStrategy.RecycleElementAndDataTemplate);
-			TourneyList1.BackgroundColor = Color.Transparent;
-			TourneyList1.SetValue(Grid.RowProperty, 2);
-			TourneyList1.SetValue(Grid.ColumnProperty, 0);
-			TourneyList1.SetValue(Grid.ColumnSpanProperty, 3);
-			TourneyList1.SetValue(ListView.IsVisibleProperty, true);
-			TourneyList1.SetBinding(ListView.ItemsSourceProperty, "Items");
-			TourneyList1.SetValue(ListView.IsPullToRefreshEnabledProperty, true);
-			TourneyList1.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
-			TourneyList1.SetBinding(ListView.RefreshCommandProperty, "RefreshCommand");
-			TourneyList1.ItemTapped += Handle_ItemTapped;
-			TourneyList1.SeparatorVisibility = SeparatorVisibility.Default;
-			TourneyList1.SeparatorColor = Color.Transparent;
-			TourneyList1.HasUnevenRows = true;
-			TourneyList1.Margin = new Thickness(2, 10, 2, 00);
+			TourneyList = new ListView(ListViewCachingStrategy.RecycleElementAndDataTemplate);
+			TourneyList.BackgroundColor = Color.Transparent;
+			TourneyList.SetValue(Grid.RowProperty, 2);
+			TourneyList.SetValue(Grid.ColumnProperty, 0);
+			TourneyList.SetValue(Grid.ColumnSpanProperty, 3);
+			TourneyList.SetValue(ListView.IsVisibleProperty, true);
+			TourneyList.SetBinding(ListView.ItemsSourceProperty, "Items");
+			TourneyList.SetValue(ListView.IsPullToRefreshEnabledProperty, true);
+			TourneyList.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
+			TourneyList.SetBinding(ListView.RefreshCommandProperty, "RefreshCommand");
+			TourneyList.ItemTapped += Handle_ItemTapped;
+			TourneyList.SeparatorVisibility = SeparatorVisibility.Default;
+			TourneyList.SeparatorColor = Color.Transparent;
+			TourneyList.HasUnevenRows = true;
+			TourneyList.Margin = new Thickness(2, 10, 2, 00);
 
 			var TourneyListTemplate = new TourneyListItemTemplate();
-			TourneyListTemplate.parentValues = new object[] { TourneyList1, MainGrid, gdr, this };
-			TourneyList1.ItemTemplate = new DataTemplate(TourneyListTemplate.LoadDataTemplate);
-			MainGrid.Children.Add(TourneyList1);
+			TourneyListTemplate.parentValues = new object[] { TourneyList, MainGrid, rootLayout, this };
+			TourneyList.ItemTemplate = new DataTemplate(TourneyListTemplate.LoadDataTemplate);
+			MainGrid.Children.Add(TourneyList);
 
 			#endregion
 
@@ -263,23 +263,23 @@ namespace RalriBex.Views.Lobby
 
 			#region " FlowList "
 
-			TourneyList2 = new FlowListView();
-			TourneyList2.BackgroundColor = Color.Transparent;
-			TourneyList2.SetValue(Grid.RowProperty, 2);
-			TourneyList2.SetValue(Grid.ColumnProperty, 0);
-			TourneyList2.SetValue(Grid.ColumnSpanProperty, 3);
-			TourneyList2.SetValue(ListView.IsVisibleProperty, false);
-			TourneyList2.SeparatorVisibility = SeparatorVisibility.None;
-			TourneyList2.HasUnevenRows = true;
-			TourneyList2.FlowColumnCount = 2;
-			TourneyList2.FlowItemTapped += Handle_ItemTapped;
-			TourneyList2.SetValue(ListView.IsPullToRefreshEnabledProperty, true);
-			TourneyList2.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
-			TourneyList2.SetBinding(ListView.RefreshCommandProperty, "RefreshCommand");
+			TourneyCards = new FlowListView();
+			TourneyCards.BackgroundColor = Color.Transparent;
+			TourneyCards.SetValue(Grid.RowProperty, 2);
+			TourneyCards.SetValue(Grid.ColumnProperty, 0);
+			TourneyCards.SetValue(Grid.ColumnSpanProperty, 3);
+			TourneyCards.SetValue(ListView.IsVisibleProperty, false);
+			TourneyCards.SeparatorVisibility = SeparatorVisibility.None;
+			TourneyCards.HasUnevenRows = true;
+			TourneyCards.FlowColumnCount = 2;
+			TourneyCards.FlowItemTapped += Handle_ItemTapped;
+			TourneyCards.SetValue(ListView.IsPullToRefreshEnabledProperty, true);
+			TourneyCards.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
+			TourneyCards.SetBinding(ListView.RefreshCommandProperty, "RefreshCommand");
 
-			TourneyList2.FlowColumnTemplate = new DataTemplate(CreateTourneyCell);
+			TourneyCards.FlowColumnTemplate = new DataTemplate(CreateTourneyCell);
 
-			MainGrid.Children.Add(TourneyList2);
+			MainGrid.Children.Add(TourneyCards);
 			#endregion
 			#region " Activity Indicator"
 			ActPageLoder = new ActivityIndicator();
@@ -396,8 +396,8 @@ namespace RalriBex.Views.Lobby
 			MainGrid.Children.Add(IconSwipeDownGesture);
 			#endregion
 
-			((System.Collections.Generic.ICollection<View>)gdr.Children).Add(MainGrid);
-			Content = gdr;
+			((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(MainGrid);
+			Content = rootLayout;
 		}
 		#endregion
 	}

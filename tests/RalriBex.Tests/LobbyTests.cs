@@ -137,7 +137,7 @@ namespace RalriBex.Tests
             using var app = new AppHarness();
             app.Login();
             var lobby = CashLobby();
-            var grid = Field<FlowListView>(lobby, "GameTableList2");
+            var grid = Field<FlowListView>(lobby, "GameTableGrid");
 
             Ui(() => ((MR.Gestures.RelativeLayout)lobby.Content).SendRotated(new MR.Gestures.RotateEventArgs()));
             Assert.True(Ui(() => grid.IsVisible && !Field<Grid>(lobby, "TableColumnHeader").IsVisible && Field<ListView>(lobby, "GameTableList").ItemsSource == null));
@@ -149,7 +149,7 @@ namespace RalriBex.Tests
 
             var panel = Field<View>(lobby, "FilterOption");
             Tap(Field<Image>(lobby, "BtnFilterGames"));
-            Assert.True(Ui(() => panel.IsVisible && Field<BoxView>(lobby, "FrameTest").IsVisible));
+            Assert.True(Ui(() => panel.IsVisible && Field<BoxView>(lobby, "BGFrame").IsVisible));
             Tap(Field<BoxView>(panel, "BoxHeadsUp"));
             Tap(Field<Grid>(lobby, "MainGrid"));
             Assert.True(Listed(lobby, "Sydney", "Tokyo", "Paris", "Oslo", "Cairo", "Quito"));
@@ -282,7 +282,7 @@ namespace RalriBex.Tests
             using var app = new AppHarness();
             app.Login();
             var lobby = Show<NewTourneyLobby>(2);
-            var list = Field<ListView>(lobby, "TourneyList1");
+            var list = Field<ListView>(lobby, "TourneyList");
             System.Func<string[], bool> listed = names => WaitUntil(() => Names(list.ItemsSource).SequenceEqual(names));
             var all = new[] { "Sunday Million", "Omaha Sit & Go", "Daily Freeroll", "PLO5 Bounty", "High Roller", "Progressive Qualifier" };
             Assert.True(listed(all));
@@ -307,7 +307,7 @@ namespace RalriBex.Tests
             Assert.True(listed(all));
             Assert.False(Ui(() => panel.IsVisible));
 
-            var cards = Field<FlowListView>(lobby, "TourneyList2");
+            var cards = Field<FlowListView>(lobby, "TourneyCards");
             Ui(() => ((MR.Gestures.RelativeLayout)lobby.Content).SendRotated(new MR.Gestures.RotateEventArgs()));
             Assert.True(Ui(() => cards.IsVisible && !list.IsVisible && cards.FlowItemsSource.Count == 6));
             Assert.Contains("Sunday Million", Ui(() => ((ViewCell)cards.TemplatedItems[0]).View.Descendants().OfType<Label>().Select(l => l.Text).ToList()));
@@ -322,7 +322,7 @@ namespace RalriBex.Tests
             app.Login();
             var modal = Ui(() => Application.Current.MainPage.Navigation).ModalStack;
             System.Func<string, bool> shown = id => WaitUntil(() => modal.LastOrDefault() is Views.GameTables.GameTable t && t.TableId == id);
-            var tourneys = Field<ListView>(Show<NewTourneyLobby>(2), "TourneyList1");
+            var tourneys = Field<ListView>(Show<NewTourneyLobby>(2), "TourneyList");
             Assert.True(WaitUntil(() => Names(tourneys.ItemsSource).Contains("PLO5 Bounty")));
             Ui(() => tourneys.NotifyRowTapped(Names(tourneys.ItemsSource).IndexOf("PLO5 Bounty"), null));
             Assert.True(WaitUntil(() => modal.LastOrDefault() is TournamentGameDetails d && d.Details != null));

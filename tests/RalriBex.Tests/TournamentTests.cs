@@ -49,7 +49,7 @@ namespace RalriBex.Tests
             LogIn(app);
             var main = Ui(() => (MainTabPage)Application.Current.MainPage);
             var lobby = Ui(() => (NewTourneyLobby)(main.CurrentPage = main.Children[2]));
-            var list = Field<ListView>(lobby, "TourneyList1");
+            var list = Field<ListView>(lobby, "TourneyList");
             Assert.True(WaitUntil(() => list.ItemsSource != null && Items(list).Cast<TourneyListItem>().Any(t => t.TourID == tourId)));
             Ui(() => list.NotifyRowTapped(Items(list).Cast<TourneyListItem>().ToList().FindIndex(t => t.TourID == tourId), null));
             return Details(tourId);
