@@ -18,11 +18,11 @@ namespace RalriBex.Views.GlobalTournaments
 
         TourRegData playerRegStatus = new TourRegData();
         public bool IsPageOpen = false;
-        public BountyTournamentInfo(object TempObj)
+        public BountyTournamentInfo(object TourID)
         {
             tvm = new TournamentViewModel(0);
             // Convert.ToInt32 gives 0 for null and throws for text that is not a number.
-            tvm.TourID = Convert.ToInt32(TempObj);
+            tvm.TourID = Convert.ToInt32(TourID);
             // The XAML bindings resolve against tvm.
             this.BindingContext = tvm;
             InitializeComponent();

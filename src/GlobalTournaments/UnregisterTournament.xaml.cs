@@ -11,9 +11,9 @@ namespace RalriBex.Views.GlobalTournaments
         ViewModels.Tournament.TournamentViewModel vm = new ViewModels.Tournament.TournamentViewModel(0);
         public bool IsPageOpen;
 
-        public UnregisterTournament(dynamic tempObj)
+        public UnregisterTournament(dynamic TourID)
         {
-            vm.TourID = tempObj;
+            vm.TourID = TourID;
             BindingContext = vm;
 
             InitializeComponent();
