@@ -22,7 +22,7 @@ namespace RalriBex.Views.GlobalTournaments
         private void InitializeComponent()
         {
             string Translate(string key) =>
-                (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+                (string)new TranslateExtension { Text = key }.ProvideValue(null);
 
             GridLength Star(double value) => new GridLength(value, GridUnitType.Star);
 

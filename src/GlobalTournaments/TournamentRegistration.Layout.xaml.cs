@@ -27,7 +27,7 @@ namespace RalriBex.Views.GlobalTournaments {
             Color boxColor = Color.FromRgb(23, 23, 23);
 
             string Translate(string key) =>
-                (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+                (string)new TranslateExtension { Text = key }.ProvideValue(null);
 
             GridLength Star(double value) => new GridLength(value, GridUnitType.Star);
 
