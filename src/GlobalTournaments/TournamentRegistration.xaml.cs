@@ -19,7 +19,7 @@ namespace RalriBex.Views.GlobalTournaments
     {
         TournamentViewModel tvm;
         public TournamentInfo tournamentInfo;
-        string TournamentType;
+        string RegistrationType;
         public bool IsPageOpen;
         bool IsTicketExists;
 
@@ -320,22 +320,22 @@ namespace RalriBex.Views.GlobalTournaments
         public void CheckRegistrationType()
         {
             // The chosen payment mode is read from which Btn2 has opacity 1, checked in the order
-            // R, TC, VP, TK. If none is at 1, TournamentType keeps its earlier value.
+            // R, TC, VP, TK. If none is at 1, RegistrationType keeps its earlier value.
             if (PayCashBtn2.Opacity == 1)
             {
-                TournamentType = "R";
+                RegistrationType = "R";
             }
             else if (TourneyChipsBtn2.Opacity == 1)
             {
-                TournamentType = "TC";
+                RegistrationType = "TC";
             }
             else if (VIPPointsBtn2.Opacity == 1)
             {
-                TournamentType = "VP";
+                RegistrationType = "VP";
             }
             else if (UseTicketsBtn2.Opacity == 1)
             {
-                TournamentType = "TK";
+                RegistrationType = "TK";
             }
         }
         private void OnOK(VisualElement sender, TouchCompletedEventArgs args)
@@ -354,19 +354,19 @@ namespace RalriBex.Views.GlobalTournaments
                     {
                         objSendString = String.Format("REGISTERPLAYER\t{0}\t{1}\tFREEROLLTICKET\tR\t{2}\tO\t{3}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
-                    else if (Convert.ToDouble(tvm.playerRegStatus.MinLimit) >= 0 && TournamentType == "R" && App.objMainUserViewModel.PlayerChip >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (Convert.ToDouble(tvm.playerRegStatus.MinLimit) >= 0 && RegistrationType == "R" && App.objMainUserViewModel.PlayerChip >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
                         objSendString = String.Format("REGISTERPLAYER\t{0}\t{1}\t\tR\t{2}\tRM\t{3}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
-                    else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (RegistrationType == "TC" && App.objMainUserViewModel.PlayerTourneyChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
                         objSendString = String.Format("REGISTERPLAYER\t{0}\t{1}\t\tR\t{2}\tTC\t{3}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
-                    else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (RegistrationType == "VP" && App.objMainUserViewModel.VIPChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
                         objSendString = String.Format("REGISTERPLAYER\t{0}\t{1}\t\tR\t{2}\tVP\t{3}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
-                    else if (TournamentType == "TK" && tvm.TicketName != "Select Ticket" && tvm.TicketName != "No Ticket Found" && !string.IsNullOrEmpty(tvm.TicketName))
+                    else if (RegistrationType == "TK" && tvm.TicketName != "Select Ticket" && tvm.TicketName != "No Ticket Found" && !string.IsNullOrEmpty(tvm.TicketName))
                     {
                         // Only the text before the first '|' is sent as the ticket number, e.g.
                         // "12345 | Weekly" gives "12345".
@@ -391,15 +391,15 @@ namespace RalriBex.Views.GlobalTournaments
                             ClosePopup();
                         }
                     }
-                    else if ((string.IsNullOrEmpty(tvm.TicketName) || tvm.TicketName== "Select Ticket" || tvm.TicketName == "No Ticket Found") && TournamentType == "TK")
+                    else if ((string.IsNullOrEmpty(tvm.TicketName) || tvm.TicketName== "Select Ticket" || tvm.TicketName == "No Ticket Found") && RegistrationType == "TK")
                     {
                         CustomToast.ShortMessage("You don't have any ticket for this tournament");
                     }
-                    else if(TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if(RegistrationType == "TC" && App.objMainUserViewModel.PlayerTourneyChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
                         CustomToast.ShortMessage("Not enough tourney chips to register");
                     }
-                    else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (RegistrationType == "VP" && App.objMainUserViewModel.VIPChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
                         CustomToast.ShortMessage("Not enough VIP points to register");
                     }
@@ -465,7 +465,7 @@ namespace RalriBex.Views.GlobalTournaments
         }
         /// <summary>
         /// Btn1 and Btn2 of each option are opposite states. After a known key, exactly one Btn2 is
-        /// at 1 and TournamentType matches it. An unknown key changes nothing.
+        /// at 1 and RegistrationType matches it. An unknown key changes nothing.
         /// </summary>
         private void SetTab(string RegisterOn)
         {
@@ -482,7 +482,7 @@ namespace RalriBex.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 0;
                         UseTicketsBtn1.Opacity = 1;
                         UseTicketsBtn2.Opacity = 0;
-                        TournamentType = "R";
+                        RegistrationType = "R";
                         tvm.RegisterTicketNote = "Do you wish to pay " + tournamentInfo.BuyIn + " for this event?";
                         break;
                     case "TOURNEYCHIPS":
@@ -494,7 +494,7 @@ namespace RalriBex.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 0;
                         UseTicketsBtn1.Opacity = 1;
                         UseTicketsBtn2.Opacity = 0;
-                        TournamentType = "TC";
+                        RegistrationType = "TC";
                         tvm.RegisterTicketNote = "Do you wish to pay by Tournament chips " + tournamentInfo.TourneyChips.ToString() + " for this event?";
                         break;
                     case "VIPPOINTS":
@@ -506,7 +506,7 @@ namespace RalriBex.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 1;
                         UseTicketsBtn1.Opacity = 1;
                         UseTicketsBtn2.Opacity = 0;
-                        TournamentType = "VP";
+                        RegistrationType = "VP";
                         tvm.RegisterTicketNote = "Do you wish to pay by VIP Points " + tournamentInfo.VipPoints.ToString() + " for this event?";
                         break;
                     case "TICKETS":
@@ -518,7 +518,7 @@ namespace RalriBex.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 0;
                         UseTicketsBtn1.Opacity = 0;
                         UseTicketsBtn2.Opacity = 1;
-                        TournamentType = "TK";
+                        RegistrationType = "TK";
                         // Without a ticket, the note is left as it was, e.g. the "no ticket" text.
                         if (IsTicketExists)
                         {
