@@ -97,7 +97,7 @@ namespace RalriBex.Views.GlobalTournaments
                 List<string> SelTourneysID = ModCommon.RunningTourneyList.Where(m => m.IsTourneyChecked).Select(m => m.TournamentId).ToList();
                 if (SelTourneysID.Count > 0)
                 {
-                    if (SetOpenTableLimit(SelTourneysID.Count))
+                    if (CanOpenTables(SelTourneysID.Count))
                     {
                         // The popup is closed before the requests are sent; OnDisappearing clears
                         // the shared list, so the IDs must already be copied into SelTourneysID.
@@ -121,7 +121,7 @@ namespace RalriBex.Views.GlobalTournaments
             }
         }
 
-        public bool SetOpenTableLimit(int tableCount)
+        public bool CanOpenTables(int tableCount)
         {
             try
             {

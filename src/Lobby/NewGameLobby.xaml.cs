@@ -22,7 +22,7 @@ namespace RalriBex.Views.Lobby
         {
             try
             {
-                if (SetOpenTableLimit(ObjLobbyData.tableid.ToString()))
+                if (CanOpenTable(ObjLobbyData.tableid.ToString()))
                 {
                     ///checking if table having gli permission
                     if (ObjLobbyData.IsGPSEnable)
@@ -137,7 +137,7 @@ namespace RalriBex.Views.Lobby
         /// Method for checking the open table limit
         /// </summary>
         /// <returns></returns>
-        public bool SetOpenTableLimit(string TableId)
+        public bool CanOpenTable(string TableId)
         {
             try
             {
