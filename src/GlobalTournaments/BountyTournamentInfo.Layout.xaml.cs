@@ -51,7 +51,7 @@ namespace RalriBex.Views.GlobalTournaments
             CloseWhenBackgroundIsClicked = false;
             HasKeyboardOffset = false;
 
-            var animation = new ScaleAnimation
+            Animation = new ScaleAnimation
             {
                 PositionIn = MoveAnimationOptions.Center,
                 PositionOut = MoveAnimationOptions.Center,
@@ -63,7 +63,6 @@ namespace RalriBex.Views.GlobalTournaments
                 EasingOut = Easing.SpringOut,
                 HasBackgroundAnimation = true
             };
-            Animation = animation;
 
             // Popup frame: background, header, title and close icon
             var background = PopupImage(AnimationCLS.Icon_PopupBackground);

@@ -41,7 +41,7 @@ namespace RalriBex.Views.Lobby
                                     await PopupNavigation.Instance.PushAsync(new CommanPages.GPSPopup(iFromPermission: true, isPlayerSited: false));
                                 } else
                                 {
-                                    var results = await Plugin.Permissions.CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Location);
+                                    await Plugin.Permissions.CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Location);
                                 }
                                 IsTapped = false;
                                 return;
