@@ -272,7 +272,7 @@ namespace RalriBex.Views.Home
             {
                 if (e.Item != null)
                 {
-                    await OpenTourneyLobby(e.Item);
+                    await OpenTourneyDetails(e.Item);
                 }
             }
             catch (Exception ex)
@@ -286,7 +286,7 @@ namespace RalriBex.Views.Home
         /// before the details page opens, and the outer catch only sees errors raised while
         /// posting.
         /// </summary>
-        public async Task OpenTourneyLobby(object TournamentData)
+        public async Task OpenTourneyDetails(object TournamentData)
         {
             try
             {
