@@ -22,7 +22,7 @@ namespace RalriBex.Views.GlobalTournaments
         private void InitializeComponent()
         {
             string Translate(string key) =>
-                (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+                (string)new TranslateExtension { Text = key }.ProvideValue(null);
 
             GridLength Star(double value) => new GridLength(value, GridUnitType.Star);
 
@@ -51,7 +51,7 @@ namespace RalriBex.Views.GlobalTournaments
             CloseWhenBackgroundIsClicked = false;
             HasKeyboardOffset = false;
 
-            var animation = new ScaleAnimation
+            Animation = new ScaleAnimation
             {
                 PositionIn = MoveAnimationOptions.Center,
                 PositionOut = MoveAnimationOptions.Center,
@@ -63,7 +63,6 @@ namespace RalriBex.Views.GlobalTournaments
                 EasingOut = Easing.SpringOut,
                 HasBackgroundAnimation = true
             };
-            Animation = animation;
 
             // Popup frame: background, header, title and close icon
             var background = PopupImage(AnimationCLS.Icon_PopupBackground);
