@@ -27,11 +27,11 @@ namespace RalriBex.Views.Cashier
         /// <summary>
         /// Backs IsInProcess. The ActivityIndicator's IsRunning and IsVisible follow it.
         /// </summary>
-        public static readonly BindableProperty TableDefaultBackgroundProperty = BindableProperty.Create(nameof(IsInProcess), typeof(bool), typeof(CancelWithdrawRequest), defaultValue: false, BindingMode.OneWay);
+        public static readonly BindableProperty IsInProcessProperty = BindableProperty.Create(nameof(IsInProcess), typeof(bool), typeof(CancelWithdrawRequest), defaultValue: false, BindingMode.OneWay);
         public bool IsInProcess
         {
-            get { return (bool)GetValue(TableDefaultBackgroundProperty); }
-            set { SetValue(TableDefaultBackgroundProperty, value); }
+            get { return (bool)GetValue(IsInProcessProperty); }
+            set { SetValue(IsInProcessProperty, value); }
         }
 
         public CancelWithdrawRequest(PlayerPendingTransactions ObjPendingWithdrawTrans)
