@@ -20,15 +20,15 @@ namespace RalriBex.Views.Cashier
         public event DisableAcctNumFieldWithDrawDelegate DisableAcctNumFieldWithDraw;
 
         /// <summary>
-        /// TempObj must enumerate objects exposing MyBankName and BankID; every row starts
+        /// banks must enumerate objects exposing MyBankName and BankID; every row starts
         /// unselected.
         /// </summary>
-        public BankListForWithdrawPopup(dynamic TempObj)
+        public BankListForWithdrawPopup(dynamic banks)
         {
             BindingContext = vm;
             InitializeComponent();
             ObservableCollection<CashierViewModel.AllBanks> lstData = new ObservableCollection<CashierViewModel.AllBanks>();
-            foreach (dynamic bank in TempObj)
+            foreach (dynamic bank in banks)
             {
                 var item = new CashierViewModel.AllBanks()
                 {
@@ -60,7 +60,7 @@ namespace RalriBex.Views.Cashier
         }
 
         // To Single Item Enable with Image Opasity
-        public async void BankListItemTapped(dynamic ObjTemp)
+        public async void BankListItemTapped(dynamic tappedBank)
         {
             try
             {
@@ -71,10 +71,10 @@ namespace RalriBex.Views.Cashier
                     item.ImageOpacity2 = 0;
                     item.ImageOpacity1 = 1;
                 }
-                // ObjTemp is the same instance held in BankListData, so after the reset above only
+                // tappedBank is the same instance held in BankListData, so after the reset above only
                 // the tapped bank has ImageOpacity2 = 1.
-                ObjTemp.ImageOpacity1 = 0;
-                ObjTemp.ImageOpacity2 = 1;
+                tappedBank.ImageOpacity1 = 0;
+                tappedBank.ImageOpacity2 = 1;
                 List<string> ArrBank = new List<string>();
                 // The break keeps only the first selected bank, so ArrBank is [bank name, bank ID]
                 // before any details are appended.
@@ -87,10 +87,10 @@ namespace RalriBex.Views.Cashier
 
                 // The lookup is by bank name (ArrBank[0]), not BankID, and the response is a
                 // JSON-encoded string in "x|y" form.
-                string a = JsonConvert.DeserializeObject<string>(await vm.GetPlayerWithdrawAccountDetials(ArrBank[0]).ConfigureAwait(true));
-                if (!string.IsNullOrWhiteSpace(a))
+                string accountDetails = JsonConvert.DeserializeObject<string>(await vm.GetPlayerWithdrawAccountDetials(ArrBank[0]).ConfigureAwait(true));
+                if (!string.IsNullOrWhiteSpace(accountDetails))
                 {
-                    string[] BnkDetails = a.Split('|');
+                    string[] BnkDetails = accountDetails.Split('|');
                     // Details are appended only when at least two '|' parts come back; otherwise
                     // the form receives just name and ID and the account number field is not
                     // disabled.
