@@ -115,7 +115,7 @@ namespace RalriBex.Views.Cashier
             }
         }
 
-        async void OnTapSelectBank()
+        async void ReloadChips()
         {
             try
             {
@@ -146,7 +146,7 @@ namespace RalriBex.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-OnTapSelectBank " + ex.Message.ToString());
+                ModCommon.TraceLog("Error Cashier-ReloadChips " + ex.Message.ToString());
             }
         }
 

@@ -20,7 +20,7 @@ namespace RalriBex.Views.Cashier
         CashierViewModel vm = new CashierViewModel();
         // The network picked on the deposit tab, for the messages: "ETH" or "SOL".
         string Wallettype;
-        // A bank document may be up to two of these (see GetFileSize).
+        // A bank document may be up to two of these (see IsFileSizeAllowed).
         const double MaxLength = 1024 * 1024;
         List<TransHistory> _TransHistoryListForDeposit;
         string BindEmailFromTab;
@@ -293,12 +293,12 @@ namespace RalriBex.Views.Cashier
             vm.GetRefrenceId();
         }
 
-        public void OnPaymentGatewayTap1(object sender, EventArgs args)
+        public void OnPayUMoneyTap(object sender, EventArgs args)
         {
             SetPaymentTab("PayUMoney");
         }
 
-        public void OnPaymentGatewayTap2(object sender, EventArgs args)
+        public void OnPayTMTap(object sender, EventArgs args)
         {
             SetPaymentTab("PayTM");
         }
@@ -337,7 +337,7 @@ namespace RalriBex.Views.Cashier
         #endregion
 
         #region Addbank Page
-        public async void OnButtonSaveBank(object sender, EventArgs args)
+        public async void OnButtonTransfer(object sender, EventArgs args)
         {
             try
             {
@@ -360,7 +360,7 @@ namespace RalriBex.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-OnButtonSaveBank " + ex.Message.ToString());
+                ModCommon.TraceLog("Error Cashier-OnButtonTransfer " + ex.Message.ToString());
             }
         }
 
@@ -601,7 +601,7 @@ namespace RalriBex.Views.Cashier
                                     // The size check is applied on Android only; the iOS branch
                                     // accepts any size and uses a fixed file name.
                                     double fileLength = File.ReadAllBytes(imageFile).Length;
-                                    if (GetFileSize(fileLength))
+                                    if (IsFileSizeAllowed(fileLength))
                                     {
                                         vm.BankDocImg = ImageSource.FromFile(imageFile);
                                         // Keeps only the last path segment as the displayed
@@ -692,7 +692,7 @@ namespace RalriBex.Views.Cashier
         /// of 2.5 MB gives 2.5 &gt; 2 and is rejected, while 1.9 MB passes. A formatting failure is
         /// logged and the file is accepted.
         /// </summary>
-        public bool GetFileSize(double legnth)
+        public bool IsFileSizeAllowed(double legnth)
         {
             bool val = true;
             try
@@ -706,7 +706,7 @@ namespace RalriBex.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-GetFileSize " + ex.Message.ToString());
+                ModCommon.TraceLog("Error Cashier-IsFileSizeAllowed " + ex.Message.ToString());
             }
             return val;
         }
