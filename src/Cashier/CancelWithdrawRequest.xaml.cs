@@ -68,7 +68,7 @@ namespace RalriBex.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error CancelWithdrawRequest OnCancelRequest " + ex.Message.ToString() + ex.StackTrace); ;
+                ModCommon.TraceLog("Error CancelWithdrawRequest OnCancelRequest " + ex.Message.ToString() + ex.StackTrace);
             }
         }
 
@@ -88,7 +88,7 @@ namespace RalriBex.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error CancelWithdrawRequest ShowConfirmationoPopup " + ex.Message.ToString() + ex.StackTrace); ;
+                ModCommon.TraceLog("Error CancelWithdrawRequest ShowConfirmationoPopup " + ex.Message.ToString() + ex.StackTrace);
             }
         }
 
@@ -130,7 +130,7 @@ namespace RalriBex.Views.Cashier
             {
                 IsInProcess = false;
                 CustomToast.ShortMessage("Something went wrong, Please try again!!");
-                ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + ex.Message.ToString() + ex.StackTrace); ;
+                ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + ex.Message.ToString() + ex.StackTrace);
             }
         }
 
@@ -147,7 +147,7 @@ namespace RalriBex.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error CancelWithdrawRequest ClosePopup " + ex.Message.ToString()); ;
+                ModCommon.TraceLog("Error CancelWithdrawRequest ClosePopup " + ex.Message.ToString());
             }
         }
 

@@ -54,9 +54,7 @@ namespace RalriBex.Views.Cashier
 
                 #endregion
 
-                var viewCell = new ViewCell { View = grid };
-
-                return viewCell;
+                return new ViewCell { View = grid };
             });
         }
 

@@ -592,7 +592,7 @@ namespace RalriBex.Views.Cashier
                     {
                         // The cropper's callback may arrive off the UI thread, so view-model image
                         // properties are set on the main thread.
-                        Device.BeginInvokeOnMainThread(new Action(() =>
+                        Device.BeginInvokeOnMainThread(() =>
                         {
                             try
                             {
@@ -622,7 +622,7 @@ namespace RalriBex.Views.Cashier
                             {
                                 ModCommon.TraceLog("Error Cashier - OnUploadBankDocImageClick[INNER] " + ex.Message.ToString());
                             }
-                        }));
+                        });
                     }
                 }.Show(this, null);
             }
@@ -638,7 +638,7 @@ namespace RalriBex.Views.Cashier
             {
                 // Resets the preview to the placeholder image. The byte array is zeroed in place,
                 // not set to null, so it keeps its length.
-                vm.BankDocImg = "AddFiles.png"; ;
+                vm.BankDocImg = "AddFiles.png";
                 if (vm.BankDocImageArray != null)
                 { System.Array.Clear(vm.BankDocImageArray, 0, vm.BankDocImageArray.Length); }
                 vm.BankDocPathName = "";

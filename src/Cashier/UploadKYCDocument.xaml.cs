@@ -148,7 +148,7 @@ namespace RalriBex.Views.Cashier
         /// </summary>
         private void InitializeComponent()
         {
-            string Translate(string key) => (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            string Translate(string key) => (string)new TranslateExtension { Text = key }.ProvideValue(null);
 
             NativeEntry CreateEntry(int row, string bindingPath, string placeholderKey)
             {
