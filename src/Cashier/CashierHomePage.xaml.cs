@@ -26,7 +26,7 @@ namespace RalriBex.Views.Cashier
         string BindEmailFromTab;
         CancelWithdrawRequest ObjCancelWithdrawRequest;
         WithdrawConfirmPopup ObjWithdrawConfirmPopup;
-        // Saved bank accounts (objdetails) for LoadSaveBankMenuSlide; nothing loads them yet.
+        // Saved bank accounts (objdetails) for LoadSaveBankMenuSlide; nothing loads them.
         dynamic _BankDetailList;
         // The latest gas-price timer of the withdraw ETH choice; an older one stops at its next tick.
         int GasPriceTimer;
