@@ -8,7 +8,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
         /// <summary>The row of a street's RepeaterView in LastHandDetailsListView: one player's action.</summary>
-        private sealed class rf
+        private sealed class ActionRowTemplate
         {
             internal object[] parentValues;
             internal PlayerHandHistory root;

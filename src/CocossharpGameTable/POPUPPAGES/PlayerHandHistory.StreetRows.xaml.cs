@@ -13,11 +13,11 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
         /// <summary>The row of LastHandDetailsListView: one street of the hand with its player actions.</summary>
         private object LoadLastHandDetailsTemplate()
         {
-            var loader = new re { parentValues = new object[] { LastHandDetailsListView, LastHandDetails, this }, root = this };
+            var loader = new StreetRowTemplate { parentValues = new object[] { LastHandDetailsListView, LastHandDetails, this }, root = this };
             return loader.LoadDataTemplate();
         }
 
-        private sealed partial class re
+        private sealed partial class StreetRowTemplate
         {
             internal object[] parentValues;
             internal PlayerHandHistory root;
@@ -49,7 +49,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 Grid.SetColumnSpan(actions, 11);
                 actions.SetBinding(RepeaterView.ItemsSourceProperty, new Binding("GHH"));
                 actions.SetValue(RepeaterView.NoOfColumnsProperty, "1");
-                var actionLoader = new rf();
+                var actionLoader = new ActionRowTemplate();
                 var actionTemplate = new DataTemplate(actionLoader.LoadDataTemplate);
                 // The nested loader's chain is this template, the repeater, the grid and the cell,
                 // followed by this loader's own chain, so FindResource in the action rows searches
