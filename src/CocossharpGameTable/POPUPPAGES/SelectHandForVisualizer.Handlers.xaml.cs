@@ -96,7 +96,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             CalendarCtrl.IsVisible = true;
         }
 
-        private void StartDate_DateClicked(object sender, DateTimeEventArgs e)
+        private void CalendarCtrl_DateClicked(object sender, DateTimeEventArgs e)
         {
             string date = e.DateTime.ToString("yyyy-MM-dd");
             if (IsStartDateCalendar)

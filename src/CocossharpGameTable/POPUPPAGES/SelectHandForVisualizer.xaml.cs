@@ -425,7 +425,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             CalendarCtrl.SetValue(Calendar.DisabledFontSizeProperty, 10d);
             CalendarCtrl.SetValue(Calendar.DisabledTextColorProperty, calendarDimmedColor);
             CalendarCtrl.SetValue(Calendar.DatesTextColorOutsideMonthProperty, calendarDimmedColor);
-            CalendarCtrl.DateClicked += StartDate_DateClicked;
+            CalendarCtrl.DateClicked += CalendarCtrl_DateClicked;
             contentGrid.Children.Add(CalendarCtrl, 1, 1);
             Grid.SetRowSpan(CalendarCtrl, 5);
             Grid.SetColumnSpan(CalendarCtrl, 4);

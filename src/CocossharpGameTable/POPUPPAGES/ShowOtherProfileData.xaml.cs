@@ -185,7 +185,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData-GetPlayerAvatar " + ex.Message.ToString());
             }
         }
-        private void ClubNotice_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
+        private void ColorNote_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
             try
             {
@@ -199,7 +199,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             }
             catch (Exception ex)
             {
-                RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData-ClubNotice_TextChanged " + ex.Message.ToString());
+                RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData-ColorNote_TextChanged " + ex.Message.ToString());
             }
         }
         private void CSTCheckBox_OnCheckedChanged(string arg1, bool arg2)
