@@ -165,24 +165,24 @@ namespace RalriBex.Views.Chat
 		{
 			try
 			{
-				bool bool1 = false;
+				bool isIncoming = false;
 				string time = "";
 				// Comparing the sender against the user's email marks one's own messages as
 				// outgoing. Those show the time only, while others show the time plus the sender.
 				if (App.objMainUserViewModel.UserEmail == cmdArray[0].ToString().Trim())
 				{
-					bool1 = false;
+					isIncoming = false;
 					time = string.Format("{0:HH:mm}", DateTime.Now);
 				}
 				else
 				{
-					bool1 = true;
+					isIncoming = true;
 					time = string.Format("{0:HH:mm}   {1}", DateTime.Now, cmdArray[0].Trim());
 				}
 				var msg = new Message
 				{
 					Text = cmdArray[1].ToString(),
-					IsIncoming = bool1,
+					IsIncoming = isIncoming,
 					TimeNPlayerName = time,
 					PlayerAvatar = cmdArray[2],
 					ChatFontSize = SettingsImplementationChanges.ChatFontSize,

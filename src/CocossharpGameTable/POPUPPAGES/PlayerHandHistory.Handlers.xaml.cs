@@ -138,8 +138,8 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             {
                 // Items are typed as object, so HandNumber is resolved at runtime; an item without
                 // it throws and is logged below.
-                dynamic CurrentHandNo = e.Item;
-                int handNumber = Convert.ToInt32(CurrentHandNo.HandNumber);
+                dynamic hand = e.Item;
+                int handNumber = Convert.ToInt32(hand.HandNumber);
                 OnHandTap(handNumber);
             }
             catch (Exception ex)
@@ -201,12 +201,12 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             HandHistoryDetails ObjHandData = new HandHistoryDetails();
             try
             {
-                var HandDetails = new HandHistoryFilter
+                var handFilter = new HandHistoryFilter
                 {
                     HandId = HandNumber,
                     GameId = Convert.ToInt32(HandGameId)
                 };
-                var JsonHandData = await WebServiceCall.GetDataFromAPI("GetHandDetailsData", HandDetails);
+                var JsonHandData = await WebServiceCall.GetDataFromAPI("GetHandDetailsData", handFilter);
                 ObjHandData = JsonConvert.DeserializeObject<HandHistoryDetails>(JsonHandData);
             }
             catch (Exception ex) { ModCommon.TraceLog("Error HandHistory-GetHandData " + ex.Message.ToString()); }
@@ -218,13 +218,13 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             HandHistoryDetails ObjHandData = new HandHistoryDetails();
             try
             {
-                var HandDetails = new HandHistoryFilter
+                var handFilter = new HandHistoryFilter
                 {
                     HandId = HandNumber,
                     GameId = Convert.ToInt32(HandGameId),
                     TournamentId = Convert.ToInt32(TourneyId)
                 };
-                var JsonHandData = await WebServiceCall.GetDataFromAPI("GetTourneyHandDetailsData", HandDetails);
+                var JsonHandData = await WebServiceCall.GetDataFromAPI("GetTourneyHandDetailsData", handFilter);
                 ObjHandData = JsonConvert.DeserializeObject<HandHistoryDetails>(JsonHandData);
             }
             catch (Exception ex) { ModCommon.TraceLog("Error HandHistory-GetTourneyHandData " + ex.Message.ToString()); }

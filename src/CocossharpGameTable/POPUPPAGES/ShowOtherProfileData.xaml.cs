@@ -202,14 +202,14 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData-ColorNote_TextChanged " + ex.Message.ToString());
             }
         }
-        private void CSTCheckBox_OnCheckedChanged(string arg1, bool arg2)
+        private void CSTCheckBox_OnCheckedChanged(string checkId, bool isChecked)
         {
             try
             {
                 // Only the "MutePlayer" checkbox is handled; other names are ignored.
-                if (arg1 == "MutePlayer")
+                if (checkId == "MutePlayer")
                 {
-                    vm.IsPlayerMute = arg2;
+                    vm.IsPlayerMute = isChecked;
                 }
             }
             catch (Exception ex)

@@ -96,9 +96,9 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 // late-bound, so an item without Key throws into the catch and nothing is sent or
                 // closed.
                 dynamic selectedEmoji = e.Item;
-                PopupCommandDelegate PopupCommand1 = PopupCommand;
-                if (PopupCommand1 != null)
-                    PopupCommand1(new string[] { "EMOJI", Convert.ToString(objEmoji), Convert.ToString(selectedEmoji.Key), "ISOWNEMOJI" });
+                PopupCommandDelegate handler = PopupCommand;
+                if (handler != null)
+                    handler(new string[] { "EMOJI", Convert.ToString(objEmoji), Convert.ToString(selectedEmoji.Key), "ISOWNEMOJI" });
 
                 PopupClose?.Invoke();
                 // Popping only when the stack is non-empty avoids an exception if the popup was
