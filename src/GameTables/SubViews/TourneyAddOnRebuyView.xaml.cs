@@ -26,7 +26,7 @@ namespace RalriBex.Views.GameTables.SubViews
         public TournamentRebuyAddOnData ObjTourneyRebuyData = new TournamentRebuyAddOnData();
 
         private System.Timers.Timer _timer = new System.Timers.Timer();
-        private TimeSpan tint;
+        private TimeSpan remainingTime;
 
         public TourneyAddOnRebuyView()
         {
@@ -39,7 +39,7 @@ namespace RalriBex.Views.GameTables.SubViews
             IsVisibleAddOn = false;
         }
 
-        public void LoadTourneyAddonRebuyInfo(TournamentRebuyAddOnData ObjTempDataData)
+        public void LoadTourneyAddonRebuyInfo(TournamentRebuyAddOnData rebuyData)
         {
             try
             {
@@ -50,7 +50,7 @@ namespace RalriBex.Views.GameTables.SubViews
                         IsVisibleRebuy = false;
                         IsVisibleAddOn = false;
 
-                        this.ObjTourneyRebuyData = ObjTempDataData;
+                        this.ObjTourneyRebuyData = rebuyData;
 
                         if (_timer == null)
                         {
@@ -101,7 +101,7 @@ namespace RalriBex.Views.GameTables.SubViews
                         // Round-tripping through "hh:mm:ss" only accepts a span under 24 hours.
                         // TotalTime of 86400 or more makes ParseExact throw, and the catch below
                         // logs it before the timer is started.
-                        tint = TimeSpan.ParseExact(timeformate, "hh\\:mm\\:ss", CultureInfo.InvariantCulture);
+                        remainingTime = TimeSpan.ParseExact(timeformate, "hh\\:mm\\:ss", CultureInfo.InvariantCulture);
 
                         // System.Timers.Timer raises Elapsed on a thread-pool thread, so
                         // UpdateTime hands each tick to the UI thread.
@@ -134,11 +134,11 @@ namespace RalriBex.Views.GameTables.SubViews
                 {
                     // The first tick already subtracts one second, so a TotalTime of 10 first shows
                     // "00:09 sec". The "{0} sec" text set on load is what appears before that.
-                    tint = tint.Subtract(TimeSpan.FromSeconds(1));
-                    this.TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                    remainingTime = remainingTime.Subtract(TimeSpan.FromSeconds(1));
+                    this.TimerCount = remainingTime.ToString(@"mm\:ss") + " sec";
                     // Closes once the whole span, hours included, has run out; a header that
-                    // matches neither branch leaves tint at zero, so the first tick closes.
-                    if (tint <= TimeSpan.Zero)
+                    // matches neither branch leaves remainingTime at zero, so the first tick closes.
+                    if (remainingTime <= TimeSpan.Zero)
                     {
                         ClosePopup();
                     }

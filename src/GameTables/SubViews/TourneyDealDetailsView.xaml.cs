@@ -11,7 +11,7 @@ namespace RalriBex.Views.GameTables.SubViews
 	{
 		ObservableCollection<DealDataClass> TourneyDealPlayerlist = new ObservableCollection<DealDataClass>();
 		Timer DealPopupOpenTimer = new Timer();
-		TimeSpan tint;
+		TimeSpan remainingTime;
 		public static readonly BindableProperty TimerCountProperty = BindableProperty.Create(propertyName: nameof(TimerCount),
 																					returnType: typeof(string),
 																		    declaringType: typeof(TourneyDealDetailsView),
@@ -49,26 +49,26 @@ namespace RalriBex.Views.GameTables.SubViews
 					// countdown still starts.
 					if (DealData != "")
 					{
-						string[] arrUsersWithPercentage = DealData.Split('|');
-						if (arrUsersWithPercentage.Length > 0)
+						string[] arrUserPayouts = DealData.Split('|');
+						if (arrUserPayouts.Length > 0)
 						{
-							for (int i = 0; i < arrUsersWithPercentage.Length; i++)
+							for (int i = 0; i < arrUserPayouts.Length; i++)
 							{
 								// Each entry is serial number ']' player '-' payout; the player runs from the
 								// first ']' to the last '-', so an e-mail holding '-' stays whole. An entry
 								// lacking either throws and ends the whole list load.
-								string entry = arrUsersWithPercentage[i];
+								string entry = arrUserPayouts[i];
 								int close = entry.IndexOf(']'), dash = entry.LastIndexOf('-');
 								string[] arrUser = { entry.Substring(0, close), entry.Substring(close + 1, dash - close - 1), entry.Substring(dash + 1) };
                                 // Rows whose name equals the signed-in user's email are drawn
                                 // yellow; all others white.
-                                string CheckCurrentUser = arrUser[1].Trim() == App.objMainUserViewModel.UserEmail ? "#FFFF00" : "#FFFFFF";
+                                string playerColor = arrUser[1].Trim() == App.objMainUserViewModel.UserEmail ? "#FFFF00" : "#FFFFFF";
                                     TourneyDealPlayerlist.Add(new DealDataClass()
                                     {
                                         PlayerSrNo = arrUser[0].Trim(),
                                         PlayerName = arrUser[1].Trim(),
                                         PlayerPayout = arrUser[2].Trim(),
-                                        PlayerColor = CheckCurrentUser
+                                        PlayerColor = playerColor
                                     });                              
 							}
 						}
@@ -89,7 +89,7 @@ namespace RalriBex.Views.GameTables.SubViews
 					string timeString = ts.ToString(@"hh\:mm\:ss");
 					// Round-trips the countdown through "hh:mm:ss" text. ToString("hh") wraps at
 					// 24 hours, so any DisplayTime of a day or more loses its whole days.
-					tint = TimeSpan.ParseExact(timeString, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
+					remainingTime = TimeSpan.ParseExact(timeString, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
 					DealPopupOpenTimer.Interval = 1000;
 					// Removing before adding keeps a single UpdateTime subscription when
 					// LoadTourneyDealInfo is called again on the same timer, so the count never
@@ -110,11 +110,11 @@ namespace RalriBex.Views.GameTables.SubViews
 			{
 				try
 				{
-					tint = tint.Subtract(TimeSpan.FromSeconds(1));
-					TimerCount = tint.ToString(@"mm\:ss") + " sec";
+					remainingTime = remainingTime.Subtract(TimeSpan.FromSeconds(1));
+					TimerCount = remainingTime.ToString(@"mm\:ss") + " sec";
 					// Closes once the whole span, hours included, has run out, so a start of 0
 					// seconds closes on the first tick.
-					if (tint <= TimeSpan.Zero)
+					if (remainingTime <= TimeSpan.Zero)
 					{
 						ClosePopup();
 					}
