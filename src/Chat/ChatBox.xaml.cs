@@ -69,7 +69,7 @@ namespace RalriBex.Views.Chat
 						}
 					});
 				};
-				MaxScreenHeight = Convert.ToDouble(App.DisplayScreenHeight / App.DSF);
+				MaxScreenHeight = App.DisplayScreenHeight / App.DSF;
 				// Integer division runs before the doubling. For example, a height of 810 gives
 				// 810 / 20 = 40, and 40 * 2 = 80 messages kept.
 				MaxMsgCount = (int)MaxScreenHeight / 20 * 2;
@@ -149,8 +149,7 @@ namespace RalriBex.Views.Chat
 						// single line in the command array.
 						vm.OutGoingText = vm.OutGoingText.Replace("\n", "//n");
 					}
-					string[] myCommand1 = { "SENDCHAT", vm.OutGoingText.ToString().Trim() };
-					ChatCommand?.Invoke(myCommand1);
+					ChatCommand?.Invoke(new string[] { "SENDCHAT", vm.OutGoingText.ToString().Trim() });
 				}
 				// The box is cleared even when nothing was sent, so whitespace-only input is
 				// discarded.

@@ -95,7 +95,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 var caption = new Label
                 {
                     TextColor = Color.WhiteSmoke,
-                    Text = (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null),
+                    Text = (string)new TranslateExtension { Text = key }.ProvideValue(null),
                     FontSize = 16,
                     HorizontalOptions = LayoutOptions.StartAndExpand,
                     VerticalOptions = LayoutOptions.Center
@@ -148,7 +148,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 HeightRequest = 40
             };
             ImgConfirm.SetValue(SubmitImage.RegularSourceProperty, ImageSource.FromFile("BtnBlank2"));
-            ImgConfirm.LabelText = (string)((IMarkupExtension)new TranslateExtension { Text = "lblOK" }).ProvideValue(null);
+            ImgConfirm.LabelText = (string)new TranslateExtension { Text = "lblOK" }.ProvideValue(null);
             ImgConfirm.SetValue(SubmitImage.RegularScaleProperty, 1d);
             ImgConfirm.SetValue(SubmitImage.PressedScaleProperty, 0.9);
             ImgConfirm.Completed += OnBtnOkPopup;

@@ -32,7 +32,7 @@ namespace RalriBex.Views.GameTables.SubViews
         {
             // The view is its own binding context, so the XAML bindings read TimerCount and the
             // visibility flags from this class.
-            BindingContext = (this);
+            BindingContext = this;
             InitializeComponent();
 
             IsVisibleRebuy = false;

@@ -85,7 +85,7 @@ namespace RalriBex.Views.GameTables.SubViews
 					if (DealPopupOpenTimer == null)
 						DealPopupOpenTimer = new Timer();
 					TimerCount = string.Format("{0} sec", DisplayTime);
-					TimeSpan ts = TimeSpan.FromSeconds(Convert.ToInt32(DisplayTime));
+					TimeSpan ts = TimeSpan.FromSeconds(DisplayTime);
 					string timeString = ts.ToString(@"hh\:mm\:ss");
 					// Round-trips the countdown through "hh:mm:ss" text. ToString("hh") wraps at
 					// 24 hours, so any DisplayTime of a day or more loses its whole days.
