@@ -69,7 +69,7 @@ namespace RalriBex.Views.Chat
 						}
 					});
 				};
-				MaxScreenHeight = Convert.ToDouble(App.DisplayScreenHeight / App.DSF);
+				MaxScreenHeight = App.DisplayScreenHeight / App.DSF;
 				// Integer division runs before the doubling. For example, a height of 810 gives
 				// 810 / 20 = 40, and 40 * 2 = 80 messages kept.
 				MaxMsgCount = (int)MaxScreenHeight / 20 * 2;
@@ -149,8 +149,7 @@ namespace RalriBex.Views.Chat
 						// single line in the command array.
 						vm.OutGoingText = vm.OutGoingText.Replace("\n", "//n");
 					}
-					string[] myCommand1 = { "SENDCHAT", vm.OutGoingText.ToString().Trim() };
-					ChatCommand?.Invoke(myCommand1);
+					ChatCommand?.Invoke(new string[] { "SENDCHAT", vm.OutGoingText.ToString().Trim() });
 				}
 				// The box is cleared even when nothing was sent, so whitespace-only input is
 				// discarded.
@@ -165,24 +164,24 @@ namespace RalriBex.Views.Chat
 		{
 			try
 			{
-				bool bool1 = false;
+				bool isIncoming = false;
 				string time = "";
 				// Comparing the sender against the user's email marks one's own messages as
 				// outgoing. Those show the time only, while others show the time plus the sender.
 				if (App.objMainUserViewModel.UserEmail == cmdArray[0].ToString().Trim())
 				{
-					bool1 = false;
+					isIncoming = false;
 					time = string.Format("{0:HH:mm}", DateTime.Now);
 				}
 				else
 				{
-					bool1 = true;
+					isIncoming = true;
 					time = string.Format("{0:HH:mm}   {1}", DateTime.Now, cmdArray[0].Trim());
 				}
 				var msg = new Message
 				{
 					Text = cmdArray[1].ToString(),
-					IsIncoming = bool1,
+					IsIncoming = isIncoming,
 					TimeNPlayerName = time,
 					PlayerAvatar = cmdArray[2],
 					ChatFontSize = SettingsImplementationChanges.ChatFontSize,

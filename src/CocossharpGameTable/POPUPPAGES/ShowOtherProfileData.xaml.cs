@@ -185,7 +185,7 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
                 RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData-GetPlayerAvatar " + ex.Message.ToString());
             }
         }
-        private void ClubNotice_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
+        private void ColorNote_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
             try
             {
@@ -199,17 +199,17 @@ namespace RalriBex.Views.CocossharpGameTable.POPUPPAGES
             }
             catch (Exception ex)
             {
-                RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData-ClubNotice_TextChanged " + ex.Message.ToString());
+                RalriBex.UtilityClasses.ModCommon.TraceLog("Error ShowOtherProfileData-ColorNote_TextChanged " + ex.Message.ToString());
             }
         }
-        private void CSTCheckBox_OnCheckedChanged(string arg1, bool arg2)
+        private void CSTCheckBox_OnCheckedChanged(string checkId, bool isChecked)
         {
             try
             {
                 // Only the "MutePlayer" checkbox is handled; other names are ignored.
-                if (arg1 == "MutePlayer")
+                if (checkId == "MutePlayer")
                 {
-                    vm.IsPlayerMute = arg2;
+                    vm.IsPlayerMute = isChecked;
                 }
             }
             catch (Exception ex)
