@@ -47,7 +47,7 @@ namespace RalriBex.Views.Profile
                 // Volume and Mute All are read from the stored settings each time the popup
                 // appears. The mute radio is then drawn to match, as the two images overlap and
                 // opacity decides which one shows.
-                vm.lblVolume = SettingsImplementationChanges.MaxVolume;
+                vm.MaxVolume = SettingsImplementationChanges.MaxVolume;
                 vm.IsMuteAll = SettingsImplementationChanges.IsMuteAll;
                 if (vm.IsMuteAll)
                 {
@@ -90,7 +90,7 @@ namespace RalriBex.Views.Profile
             {
                 if (e.Item == null)
                     return;
-                BankListItemTapped(e.Item);
+                SoundListItemTapped(e.Item);
 
             }
             catch (Exception ex)
@@ -100,7 +100,7 @@ namespace RalriBex.Views.Profile
 
         }
 
-        public async void BankListItemTapped(object ObjTemp)
+        public async void SoundListItemTapped(object ObjTemp)
         {
             try
             {
@@ -235,7 +235,7 @@ namespace RalriBex.Views.Profile
                 SettingsImplementationChanges.IsCardDeal = vm.IsCardDeal;
                 SettingsImplementationChanges.IsChipMove = vm.IsChipMove;
                 // The volume is stored as a string value.
-                SettingsImplementationChanges.MaxVolume = vm.lblVolume;
+                SettingsImplementationChanges.MaxVolume = vm.MaxVolume;
             }
             catch (Exception)
             {
@@ -381,7 +381,7 @@ namespace RalriBex.Views.Profile
             {
                 // Reset sets the volume to "1" and Mute All to true, then saves them straight
                 // away, without the Save button; the radio and the rows are redrawn from the store.
-                vm.lblVolume = "1";
+                vm.MaxVolume = "1";
                 vm.IsMuteAll = true;
                 RB_MuteImage.Opacity = 1;
                 RB_MuteImage1.Opacity = 0;

@@ -100,7 +100,7 @@ namespace RalriBex.ViewModels.Profile
         #region Sound (true = muted)
 
         public List<AllSoundType> SoundList { get; private set; }
-        public string lblVolume { get; set; }
+        public string MaxVolume { get; set; }
         public bool IsMuteAll { get; set; }
         public bool IsTurnEnd { get; set; }
         public bool IsCardShuffle { get; set; }
