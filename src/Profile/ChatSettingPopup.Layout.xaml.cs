@@ -512,7 +512,7 @@ namespace RalriBex.Views.Profile
         {
             // ProvideValue receives null, so TranslateExtension must not depend on a service
             // provider.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

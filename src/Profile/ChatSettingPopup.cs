@@ -57,7 +57,7 @@ namespace RalriBex.Views.Profile {
 		/// The dynamic parameter is converted when assigned, so a value that is not a colour fails
 		/// at run time and is caught and logged below.
 		/// </summary>
-		private async void LoadColorSlide1(dynamic objCommandParameter) {
+		private async void OnDealerColorPicked(dynamic objCommandParameter) {
 			try {
 				vm.SelectedDealerColor = objCommandParameter;
 				// Hidden only after the store succeeds, so if the assignment throws the picker
@@ -69,7 +69,7 @@ namespace RalriBex.Views.Profile {
 			}
 		}
 		
-		private async void LoadColorSlide2(dynamic objCommandParameter) {
+		private async void OnPlayerColorPicked(dynamic objCommandParameter) {
 			try {
 				vm.SelectedPlayerColor = objCommandParameter;
 				ColorPickerSlide2.IsVisible = false;
@@ -78,7 +78,7 @@ namespace RalriBex.Views.Profile {
 			}
 		}
 		
-		private async void LoadColorSlide3(dynamic objCommandParameter) {
+		private async void OnWinningTextColorPicked(dynamic objCommandParameter) {
 			try {
 				vm.SelectedWinningTextColor = objCommandParameter;
 				ColorPickerSlide3.IsVisible = false;
@@ -91,7 +91,7 @@ namespace RalriBex.Views.Profile {
 		/// Only stores the font colour and changes no picker's visibility, unlike the three
 		/// handlers above.
 		/// </summary>
-		private async void LoadColorSlide4(dynamic objCommandParameter) {
+		private async void OnFontColorPicked(dynamic objCommandParameter) {
 			try {
 				vm.SelectedFontColor = objCommandParameter;
 			} catch (global::System.Exception ex) {

@@ -107,8 +107,8 @@ namespace RalriBex.Views.Profile
                 else
                 {
                     ColorPickerSlide1.IsVisible = true;
-                    ColorPickerSlide1.DealerColorCommand -= LoadColorSlide1;
-                    ColorPickerSlide1.DealerColorCommand += LoadColorSlide1;                    
+                    ColorPickerSlide1.DealerColorCommand -= OnDealerColorPicked;
+                    ColorPickerSlide1.DealerColorCommand += OnDealerColorPicked;                    
                     // to hide other views other then dealer chat picker.
                     ColorPickerSlide2.IsVisible = false;
                     ColorPickerSlide3.IsVisible = false;
@@ -133,8 +133,8 @@ namespace RalriBex.Views.Profile
                 else
                 {
                     ColorPickerSlide2.IsVisible = true;
-                    ColorPickerSlide2.PlayerColorCommand -= LoadColorSlide2;
-                    ColorPickerSlide2.PlayerColorCommand += LoadColorSlide2;
+                    ColorPickerSlide2.PlayerColorCommand -= OnPlayerColorPicked;
+                    ColorPickerSlide2.PlayerColorCommand += OnPlayerColorPicked;
                     // to hide other views other then player chat picker.
                     ColorPickerSlide1.IsVisible = false;                    
                     ColorPickerSlide3.IsVisible = false;
@@ -159,8 +159,8 @@ namespace RalriBex.Views.Profile
                 else
                 {
                     ColorPickerSlide3.IsVisible = true;
-                    ColorPickerSlide3.WinningColorCommand -= LoadColorSlide3;
-                    ColorPickerSlide3.WinningColorCommand += LoadColorSlide3;
+                    ColorPickerSlide3.WinningColorCommand -= OnWinningTextColorPicked;
+                    ColorPickerSlide3.WinningColorCommand += OnWinningTextColorPicked;
                     // to hide other views other then winning text picker.
                     ColorPickerSlide1.IsVisible = false;
                     ColorPickerSlide2.IsVisible = false;
@@ -222,7 +222,7 @@ namespace RalriBex.Views.Profile
                     vm.ChatFontSize = "18";
                     vm.ChatFontSizeText = "Large";
                 }
-                HideRakeSlide();
+                HideFontSizeSlide();
             }
             catch (Exception e)
             {
@@ -230,7 +230,7 @@ namespace RalriBex.Views.Profile
             }
         }
 
-        void HideRakeSlide()
+        void HideFontSizeSlide()
         {
             FontSizeSLide.IsVisible = false;
         }
