@@ -70,15 +70,15 @@ namespace RalriBex.Views.Profile
         /// <summary>
         /// Method to Active/Deactive Language.
         /// </summary>
-        /// <param name="StrBtnName">button name</param>
-        private void SetLangTab(string StrBtnName)
+        /// <param name="languageCode">"en" or "hi"</param>
+        private void SetLangTab(string languageCode)
         {
             try
             {
                 // Any code other than "en" or "hi" leaves the radios and vm.SelectedLang
                 // unchanged. A stored value outside these two therefore keeps whatever the XAML
                 // defaults show.
-                if (StrBtnName == "en")
+                if (languageCode == "en")
                 {
                     EnglishBtn.Opacity = 0;
                     EnglishBtn1.Opacity = 1;
@@ -86,7 +86,7 @@ namespace RalriBex.Views.Profile
                     HindiBtn1.Opacity = 0;
                     vm.SelectedLang = "en";
                 }
-                else if (StrBtnName == "hi")
+                else if (languageCode == "hi")
                 {
                     EnglishBtn.Opacity = 1;
                     EnglishBtn1.Opacity = 0;

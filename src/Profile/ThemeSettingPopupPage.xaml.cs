@@ -79,15 +79,14 @@ namespace RalriBex.Views.Profile
         {
             try
             {
-                var temp = e.Item as Object;
                 // A tap whose item is null is ignored.
-                if (temp == null)
+                if (e.Item == null)
                 {
                     return;
                 }
                 else
                 {
-                    TableItemTapped(temp);
+                    TableItemTapped(e.Item);
                 }
 
             }
@@ -101,14 +100,13 @@ namespace RalriBex.Views.Profile
         {
             try
             {
-                var temp = e.Item as Object;
-                if (temp == null)
+                if (e.Item == null)
                 {
                     return;
                 }
                 else
                 {
-                    FaceItemTapped(temp);
+                    FaceItemTapped(e.Item);
                 }
 
             }
@@ -122,14 +120,13 @@ namespace RalriBex.Views.Profile
         {
             try
             {
-                var temp = e.Item as Object;
-                if (temp == null)
+                if (e.Item == null)
                 {
                     return;
                 }
                 else
                 {
-                    BackItemTapped(temp);
+                    BackItemTapped(e.Item);
                 }
 
             }
