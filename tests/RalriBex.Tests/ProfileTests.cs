@@ -373,7 +373,7 @@ namespace RalriBex.Tests
             TapRow(list, 1);
 
             Assert.True(WaitUntil(() => TopPopup is DetailedFeedbackMessage));
-            Assert.Equal("Suggestion", Ui(() => Field<Label>(TopPopup, "lblTourneyPopupHeader").Text));
+            Assert.Equal("Suggestion", Ui(() => Field<Label>(TopPopup, "lblFeedbackTypeHeader").Text));
             Assert.Contains(app.Server.Received, r => r.StartsWith("POST /api/BindFeedBackList") && r.Contains("\"UserId\":101"));
         }
 
